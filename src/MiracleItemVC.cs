@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using M4u;
+
+using XLua;
+/// <summary>
+/// One blessing entry. The usage count comes from the player's current VIP level.
+/// </summary>
+[Hotfix(HotfixFlag.Stateless)]
+public class MiracleItemVC : M4uContextMonoBehaviour
+{
+	Config_GodSign.Entry cfg;
+	M4uProperty<int> times = new M4uProperty<int>();
+	public int Times { get { return times.Value; } set { times.Value = value; } }
+	M4uProperty<string> title = new M4uProperty<string>();
+	public string Title { get { return title.Value; } set { title.Value = value; } }
+	M4uProperty<string> description = new M4uProperty<string>();
+	public string Description { get { return description.Value; } set { description.Value = value; } }
+
+	public void SetData(Config_GodSign.Entry _cfg)
+	{
+		cfg = _cfg;
+		Title = cfg.name;
+		Description = cfg.introduce;
+		Config_VipList.Entry vipCfg = ConfigManager.Inst.config_VipList.Find(RecordManager.rec.vipLevel);
+		// When the VIP level has no config row, Times keeps its previous value.
+		if(vipCfg != null)
+		{
+			Times = vipCfg.sign;
+		}
+	}
+}
