@@ -110,7 +110,7 @@ public class ActivityDetailVC : M4uContextMonoBehaviour
             return;
         }
 
-        Dictionary<int, List<class_Config_RankList_hx.class_Entry_hx>> pfDict = ConfigManager.Inst.config_RankList.typeDict[rankTypeKey];
+        Dictionary<int, List<class_Config_RankList_hx.Entry>> pfDict = ConfigManager.Inst.config_RankList.typeDict[rankTypeKey];
 
         alloter.ResetAllItems();
 

@@ -19,7 +19,7 @@ public class ActivityTaskVC : MonoBehaviour
     private void OnEnable()
     {
         // Nothing is built on the welcome screen, since no player record exists yet there.
-        if (GameStateManager.Inst.curGameStateType == GameStateType.Welcome)
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.Welcome)
         {
             return;
         }

@@ -17,7 +17,7 @@ public class ActivityVC : MonoBehaviour
 
     private void OnEnable()
     {
-        if (GameStateManager.Inst.curGameStateType == GameStateType.Welcome)
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.Welcome)
         {
             return;
         }

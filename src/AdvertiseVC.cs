@@ -198,7 +198,7 @@ public class AdvertiseVC : M4uContextMonoBehaviour
         }
 
         class_Record_Child_hx myChild = RecordManager.Inst.func_FindChild_hx(childId);
-        class_Config_ChildPickTable_hx.class_Entry_hx childCfg = ConfigManager.Inst.config_childPickTable.FindEntryByIDC(myChild.IDC);
+        class_Config_ChildPickTable_hx.Entry childCfg = ConfigManager.Inst.config_childPickTable.FindEntryByIDC(myChild.IDC);
         if (childCfg == null)
         {
             return;

@@ -60,7 +60,7 @@ public class ApplyMatchVC : M4uContextMonoBehaviour
         {
             return;
         }
-        class_Config_ChildPickTable_hx.class_Entry_hx childCfg = ConfigManager.Inst.config_childPickTable.FindEntryByIDC(child.IDC);
+        class_Config_ChildPickTable_hx.Entry childCfg = ConfigManager.Inst.config_childPickTable.FindEntryByIDC(child.IDC);
         if (childCfg == null)
         {
             return;

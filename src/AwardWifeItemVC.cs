@@ -30,9 +30,9 @@ public class AwardWifeItemVC : M4uContextMonoBehaviour {
 	public void OnClick_Use () {
 		// InventoryNumber is checked on the client before the request is sent.
 		if (Item.InventoryNumber > 0) {
-			var handler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.reward, delegate(bool success, object retObj) {
+			var handler = new WifeHandler (WifeHandler.Module.reward, delegate(bool success, object retObj) {
 				if (success) {
-					var retData = (class_WifeHandler_hx.class_RetBody_reward_hx)retObj;
+					var retData = (WifeHandler.class_RetBody_reward_hx)retObj;
 					foreach(var iter in retData.add) {
 						if (iter.Value.attraction > 0) {
 							rewardRiser.AddThing(TextRes.Get("WifePropName_Attraction"), iter.Value.attraction);

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using XLua;
 
 [Hotfix]
@@ -49,11 +48,11 @@ public class BossVC : M4uContextMonoBehaviour, BossFightInterface
 	public HeroVM Hero { get; set; }
 
 	bool inited;
-	ChapterConfigEntry chapterConfig;
+	class_Config_ChapterEntry_hx chapterConfig;
 	long beforeBossHp;
 	bool win;
 	BossFightVC.FightResult fightResult;
-	RewardRet reward;
+	class_RewardRet_hx reward;
 
 	void TryInit()
 	{
@@ -115,7 +114,7 @@ public class BossVC : M4uContextMonoBehaviour, BossFightInterface
 		}
 	}
 
-	void MakeRewardList(RewardRet reward)
+	void MakeRewardList(class_RewardRet_hx reward)
 	{
 		// Slots are reset first so items from an earlier fight do not remain in the list.
 		rewardAlloter.ResetAllItems();
@@ -136,7 +135,7 @@ public class BossVC : M4uContextMonoBehaviour, BossFightInterface
 		damageNode.SetActive(true);
 	}
 
-	void ShowReward(RewardRet reward)
+	void ShowReward(class_RewardRet_hx reward)
 	{
 		rewardButton.gameObject.SetActive(true);
 	}
@@ -210,12 +209,12 @@ public class BossVC : M4uContextMonoBehaviour, BossFightInterface
 	public string DefaultHero()
 	{
 		var idc = string.Empty;
-		RecordHero rh = null;
+		class_Record_Hero_hx rh = null;
 
-		foreach(KeyValuePair<string, RecordHero> pair in RecordManager.rec.heroMap)
+		foreach(KeyValuePair<string, class_Record_Hero_hx> pair in RecordManager.rec.heroMap)
 		{
 			string heroId = pair.Key;
-			RecordHero recordHero = pair.Value;
+			class_Record_Hero_hx recordHero = pair.Value;
 
 			// Picks the usable hero with the highest fight power; ties keep the first one met, and
 			// with no usable hero the result is an empty string.

@@ -203,7 +203,7 @@ public class CampaignVC : M4uContextMonoBehaviour
 		chapterStory.gameObject.SetActive(true);
 	}
 
-	void UpdateChapter(Record_Battle battleRecord)
+	void UpdateChapter(RecordBattle battleRecord)
 	{
 		var chapterId = battleRecord.chapter + 1;
 		var data = ConfigManager.Inst.FindChapterById(chapterId);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 [Serializable]
 [XLua.Hotfix]
-public class Config_EventEntry
+public class class_Config_EventEntry_hx
 {
     public string id;
     public int type;
@@ -32,9 +32,9 @@ public class Config_EventEntry
 
 [Serializable]
 [XLua.Hotfix]
-public class Config_EventTable
+public class class_Config_EventTable_hx
 {
-    public Config_EventEntry[] array;
+    public class_Config_EventEntry_hx[] array;
 
     public void func_Parse_hx()
     {

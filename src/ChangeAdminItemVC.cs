@@ -1,4 +1,3 @@
-using MiniJSON;
 using UnityEngine;
 using M4u;
 using XLua;
@@ -10,7 +9,7 @@ using XLua;
 public class ChangeAdminItemVC : M4uContextMonoBehaviour
 {
     public BustVC bust;
-    Record_UnionMember_Detail_hx data;
+    class_Record_UnionMember_Detail_hx data;
     bool inited;
 
     #region UI
@@ -34,7 +33,7 @@ public class ChangeAdminItemVC : M4uContextMonoBehaviour
         }
     }
 
-    public void SetData(Record_UnionMember_Detail_hx _data)
+    public void SetData(class_Record_UnionMember_Detail_hx _data)
     {
         TryInit();
         data = _data;

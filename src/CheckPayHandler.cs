@@ -18,7 +18,7 @@ using System.Collections.Generic;
  * ******************************/
 
 [Hotfix]
-public class CheckPayHandler : class_HttpRequestHandler_hx
+public class CheckPayHandler : HttpRequestHandler
 {
     /// <summary>
     /// Payment checks go to the logic server rather than the default server type.
@@ -83,7 +83,7 @@ public class CheckPayHandler : class_HttpRequestHandler_hx
         {
             public int fistPayReward;
             public int vipLevel;
-            public Record_ChargeMap chargeMap;
+            public class_Record_ChargeMap_hx chargeMap;
         }
         public Record record;
         public Dictionary<string, long> resource;

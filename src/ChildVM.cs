@@ -11,10 +11,10 @@ using XLua;
 public class ChildVM : M4uContext
 {
     public class_Record_Child_hx rec;
-    class_Config_WifeTable_hx.class_Entry_hx momCfg;
-    class_Record_Wife_hx momRec;
+    Config_WifeTable.Entry momCfg;
+    Record_Wife momRec;
     class_Record_ChildSeatMap_hx.class_Record_ChildSeat_hx seatRec;
-    class_Config_ChildPickTable_hx.class_Entry_hx idcCfg;
+    class_Config_ChildPickTable_hx.Entry idcCfg;
 
     int refreshDuration;
     bool inited;
@@ -412,7 +412,7 @@ public class ChildVM : M4uContext
         if (rec == null)
             return;
         momCfg = ConfigManager.Inst.FindWife(rec.mom);
-        momRec = RecordManager.Inst.func_FindWife_hx(rec.mom);
+        momRec = RecordManager.Inst.FindWife(rec.mom);
         seatRec = RecordManager.Inst.func_FindChildSeat_hx(childId);
 
         MomName = momCfg.name;

@@ -2,7 +2,6 @@ using M4u;
 using UnityEngine;
 using UnityEngine.UI;
 using XLua;
-using UnityEngine.UI.Extensions;
 
 [Hotfix]
 public class CityVC : M4uContextMonoBehaviour

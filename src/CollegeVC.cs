@@ -77,7 +77,7 @@ public class CollegeVC : M4uContextMonoBehaviour
 
     void OnEnable()
     {
-        if (GameStateManager.Inst.curGameStateType == GameStateManager.GameStateType.Loading)//加载界面不要刷新
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.Loading)//加载界面不要刷新
         {
             return;
         }

@@ -237,9 +237,9 @@ public class CommonFunctions : MonoBehaviour
 		return name;
 	}
 
-	static public List<class_DialogueEntry_hx> ParseDialogueEntries(object obj)
+	static public List<DialogueEntry> ParseDialogueEntries(object obj)
 	{
-		List<class_DialogueEntry_hx> entryList = new List<class_DialogueEntry_hx>();
+		List<DialogueEntry> entryList = new List<DialogueEntry>();
 		const int MaxCount = 100;
 		Type type = obj.GetType();
 		// Fields are read as role1/text1, role2/text2 and so on, stopping at the first missing or
@@ -259,7 +259,7 @@ public class CommonFunctions : MonoBehaviour
 
 			if(roleInfo != null && !string.IsNullOrEmpty(role))
 			{
-				entryList.Add(new class_DialogueEntry_hx(role,text,string.Empty,string.Empty,string.Empty));
+				entryList.Add(new DialogueEntry(role,text,string.Empty,string.Empty,string.Empty));
 			}
 			else
 			{

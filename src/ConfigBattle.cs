@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_BattleEntry
+public class class_Config_BattleEntry_hx
 {
     public int id;
     public int chapter;
@@ -18,7 +18,7 @@ public class Config_BattleEntry
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_BattleTable
+public class class_Config_BattleTable_hx
 {
-    public Config_BattleEntry[] array;
+    public class_Config_BattleEntry_hx[] array;
 }

@@ -42,7 +42,7 @@ public class Config_HaloEntry
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_HaloTable
+public class class_Config_HaloTable_hx
 {
     public Config_HaloEntry[] array;
 }

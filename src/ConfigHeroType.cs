@@ -23,7 +23,7 @@ public class Config_HeroTypeEntry
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_HeroTypeTable
+public class class_Config_HeroTypeTable_hx
 {
 	public Config_HeroTypeEntry[] array;
 }

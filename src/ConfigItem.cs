@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_ItemEntry
+public class class_Config_ItemEntry_hx
 {
     public string id;
     public string name;
@@ -200,9 +200,9 @@ public class Config_ItemEntry
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_ItemTable
+public class class_Config_ItemTable_hx
 {
-    public Config_ItemEntry[] array;
+    public class_Config_ItemEntry_hx[] array;
 
 
     /// <summary>

@@ -34,7 +34,7 @@ public class Config_LevelLimitEntry
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_LevelLimitTable
+public class class_Config_LevelLimitTable_hx
 {
 	public Config_LevelLimitEntry[] array;
     public int finalMaxLevel;

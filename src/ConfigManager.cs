@@ -30,12 +30,12 @@ public class ConfigManager : MonoBehaviour
 	public class_Config_NameTable_hx config_NameTable;
 	public class_Config_PrisonerTable_hx config_PrisonerTable;
 	public class_Config_CollegeSeatTable_hx config_CollegeSeatTable;
-	public class_Config_WifeTable_hx config_WifeTable;
+	public Config_WifeTable config_WifeTable;
 	public class_Config_WifePlotTable_hx config_WifePlotTable;
-	public class_Config_WifeSkillTable_hx config_WifeSkillTable;
+	public Config_WifeSkillTable config_WifeSkillTable;
 	public class_Config_WifeSkillLevelTable_hx config_WifeSkillLevelTable;
 	public class_Config_TravelBuildingTable_hx config_buildingTable;
-	public class_Config_TravelTable_hx config_visitTable;
+	public ConfigTravelTable config_visitTable;
 	public class_Config_StoryTable_hx config_storyTable;
 	/// <summary>
 	/// Keyed by item id; on duplicate ids the first row in the table wins.
@@ -54,7 +54,7 @@ public class ConfigManager : MonoBehaviour
 	public class_Config_KingTable_hx config_KingTable;
 	public class_Config_YamenBoostTable_hx config_YamenBoostTable;
 	public class_Config_YamenRewardTable_hx			config_YamenRewardTable;
-	public class_Config_Yamen_hx					config_YamenReward;
+	public Config_Yamen					config_YamenReward;
 	public class_Config_PlotStoreTable_hx           config_PlotStoreTable;
 	public class_Config_UnionBuildTable_hx          config_UnionBuildTable;
 	public class_Config_UnionLevelTable_hx          config_UnionLevelTable;
@@ -62,8 +62,8 @@ public class ConfigManager : MonoBehaviour
 	public class_Config_MainMissionTable_hx			config_MainMissionTable;
 	public class_Config_TaskIdxTable_hx				config_TaskIdxTable;
 	public class_Config_UnionBossTable_hx config_UnionBossTable;
-	public class_Config_DailyList_hx				config_DailyList;
-	public class_Config_LivenessTable_hx			config_LivenessTable;
+	public Config_DailyList				config_DailyList;
+	public Config_LivenessTable			config_LivenessTable;
 	public class_Config_AchievementGroup_hx			config_AchievementGroup;
     public class_Config_Achievement_hx              config_Achievement;
     public class_Config_RAList_hx					config_RAList;			// 限时活动页签列表
@@ -74,7 +74,7 @@ public class ConfigManager : MonoBehaviour
 	public class_Config_ActivityTaskName_hx			config_ActivityTaskName;		// 活动任务名称表
 	public class_Config_HaloHero_hx					config_HaloHero;	// 光环英雄表
     public class_Config_VipList_hx                 config_VipList;             // VIP表
-	public class_Config_MallList_hx				config_MallList;            // 商城表
+	public Config_MallList_hx				config_MallList;            // 商城表
 	public class_Config_ChargeDayReward_hx			config_ChargeDayReward;     // 充值天数礼包奖励
     public class_Config_ChargeDayGold_hx           config_ChargeDayGold;       // 充值钻石天数奖励
 	public class_Config_SignList_hx					config_SignList;			// 签到表
@@ -166,15 +166,15 @@ public class ConfigManager : MonoBehaviour
 		config_NameTable		= ConfigLoader.LoadTableFromResources<class_Config_NameTable_hx>("namelist");
 		config_PrisonerTable	= ConfigLoader.LoadTableFromResources<class_Config_PrisonerTable_hx>("prison/prisonlist");
 		config_CollegeSeatTable	= ConfigLoader.LoadTableFromResources<class_Config_CollegeSeatTable_hx>("library/librarylist");
-		config_WifeSkillTable	= ConfigLoader.LoadTableFromResources<class_Config_WifeSkillTable_hx>("wife/wifeskilllist");
-		config_WifeTable		= ConfigLoader.LoadTableFromResources<class_Config_WifeTable_hx>("wife/wifelist");
+		config_WifeSkillTable	= ConfigLoader.LoadTableFromResources<Config_WifeSkillTable>("wife/wifeskilllist");
+		config_WifeTable		= ConfigLoader.LoadTableFromResources<Config_WifeTable>("wife/wifelist");
 		config_WifeSkillLevelTable	= ConfigLoader.LoadTableFromResources<class_Config_WifeSkillLevelTable_hx>("wife/wkexplist");
 		config_CampaignEnemyTable	= ConfigLoader.LoadTableFromResources<class_Config_CampaignEnemyTable_hx>("chapter/enemylist");
 		config_RoleTable		= ConfigLoader.LoadTableFromResources<class_Config_RoleTable_hx>("chapter/rolelist");
 		config_StageTable		= ConfigLoader.LoadTableFromResources<class_Config_StageTable_hx>("chapter/stagelist");
 		config_WifePlotTable	= ConfigLoader.LoadTableFromResources<class_Config_WifePlotTable_hx>("wife/wifeplotlist");
 		config_buildingTable	= ConfigLoader.LoadTableFromResources<class_Config_TravelBuildingTable_hx>("meet/buildinglist");
-		config_visitTable		= ConfigLoader.LoadTableFromResources<class_Config_TravelTable_hx>("meet/travellist");
+		config_visitTable		= ConfigLoader.LoadTableFromResources<ConfigTravelTable>("meet/travellist");
 		config_childPickTable	= ConfigLoader.LoadTableFromResources<class_Config_ChildPickTable_hx>("child/childpicklist");
 		config_childSeatTable   = ConfigLoader.LoadTableFromResources<class_Config_ChildSeatTable_hx>("child/childarealist");
 		config_storyTable		= ConfigLoader.LoadTableFromResources<class_Config_StoryTable_hx>("initiallist");
@@ -184,7 +184,7 @@ public class ConfigManager : MonoBehaviour
 		config_KingTable        = ConfigLoader.LoadTableFromResources<class_Config_KingTable_hx>("players/kinglist");
 		config_YamenBoostTable	= ConfigLoader.LoadTableFromResources<class_Config_YamenBoostTable_hx>("pvp/pvptemplist");
 		config_YamenRewardTable	= ConfigLoader.LoadTableFromResources<class_Config_YamenRewardTable_hx>("pvp/pvpreward");
-		config_YamenReward		= ConfigLoader.LoadTableFromResources<class_Config_Yamen_hx>("pvp/pvprankraward");
+		config_YamenReward		= ConfigLoader.LoadTableFromResources<Config_Yamen>("pvp/pvprankraward");
 		config_PlotStoreTable	= ConfigLoader.LoadTableFromResources<class_Config_PlotStoreTable_hx>("plot/plotstorelist");
 		config_UnionBuildTable  = ConfigLoader.LoadTableFromResources<class_Config_UnionBuildTable_hx>("union/unionbuildlist");
 		config_UnionLevelTable  = ConfigLoader.LoadTableFromResources<class_Config_UnionLevelTable_hx>("union/unionlevellist");
@@ -192,8 +192,8 @@ public class ConfigManager : MonoBehaviour
 		config_TaskIdxTable		= ConfigLoader.LoadTableFromResources<class_Config_TaskIdxTable_hx>("task/taskidx");
 		config_MainMissionTable	= ConfigLoader.LoadTableFromResources<class_Config_MainMissionTable_hx>("task/mainmission");
 		config_UnionBossTable	= ConfigLoader.LoadTableFromResources<class_Config_UnionBossTable_hx>("union/unionbosslist");
-		config_DailyList		= ConfigLoader.LoadTableFromResources<class_Config_DailyList_hx>("task/dailylist");
-		config_LivenessTable	= ConfigLoader.LoadTableFromResources<class_Config_LivenessTable_hx>("task/Liveness");
+		config_DailyList		= ConfigLoader.LoadTableFromResources<Config_DailyList>("task/dailylist");
+		config_LivenessTable	= ConfigLoader.LoadTableFromResources<Config_LivenessTable>("task/Liveness");
         config_Achievement      = ConfigLoader.LoadTableFromResources<class_Config_Achievement_hx>("task/achievement");
         config_AchievementGroup	= ConfigLoader.LoadTableFromResources<class_Config_AchievementGroup_hx>("task/achievementgroup");
 		config_Predict			= ConfigLoader.LoadTableFromResources<class_Config_Predict_hx>("predict/foreknowledge");
@@ -204,7 +204,7 @@ public class ConfigManager : MonoBehaviour
 		config_ActivityTaskName	= ConfigLoader.LoadTableFromResources<class_Config_ActivityTaskName_hx>("activity/rewardname");
 		config_HaloHero			= ConfigLoader.LoadTableFromResources<class_Config_HaloHero_hx>("hero/halohero");
         config_VipList          = ConfigLoader.LoadTableFromResources<class_Config_VipList_hx>("vip/viplist");
-		config_MallList			= ConfigLoader.LoadTableFromResources<class_Config_MallList_hx>("activity/malllist");
+		config_MallList			= ConfigLoader.LoadTableFromResources<Config_MallList_hx>("activity/malllist");
 		config_ChargeDayReward  = ConfigLoader.LoadTableFromResources<class_Config_ChargeDayReward_hx>("activity/chargedayreward");
         config_ChargeDayGold    = ConfigLoader.LoadTableFromResources<class_Config_ChargeDayGold_hx>("activity/chargedaygold");
 		config_SignList         = ConfigLoader.LoadTableFromResources<class_Config_SignList_hx>("sign/signlist");
@@ -299,7 +299,7 @@ public class ConfigManager : MonoBehaviour
 		return null;
 	}
 
-	public class_Config_RoleEntry_hx FindRole(string roleId)
+	public Config_RoleEntry FindRole(string roleId)
 	{
 		for (int i = 0; i < config_RoleTable.array.Length; ++i)
 		{
@@ -452,7 +452,7 @@ public class ConfigManager : MonoBehaviour
 		
 		return null;
 	}
-	public class_Config_HaloEntry_hx FindHalo(string haloId)
+	public Config_HaloEntry FindHalo(string haloId)
 	{
 		for (int i = 0; i < config_HaloTable.array.Length; ++i)
 		{
@@ -464,7 +464,7 @@ public class ConfigManager : MonoBehaviour
 		return null;
 	}
 
-	public class_Config_HeroTypeEntry_hx FindHeroType(int heroType)
+	public Config_HeroTypeEntry FindHeroType(int heroType)
 	{
 		for (int i = 0; i < config_HeroTypeTable.array.Length; ++i)
 		{
@@ -500,7 +500,7 @@ public class ConfigManager : MonoBehaviour
 		return null;
 	}
 
-	public class_Config_PrisonerTable_hx.class_Entry_hx FindPrisoner(string id)
+	public class_Config_PrisonerTable_hx.Entry FindPrisoner(string id)
 	{
 		for (int i = 0; i < config_PrisonerTable.array.Length; ++i)
 		{
@@ -512,7 +512,7 @@ public class ConfigManager : MonoBehaviour
 		return null;
 	}
 
-	public class_Config_WifeTable_hx.class_Entry_hx FindWife(string id)
+	public Config_WifeTable.Entry FindWife(string id)
 	{
 		for (int i = 0; i < config_WifeTable.array.Length; ++i)
 		{
@@ -524,7 +524,7 @@ public class ConfigManager : MonoBehaviour
 		return null;
 	}
 
-	public class_Config_WifePlotTable_hx.class_Entry_hx FindWifePlot(string id)
+	public class_Config_WifePlotTable_hx.Entry FindWifePlot(string id)
 	{
 		for (int i = 0; i < config_WifePlotTable.array.Length; ++i)
 		{
@@ -536,7 +536,7 @@ public class ConfigManager : MonoBehaviour
 		return null;
 	}
 
-	public class_Config_WifeSkillTable_hx.class_Entry_hx FindWifeSkill(string id)
+	public Config_WifeSkillTable.Entry FindWifeSkill(string id)
 	{
 		for (int i = 0; i < config_WifeSkillTable.array.Length; ++i)
 		{

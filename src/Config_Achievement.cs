@@ -7,11 +7,11 @@ using XLua;
 /// </summary>
 [Hotfix]
 [System.Serializable]
-public class Config_AchievementGroup
+public class class_Config_AchievementGroup_hx
 {
     public Entry[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {
@@ -53,11 +53,11 @@ public class Config_AchievementGroup
 /// </summary>
 [Hotfix]
 [System.Serializable]
-public class Config_Achievement
+public class class_Config_Achievement_hx
 {
     public Entry[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_ChildPickTable
+public class class_Config_ChildPickTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

@@ -2,7 +2,7 @@ using System;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_ChildSeatTable
+public class class_Config_ChildSeatTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

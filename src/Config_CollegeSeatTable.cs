@@ -2,7 +2,7 @@ using System;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_CollegeSeatTable
+public class class_Config_CollegeSeatTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

@@ -10,7 +10,7 @@ public class Config_DailyList
 {
     public Entry[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {
@@ -118,7 +118,7 @@ public class Config_LivenessTable
 {
     public Entry[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {

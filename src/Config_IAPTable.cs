@@ -3,7 +3,7 @@ using UnityEngine;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_IAPTable
+public class class_Config_IAPTable_hx
 {
     public enum Type
     {

@@ -3,11 +3,11 @@ using UnityEngine;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_KingTable
+public class class_Config_KingTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]
-	public class Entry
+	public class class_Entry_hx
 	{
 		public string id;
 		public string name;
@@ -34,7 +34,7 @@ public class Config_KingTable
         }
     }
 
-	public Entry[] array;
+	public class_Entry_hx[] array;
 
     /// <summary>
     /// Sprites are loaded before the king list is filled. Kings are appended to RecordManager
@@ -57,7 +57,7 @@ public class Config_KingTable
         }
     }
 
-    public Entry FindEntry(string id)
+    public class_Entry_hx FindEntry(string id)
     {
         foreach(var e in array)
         {
@@ -69,7 +69,7 @@ public class Config_KingTable
         return null;
     }
 
-    public Entry FindEntryByClothId(string _id)
+    public class_Entry_hx FindEntryByClothId(string _id)
     {
         foreach(var e in array)
         {

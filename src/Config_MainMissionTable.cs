@@ -7,11 +7,11 @@ using XLua;
 ///</summary>
 [Hotfix]
 [System.Serializable]
-public class Config_MainMissionTable
+public class class_Config_MainMissionTable_hx
 {
     public Entry[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         foreach (Entry entry in array)
         {

@@ -3,7 +3,7 @@ using System;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_NameTable
+public class class_Config_NameTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

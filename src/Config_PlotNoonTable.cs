@@ -3,7 +3,7 @@ using UnityEngine;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_PlotNoonTable
+public class class_Config_PlotNoonTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

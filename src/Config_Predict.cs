@@ -6,7 +6,7 @@ using XLua;
 /// </summary>
 [Hotfix]
 [System.Serializable]
-public class Config_Predict
+public class class_Config_Predict_hx
 {
     public Entry[] array;
     [Hotfix]

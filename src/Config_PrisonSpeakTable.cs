@@ -2,7 +2,7 @@ using System;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_PrisonSpeakTable
+public class class_Config_PrisonSpeakTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

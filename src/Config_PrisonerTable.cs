@@ -4,7 +4,7 @@ using UnityEngine;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_PrisonerTable
+public class class_Config_PrisonerTable_hx
 {
 	[System.Serializable]
 	[XLua.Hotfix]

@@ -5,10 +5,10 @@ using XLua;
 ///<summary> 限时活动列表 </summary>
 [Hotfix]
 [System.Serializable]
-public class Config_RAList
+public class class_Config_RAList_hx
 {
-    public Entry[] array;
-    public void Parse()
+    public class_Entry_hx[] array;
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {
@@ -19,7 +19,7 @@ public class Config_RAList
         }
     }
 
-    public Entry Find(string _id)
+    public class_Entry_hx Find(string _id)
     {
         for (int i = 0; i < array.Length; i++)
         {
@@ -33,7 +33,7 @@ public class Config_RAList
 
     [Hotfix]
     [System.Serializable]
-    public class Entry
+    public class class_Entry_hx
     {
         public string cb_id;
         public int cb_type;
@@ -90,11 +90,11 @@ public class Config_RAList
 ///<summary> 衙门等级排行奖励表 </summary>
 [Hotfix]
 [System.Serializable]
-public class Config_YamenRankList
+public class class_Config_YamenRankList_hx
 {
     public Entry[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {
@@ -152,7 +152,7 @@ public class Config_YamenRankList
 }
 
 [Hotfix][System.Serializable]
-public class Config_RankList
+public class class_Config_RankList_hx
 {
     public Entry[] array;
 
@@ -162,7 +162,7 @@ public class Config_RankList
     //<id, maxReward>
     public Dictionary<string, int> maxRewardRankDict;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {
@@ -267,10 +267,10 @@ public class Config_RankList
 /// <summary> 活动任务奖励表 </summary>
 [Hotfix]
 [System.Serializable]
-public class Config_ActivityTaskRewardList
+public class class_Config_ActivityTaskRewardList_hx
 {
-    public Entry[] array;
-    public void Parse()
+    public class_Entry_hx[] array;
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {
@@ -278,9 +278,9 @@ public class Config_ActivityTaskRewardList
         }
     }
 
-    public List<Entry> FindTasks(string _id, int _type)
+    public List<class_Entry_hx> FindTasks(string _id, int _type)
     {
-        List<Entry> tasks = new List<Entry>();
+        List<class_Entry_hx> tasks = new List<class_Entry_hx>();
         for (int i = 0; i < array.Length; i++)
         {
             if ((array[i].id == _id) && (array[i].type == _type))
@@ -294,7 +294,7 @@ public class Config_ActivityTaskRewardList
 
     [Hotfix]
     [System.Serializable]
-    public class Entry
+    public class class_Entry_hx
     {
         public string id;           //用作活动监听
         public int type;            //活动类型
@@ -346,7 +346,7 @@ public class Config_ActivityTaskRewardList
 ///<summary> 活动任务条件名称列表</summary>
 [Hotfix]
 [System.Serializable]
-public class Config_ActivityTaskName
+public class class_Config_ActivityTaskName_hx
 {
     public Entry[] array;
 

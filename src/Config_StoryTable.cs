@@ -3,7 +3,7 @@ using System;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_StoryTable
+public class class_Config_StoryTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

@@ -4,14 +4,14 @@ using XLua;
 
 [Hotfix]
 [System.Serializable]
-public class Config_TaskIdxTable
+public class class_Config_TaskIdxTable_hx
 {
     public Entry[] array;
 
     //<taskType, <taskId, idx>>
     private Dictionary<int, Dictionary<int, int>> idxDict = new Dictionary<int, Dictionary<int, int>>();
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_TravelBuildingTable
+public class class_Config_TravelBuildingTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

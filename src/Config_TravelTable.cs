@@ -3,7 +3,7 @@ using System;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_TravelTable
+public class ConfigTravelTable
 {
     public enum EventType
     {

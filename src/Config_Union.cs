@@ -4,22 +4,22 @@ using XLua;
 
 [Hotfix]
 [Serializable]
-public class Config_UnionBuildTable
+public class class_Config_UnionBuildTable_hx
 {
-    public Entry[] array;
+    public class_Entry_hx[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
-        foreach (Entry entry in array)
+        foreach (class_Entry_hx entry in array)
         {
             entry.Parse();
         }
     }
 
     // 根据id查找
-    public Entry Find(string _id)
+    public class_Entry_hx Find(string _id)
     {
-        foreach (Entry entry in array)
+        foreach (class_Entry_hx entry in array)
         {
             if (entry.id == _id)
             {
@@ -31,7 +31,7 @@ public class Config_UnionBuildTable
 
     [Hotfix]
     [Serializable]
-    public class Entry
+    public class class_Entry_hx
     {
         public string id;
         /// <summary>
@@ -61,7 +61,7 @@ public class Config_UnionBuildTable
             // An item lookup is tried first, so a value that is both a known item id and a number
             // counts as an item. ConfigManager's item table must already be loaded before this
             // runs, or every cost falls through to gold.
-            Config_ItemEntry item = ConfigManager.Inst.FindItem(cost);
+            class_Config_ItemEntry_hx item = ConfigManager.Inst.FindItem(cost);
             if (item != null)
             {
                 costType = CostType.Item;
@@ -80,7 +80,7 @@ public class Config_UnionBuildTable
 
 [Hotfix]
 [Serializable]
-public class Config_UnionLevelTable
+public class class_Config_UnionLevelTable_hx
 {
     public Entry[] array;
 
@@ -108,13 +108,13 @@ public class Config_UnionLevelTable
 
 [Hotfix]
 [Serializable]
-public class Config_UnionStoreTable
+public class class_Config_UnionStoreTable_hx
 {
-    public Entry[] array;
+    public class_Entry_hx[] array;
 
     [Hotfix]
     [Serializable]
-    public class Entry
+    public class class_Entry_hx
     {
         // 编号
         public string id;

@@ -3,21 +3,21 @@ using UnityEngine;
 using XLua;
 
 [Hotfix]
-public class Config_UnionBossTable
+public class class_Config_UnionBossTable_hx
 {
-    public Entry[] array;
+    public class_Entry_hx[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
-        foreach (Entry entry in array)
+        foreach (class_Entry_hx entry in array)
         {
             entry.Parse();
         }
     }
 
-    public Entry Find(string bossId)
+    public class_Entry_hx Find(string bossId)
     {
-        foreach (Entry entry in array)
+        foreach (class_Entry_hx entry in array)
         {
             if (entry.ID == bossId)
             {
@@ -29,7 +29,7 @@ public class Config_UnionBossTable
 
     [Hotfix]
     [Serializable]
-    public class Entry
+    public class class_Entry_hx
     {
         public string ID;
         public int level;

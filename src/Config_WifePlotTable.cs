@@ -2,7 +2,7 @@ using System;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_WifePlotTable
+public class class_Config_WifePlotTable_hx
 {
     /// <summary>
     /// A dialogue row with an id. Parsing is done entirely by Config_Dialogues.

@@ -2,7 +2,7 @@ using System;
 
 [System.Serializable]
 [XLua.Hotfix]
-public class Config_WifeSkillLevelTable
+public class class_Config_WifeSkillLevelTable_hx
 {
     [System.Serializable]
     [XLua.Hotfix]

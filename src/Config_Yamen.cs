@@ -13,7 +13,7 @@ public class Config_Yamen
     /// </summary>
     public Entry[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         for (int i = 0; i < array.Length; i++)
         {
@@ -75,7 +75,7 @@ public class Config_Yamen
 /// <summary> 衙门加成表 </summary>
 [Hotfix]
 [System.Serializable]
-public class Config_YamenBoostTable
+public class class_Config_YamenBoostTable_hx
 {
     public enum BoostType
     {
@@ -99,7 +99,7 @@ public class Config_YamenBoostTable
         return null;
     }
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         foreach (Entry entry in array)
         {
@@ -163,11 +163,11 @@ public class Config_YamenBoostTable
 // 衙门奖励表
 [Hotfix]
 [System.Serializable]
-public class Config_YamenRewardTable
+public class class_Config_YamenRewardTable_hx
 {
     public Entry[] array;
 
-    public void Parse()
+    public void func_Parse_hx()
     {
         foreach (Entry entry in array)
         {
@@ -215,7 +215,7 @@ public class Config_YamenRewardTable
 
 [Hotfix]
 [System.Serializable]
-public class Config_PlotStoreTable
+public class class_Config_PlotStoreTable_hx
 {
     public Entry[] array;
 

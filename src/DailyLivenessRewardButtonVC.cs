@@ -80,7 +80,7 @@ public class DailyLivenessRewardButtonVC : M4uContextMonoBehaviour
 				Refresh();
 			}
 		});
-		handler.Send();
+		handler.func_Send_hx();
 	}
 	public void OnClick_Preview()
 	{

@@ -11,7 +11,7 @@ public class DailySignItemVC : M4uContextMonoBehaviour
 	public UIItemAlloter alloter;
 	public RewardRiser rewardRiser;
 	int day;
-    Config_SignList.Entry cfg;
+    class_Config_SignList_hx.class_Entry_hx cfg;
 
     M4uProperty<int> dayNum = new M4uProperty<int>();
     public int DayNum { get { return dayNum.Value; } set { dayNum.Value = value; } }
@@ -20,7 +20,7 @@ public class DailySignItemVC : M4uContextMonoBehaviour
     M4uProperty<bool> receivedToday = new M4uProperty<bool>();
     public bool ReceivedToday { get { return receivedToday.Value; } set { receivedToday.Value = value; } }
 
-    public void SetData( int _day, Config_SignList.Entry _cfg )
+    public void SetData( int _day, class_Config_SignList_hx.class_Entry_hx _cfg )
     {
         day = _day;
         cfg = _cfg;
@@ -88,6 +88,6 @@ public class DailySignItemVC : M4uContextMonoBehaviour
                 CommonObjects.Inst.fuli.Component.dailySign.Refresh();
             }
         }, string.Empty);
-        reward.Send();
+        reward.func_Send_hx();
     }
 }

@@ -36,7 +36,7 @@ public class DailySignVC : MonoBehaviour
 			DailySignItemVC item_vc = item_go.GetComponent<DailySignItemVC>();
 			//初始化的时候天数最好是从每一轮开始的时候,
 			int iday = (i - 1) % ConfigManager.Inst.config_SignList.array.Length + 1;
-			Config_SignList.Entry cfg = ConfigManager.Inst.config_SignList.FindByDayIdx(iday);
+			class_Config_SignList_hx.class_Entry_hx cfg = ConfigManager.Inst.config_SignList.FindByDayIdx(iday);
 			item_vc.SetData(i, cfg);
 			// The last cell that is received or claimable wins, so the scroll target is the
 			// furthest reachable day.

@@ -61,7 +61,7 @@ public class DailyTaskListItemVC : M4uContextMonoBehaviour
 		targetState = type;
 		if (targetState != GameStateEnum.GSInvalid)
 		{
-			GameState state = GameStateManager.Inst.FindState(targetState);
+			GameState state = GameStateManager.Inst.func_FindState_hx(targetState);
 			// A nonzero local unlock-all flag skips the unlock check for every module.
 			bool unlockAll = LocalSaveManager.Inst.GetInt(LocalSaveManager.UNLOCK_ALL_MODULES_KEY, 0) != 0;
 			if (!unlockAll && !state.IsUnlocked())
@@ -128,6 +128,6 @@ public class DailyTaskListItemVC : M4uContextMonoBehaviour
 				Refresh();
 			}
 		});
-		handler.Send();
+		handler.func_Send_hx();
 	}
 }

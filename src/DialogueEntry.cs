@@ -65,7 +65,7 @@ public class DialogueEntry
 		if (roleId.Length >= 2) {
 			string prefix = roleId.Substring (0, 2);
 			if (prefix == "ro") {
-				ConfigRoleEntry roleCfg = ConfigManager.Inst.FindRole(roleId);
+				Config_RoleEntry roleCfg = ConfigManager.Inst.FindRole(roleId);
 				if (roleCfg != null) {
 					// Narrator and player show no portrait. The player's name is not set here.
 					if (roleId == voiceOverRoleId) {
@@ -85,8 +85,8 @@ public class DialogueEntry
 				}
 			} else if (prefix == "mk") {
 				roleType = RoleType.Hero;
-				ConfigHeroEntry heroCfg = ConfigManager.Inst.FindHero (roleId);
-                var record = RecordManager.Inst.FindHeroRecord(roleId);
+				class_Config_HeroEntry_hx heroCfg = ConfigManager.Inst.FindHero (roleId);
+                var record = RecordManager.Inst.func_FindHeroRecord_hx(roleId);
                 if (heroCfg != null) {
                     // A hero whose record has a non-empty Cloth uses the alternate drawing.
                     if (record != null && !string.IsNullOrEmpty(record.Cloth))
@@ -102,7 +102,7 @@ public class DialogueEntry
 				}
 			} else if (prefix == "hy") {
 				roleType = RoleType.Wife;
-				ConfigWifeTable.Entry wifeCfg = ConfigManager.Inst.FindWife (roleId);
+				Config_WifeTable.Entry wifeCfg = ConfigManager.Inst.FindWife (roleId);
 				if (wifeCfg != null) {
 					roleTexture = wifeCfg.iconTexture;
 					roleName = wifeCfg.name;

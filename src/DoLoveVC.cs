@@ -39,7 +39,7 @@ public class DoLoveVC : M4uContextMonoBehaviour {
 		Debug.LogFormat ("DoLoveVC: {0}", wifeId);
 
 		Wife.SetData (wifeId);
-		var wifeRec = RecordManager.Inst.func_FindWife_hx (wifeId);
+		var wifeRec = RecordManager.Inst.FindWife (wifeId);
 		var cfg = ConfigManager.Inst.FindWife (wifeId);
 
 		rewardRiser.items.Clear ();

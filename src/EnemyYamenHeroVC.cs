@@ -40,13 +40,13 @@ public class EnemyYamenHeroVC : M4uContextMonoBehaviour
         heroBody.gameObject.SetActive(true);
     }
 
-    public void SetData(string _heroId, Record_YamenMap.YamenHero rec)
+    public void SetData(string _heroId, class_Record_YamenMap_hx.class_YamenHero_hx rec)
     {
         TryInit();
         YamenHero.SetData(_heroId, rec);
     }
 
-    public void SetData(string _heroId, Record_gvgYamenMap.YamenHero rec)
+    public void SetData(string _heroId, class_Record_gvgYamenMap_hx.class_YamenHero_hx rec)
     {
         TryInit();
         YamenHero.SetData(_heroId, rec);

@@ -290,7 +290,7 @@ public class FightVC : M4uContextMonoBehaviour {
             return;
         }
 
-        class_Record_Battle_hx bm = RecordManager.Inst.playerRecord.battleMap;
+        RecordBattle bm = RecordManager.Inst.playerRecord.battleMap;
         // Record indices are zero-based while the battle table is looked up one-based, hence the
         // +1 on each.
         class_Config_BattleEntry_hx battle = ConfigManager.Inst.FindBattle(bm.chapter + 1, bm.stage + 1, bm.step + 1);

@@ -50,12 +50,12 @@ public class FuliHandler : HttpRequestHandler
             public long gold;
             public Dictionary<string, int> props;
         }
-        public Record_FuliMap.SignDay record;
+        public class_Record_FuliMap_hx.class_SignDay_hx record;
         public Dictionary<string, int> props;
         public Dictionary<string, long> resource;
         public Add add;
         public string unlock_hero;
-        public Record_Hero heroMap;
+        public class_Record_Hero_hx heroMap;
         public Dictionary<string, Record_Wife> unlock_wife;
 
         /// <summary>
@@ -65,8 +65,8 @@ public class FuliHandler : HttpRequestHandler
         public void Set()
         {
             RecordManager.rec.fuliMap.signDay = record;
-            RecordManager.Inst.SetRes(resource);
-            RecordManager.Inst.SetProps(props);
+            RecordManager.Inst.func_SetRes_hx(resource);
+            RecordManager.Inst.func_SetProps_hx(props);
             // An empty unlock_hero means no hero was granted; an existing hero is never replaced,
             // so a repeat grant keeps the local copy.
             if (!string.IsNullOrEmpty(unlock_hero))
@@ -82,7 +82,7 @@ public class FuliHandler : HttpRequestHandler
 
             }
             RecordManager.Inst.UpdateTaskRecord();
-            RecordManager.Inst.UpdateRecord();
+            RecordManager.Inst.func_UpdateRecord_hx();
         }
     }
     [System.Serializable]
@@ -91,7 +91,7 @@ public class FuliHandler : HttpRequestHandler
     {
         public Ret_Property property;
         public string unlock_hero;
-        public Record_Hero heroMap;
+        public class_Record_Hero_hx heroMap;
         public Dictionary<string, Record_Wife> unlock_wife;
         public Dictionary<string, int> props;
 
@@ -109,11 +109,11 @@ public class FuliHandler : HttpRequestHandler
                     RecordManager.rec.wifeMap[temp.Key] = temp.Value;
                 }
             }
-            RecordManager.Inst.SetProps(props);
+            RecordManager.Inst.func_SetProps_hx(props);
             property.Set();
             // Zero marks the first-purchase reward as claimed locally.
             RecordManager.rec.fuliMap.fistPayReward = 0;
-            RecordManager.Inst.UpdateRecord();
+            RecordManager.Inst.func_UpdateRecord_hx();
         }
     }
 
@@ -121,7 +121,7 @@ public class FuliHandler : HttpRequestHandler
     [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
     public class RetBody_VIP
     {
-        public Dictionary<string, Record_Hero> unlock_hero;
+        public Dictionary<string, class_Record_Hero_hx> unlock_hero;
         public Dictionary<string, Record_Wife> unlock_wife;
         public Dictionary<string, int> props;
 
@@ -132,7 +132,7 @@ public class FuliHandler : HttpRequestHandler
         {
             if (unlock_hero != null)
             {
-                foreach (KeyValuePair<string, Record_Hero> hero in unlock_hero)
+                foreach (KeyValuePair<string, class_Record_Hero_hx> hero in unlock_hero)
                     if (!RecordManager.rec.heroMap.ContainsKey(hero.Key))
                         RecordManager.rec.heroMap.Add(hero.Key, hero.Value);
             }
@@ -143,8 +143,8 @@ public class FuliHandler : HttpRequestHandler
                     RecordManager.rec.wifeMap[wife.Key] = wife.Value;
 
             }
-            RecordManager.Inst.SetProps(props);
-            RecordManager.Inst.UpdateRecord();
+            RecordManager.Inst.func_SetProps_hx(props);
+            RecordManager.Inst.func_UpdateRecord_hx();
             // The Contains check keeps a level from being listed twice when a claim is repeated.
             if (!RecordManager.rec.fuliMap.vipReward.Contains(_postBody.extension.up))
                 RecordManager.rec.fuliMap.vipReward.Add(_postBody.extension.up);
@@ -157,7 +157,7 @@ public class FuliHandler : HttpRequestHandler
     {
         public Ret_Property property;
         public string unlock_hero;
-        public Record_Hero heroMap;
+        public class_Record_Hero_hx heroMap;
         public Dictionary<string, Record_Wife> unlock_wife;
 
         /// <summary>
@@ -185,7 +185,7 @@ public class FuliHandler : HttpRequestHandler
                     RecordManager.rec.wifeMap[wife.Key] = wife.Value;
 
             }
-            RecordManager.Inst.UpdateRecord();
+            RecordManager.Inst.func_UpdateRecord_hx();
         }
     }
 
@@ -223,7 +223,7 @@ public class FuliHandler : HttpRequestHandler
         get { return "fuli"; }
     }
 
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         // 1000 is the only status treated as success; any other code calls back with false and
         // null.

@@ -141,7 +141,7 @@ public class FuliVC : M4uContextMonoBehaviour {
 
 	private void Refresh()
 	{
-		FirstPayNotice = RecordManager.Inst.CheckFirstPayFuliAvailable() == TaskStatus.Complete;
+		FirstPayNotice = RecordManager.Inst.func_CheckFirstPayFuliAvailable_hx() == TaskStatus.Complete;
 		DailySignNotice = DailySignItemVC.CheckDayInterval();
     }
    

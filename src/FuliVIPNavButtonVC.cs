@@ -40,7 +40,7 @@ public class FuliVIPNavButtonVC : M4uContextMonoBehaviour
 		// Level 0 means no data yet, and the notice is left unchanged.
 		if(VipLevel != 0)
 		{
-			RewardNotice = RecordManager.Inst.CheckVIPFuliAvailable(VipLevel) == TaskStatus.Complete;
+			RewardNotice = RecordManager.Inst.func_CheckVIPFuliAvailable_hx(VipLevel) == TaskStatus.Complete;
 		}
 	}
 }

@@ -5,7 +5,7 @@ using M4u;
 public class GoodsCardVC : M4u.M4uContextMonoBehaviour
 {
     string goodsId;
-    class_Config_IAPTable_hx.class_Entry_hx goodsCfg;
+    class_Config_IAPTable_hx.Entry goodsCfg;
 
     /// <summary>
     /// 商品描述

@@ -31,7 +31,7 @@ public class GourdinVC : M4uContextMonoBehaviour, BossFightInterface {
     
     public M4uProperty<int> addIntegral = new M4uProperty<int>();
 
-    public class_Record_WorldBoss_hx bossRec = new class_Record_WorldBoss_hx();
+    public Record_WorldBoss bossRec = new Record_WorldBoss();
     
     private bool inited = false;
     

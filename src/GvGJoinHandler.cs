@@ -10,11 +10,11 @@ public class GvGJoinHandler : HttpRequestHandler
     {
         get { return "join"; }
     }
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         if (statusCode == 1000)
         {
-            var retBody = JsonConvert.DeserializeObject<Record_gvgYamenMap>(jsonStr);
+            var retBody = JsonConvert.DeserializeObject<class_Record_gvgYamenMap_hx>(jsonStr);
             // Id is taken from the reply's isget field, the same as the enter and out paths in
             // GvGYamenHandler.
             RecordManager.Inst.playerRecord.id = retBody.isget;

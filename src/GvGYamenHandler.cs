@@ -60,7 +60,7 @@ public class GvGYamenHandler : HttpRequestHandler
             public int bookExp;
         }
 
-        public Record_gvgYamenMap record;
+        public class_Record_gvgYamenMap_hx record;
         public Add add;
         public string code;
         public long Ahp;
@@ -115,7 +115,7 @@ public class GvGYamenHandler : HttpRequestHandler
         [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
         public class Record
         {
-            public Record_gvgYamenMap.Battle battle;
+            public class_Record_gvgYamenMap_hx.class_Battle_hx battle;
             public Dictionary<string, int> store;
         }
 
@@ -133,7 +133,7 @@ public class GvGYamenHandler : HttpRequestHandler
                 RecordManager.rec.gvgMap.store = record.store;
             }
             if (resource != null)
-                RecordManager.Inst.SetRes(resource);
+                RecordManager.Inst.func_SetRes_hx(resource);
         }
     }
 
@@ -183,7 +183,7 @@ public class GvGYamenHandler : HttpRequestHandler
         /// </summary>
         public void Set(PostBody postBody)
         {
-            Record_Hero hero = RecordManager.Inst.FindHeroRecord(postBody.extension.hero_id);
+            class_Record_Hero_hx hero = RecordManager.Inst.func_FindHeroRecord_hx(postBody.extension.hero_id);
             if (hero != null && record != null)
             {
                 // Zero is treated as "not sent", so an experience value of exactly zero is never
@@ -194,7 +194,7 @@ public class GvGYamenHandler : HttpRequestHandler
                     hero.skillExp = record.skillExp;
             }
             if (props != null)
-                RecordManager.Inst.SetProps(props);
+                RecordManager.Inst.func_SetProps_hx(props);
         }
     }
 
@@ -216,7 +216,7 @@ public class GvGYamenHandler : HttpRequestHandler
     [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
     public class gvgRetBody_Revenge_Hunt
     {
-        public Record_gvgYamenMap record;
+        public class_Record_gvgYamenMap_hx record;
         public Dictionary<string, int> props;
 
         /// <summary>
@@ -225,7 +225,7 @@ public class GvGYamenHandler : HttpRequestHandler
         public void Set()
         {
             RecordManager.rec.gvgMap = record;
-            RecordManager.Inst.SetProps(props);
+            RecordManager.Inst.func_SetProps_hx(props);
         }
     }
 
@@ -233,7 +233,7 @@ public class GvGYamenHandler : HttpRequestHandler
     [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
     public class gvgRetBody_Restore
     {
-        public Record_gvgYamenMap record;
+        public class_Record_gvgYamenMap_hx record;
         public Dictionary<string, int> props;
 
         /// <summary>
@@ -243,8 +243,8 @@ public class GvGYamenHandler : HttpRequestHandler
         public void Set()
         {
             RecordManager.rec.gvgMap = record;
-            RecordManager.Inst.SetProps(props);
-            RecordManager.Inst.UpdateRecord();
+            RecordManager.Inst.func_SetProps_hx(props);
+            RecordManager.Inst.func_UpdateRecord_hx();
         }
     }
     [System.Serializable]
@@ -266,10 +266,10 @@ public class GvGYamenHandler : HttpRequestHandler
                 reward.Remove("1");
             }
             if (props != null)
-                RecordManager.Inst.SetProps(props);
+                RecordManager.Inst.func_SetProps_hx(props);
             if (resource != null)
-                RecordManager.Inst.SetRes(resource);
-            RecordManager.Inst.UpdateRecord();
+                RecordManager.Inst.func_SetRes_hx(resource);
+            RecordManager.Inst.func_UpdateRecord_hx();
         }
     }
     [System.Serializable]
@@ -309,7 +309,7 @@ public class GvGYamenHandler : HttpRequestHandler
         get { return "gvg"; }
     }
 
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         if (statusCode == 1000)
         {
@@ -318,12 +318,12 @@ public class GvGYamenHandler : HttpRequestHandler
             if (module == Module.enter || module == Module._out ||
                 module == Module.KF_out)
             {
-                Record_gvgYamenMap retBody = JsonConvert.DeserializeObject<Record_gvgYamenMap>(jsonStr);
+                class_Record_gvgYamenMap_hx retBody = JsonConvert.DeserializeObject<class_Record_gvgYamenMap_hx>(jsonStr);
                 if (retBody != null)
                 {
                     RecordManager.Inst.playerRecord.id = retBody.isget;
                     RecordManager.rec.gvgMap = retBody;
-                    RecordManager.Inst.UpdateRecord();
+                    RecordManager.Inst.func_UpdateRecord_hx();
                     if(retBody.gvg != null)
                         RecordManager.Inst.gvg = retBody.gvg;
                 }
@@ -336,7 +336,7 @@ public class GvGYamenHandler : HttpRequestHandler
                 if (retBody != null)
                 {
                     retBody.Set();
-                    RecordManager.Inst.UpdateRecord();
+                    RecordManager.Inst.func_UpdateRecord_hx();
                 }
                 del(true, retBody);
             }
@@ -346,7 +346,7 @@ public class GvGYamenHandler : HttpRequestHandler
                 if (retBody != null)
                 {
                     retBody.Set();
-                    RecordManager.Inst.UpdateRecord();
+                    RecordManager.Inst.func_UpdateRecord_hx();
                 }
                 del(true, retBody);
             }
@@ -357,7 +357,7 @@ public class GvGYamenHandler : HttpRequestHandler
                 var retBody = JsonConvert.DeserializeObject<RetBody_Rank>(jsonStr);
                 if (retBody != null)
                 {
-                    RecordManager.Inst.UpdateRecord();
+                    RecordManager.Inst.func_UpdateRecord_hx();
                 }
                 del(true, retBody);
             }
@@ -389,7 +389,7 @@ public class GvGYamenHandler : HttpRequestHandler
                 if (retBody != null)
                 {
                     retBody.Set(postBody);
-                    RecordManager.Inst.UpdateRecord();
+                    RecordManager.Inst.func_UpdateRecord_hx();
                 }
 
                 del(true, retBody);
@@ -400,7 +400,7 @@ public class GvGYamenHandler : HttpRequestHandler
                 if (retBody != null)
                 {
                     retBody.Set();
-                    RecordManager.Inst.UpdateRecord();
+                    RecordManager.Inst.func_UpdateRecord_hx();
                 }
                 del(true, retBody);
             }
@@ -426,7 +426,7 @@ public class GvGYamenHandler : HttpRequestHandler
                 if (retBody != null)
                 {
                     retBody.Set();
-                    RecordManager.Inst.UpdateRecord();
+                    RecordManager.Inst.func_UpdateRecord_hx();
                 }
                 del(true, retBody);
             }

@@ -34,7 +34,7 @@ public class HaloListVC : M4uContextMonoBehaviour {
             return;
         }
         alloter.ResetAllItems();
-        foreach (KeyValuePair<string, class_Record_HeroAura_hx> kv in hero.auraMap) {
+        foreach (KeyValuePair<string, RecordHeroAura> kv in hero.auraMap) {
             GameObject go = alloter.MakeNewItem();
             if (go != null) {
                 HaloVC vc = go.GetComponent<HaloVC>();

@@ -122,11 +122,11 @@ public class HaloVC : M4uContextMonoBehaviour {
     public void OnChange() {
         class_Record_Hero_hx hero = RecordManager.Inst.func_FindHeroRecord_hx(heroId);
         class_Config_HeroEntry_hx configHero = ConfigManager.Inst.FindHero(heroId);
-        class_Record_HeroAura_hx aura = null;
+        RecordHeroAura aura = null;
         if (hero != null && hero.auraMap.ContainsKey(haloId)) {
             aura = hero.auraMap[haloId];
         }
-        class_Config_HaloEntry_hx configHalo = ConfigManager.Inst.FindHalo(haloId);
+        Config_HaloEntry configHalo = ConfigManager.Inst.FindHalo(haloId);
         // The view updates only when the record aura, its config and the hero's halo setting all
         // exist; otherwise it keeps its previous values.
         if (aura != null && configHalo != null && !String.IsNullOrEmpty(configHero.halo)) {
@@ -145,7 +145,7 @@ public class HaloVC : M4uContextMonoBehaviour {
             // The maximum level equals the number of heroes in the table with this halo_type.
             this.IsMaxLevel = this.Level >= ConfigManager.Inst.config_HeroTable.CountHeroByType(configHalo.halo_type);
 
-            class_Config_HeroTypeEntry_hx configHeroType = ConfigManager.Inst.FindHeroType(configHero.hero_type);
+            Config_HeroTypeEntry configHeroType = ConfigManager.Inst.FindHeroType(configHero.hero_type);
             MateTypeName = configHeroType.type_name;
             UpgradeItem = new ItemVM();
             UpgradeItem.SetData(configHalo.popsID);

@@ -28,7 +28,7 @@ public class HeroHandler : HttpRequestHandler
     {
         public string module;
         public string hero_id;
-        public Record_Hero heroMap;
+        public class_Record_Hero_hx heroMap;
         public Ret_Resource resource;
         public Ret_Property property;
         public Dictionary<string, int> props;
@@ -42,7 +42,7 @@ public class HeroHandler : HttpRequestHandler
         /// </summary>
         public int LuckReward = 1;
 
-        public Record_Hero heroMap;
+        public class_Record_Hero_hx heroMap;
         public Ret_Property property;
         public Dictionary<string, long> resource;
         public int levelUpCost;
@@ -54,7 +54,7 @@ public class HeroHandler : HttpRequestHandler
         /// </summary>
         public void Set()
         {
-            Dictionary<string, Record_Hero> heroMaps = RecordManager.Inst.playerRecord.heroMap;
+            Dictionary<string, class_Record_Hero_hx> heroMaps = RecordManager.Inst.playerRecord.heroMap;
             if (heroMaps.ContainsKey(this.hero_id))
             {
                 if (heroMap != null)
@@ -65,7 +65,7 @@ public class HeroHandler : HttpRequestHandler
                 property.Set();
 
             if (resource != null)
-                RecordManager.Inst.SetRes(resource);
+                RecordManager.Inst.func_SetRes_hx(resource);
         }
     }
 
@@ -96,7 +96,7 @@ public class HeroHandler : HttpRequestHandler
         get { return "hero"; }
     }
 
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         if (statusCode == 1000)
         {
@@ -113,7 +113,7 @@ public class HeroHandler : HttpRequestHandler
                     if (retBody != null)
                     {
                         retBody.Set();
-                        RecordManager.Inst.UpdateRecord();
+                        RecordManager.Inst.func_UpdateRecord_hx();
                     }
                     del(true, retBody);
                 }
@@ -127,7 +127,7 @@ public class HeroHandler : HttpRequestHandler
                     {
                         if (this.postBody.module == HeroModule.mk_book_props.ToString())
                         {
-                            RecordManager.Inst.UpdateRecord();
+                            RecordManager.Inst.func_UpdateRecord_hx();
                             del(false, retBody);
                             return;
                         }
@@ -147,8 +147,8 @@ public class HeroHandler : HttpRequestHandler
                                 retBody.property.Set();
                             if (retBody.resource != null)
                                 retBody.resource.Set();
-                            RecordManager.Inst.SetProps(retBody.props);
-                            RecordManager.Inst.UpdateRecord();
+                            RecordManager.Inst.func_SetProps_hx(retBody.props);
+                            RecordManager.Inst.func_UpdateRecord_hx();
                             del(true, retBody);
                             return;
                         }

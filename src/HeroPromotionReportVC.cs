@@ -129,9 +129,9 @@ public class HeroPromotionReportVC : M4uContextMonoBehaviour
             return;
         }
         this.Hero.SetData(_heroId);
-        class_Config_LevelLimitEntry_hx cfg = ConfigManager.Inst.config_LevelLimitTable.func_FindWithLevelLimit_hx(record.levelLimit);
+        Config_LevelLimitEntry cfg = ConfigManager.Inst.config_LevelLimitTable.func_FindWithLevelLimit_hx(record.levelLimit);
         // The previous step is assumed to be the entry whose id is one lower.
-        class_Config_LevelLimitEntry_hx prevCfg = ConfigManager.Inst.config_LevelLimitTable.func_FindWithId_hx(cfg.id - 1);
+        Config_LevelLimitEntry prevCfg = ConfigManager.Inst.config_LevelLimitTable.func_FindWithId_hx(cfg.id - 1);
 
         this.Title = cfg.name;
         this.PrevTitle = prevCfg.name;

@@ -88,7 +88,7 @@ public class HeroPromotionVC : M4uContextMonoBehaviour
         class_Config_LevelLimitTable_hx levelLimitTable = ConfigManager.Inst.config_LevelLimitTable;
         for(int i = 0; i < levelLimitTable.array.Length; ++i){
             if (Hero.Level == levelLimitTable.array[i].level){
-                class_Config_LevelLimitEntry_hx entry = levelLimitTable.array[i];
+                Config_LevelLimitEntry entry = levelLimitTable.array[i];
                 Item1.SetData(entry.item1, 1);
                 Item2.SetData(entry.item2, 1);
                 Item3.SetData(entry.item3, 1);

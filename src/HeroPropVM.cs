@@ -63,7 +63,7 @@ public class HeroPropVM : M4uContextMonoBehaviour
         }
     }
 
-    public void SetData(class_Record_HeroProperty_hx prop){
+    public void SetData(RecordHeroProperty prop){
         this.Talent = prop.talent;
         this.Wife = prop.wife;
         this.Elixir = prop.elixir;

@@ -112,7 +112,7 @@ public class HeroSkillVC : M4uContextMonoBehaviour
         this.Hero.UpdateWithHeroId(this.heroId);
         class_Record_Hero_hx hero = RecordManager.Inst.func_FindHeroRecord_hx(this.heroId);
         if (hero != null) {
-            Record_HeroSkill skill = null;
+            RecordHeroSkill skill = null;
             if (this.skillType == HeroSkillType.debate) {
                 skill = hero.skillMap.debate;
             } else if (this.skillType == HeroSkillType.learn) {

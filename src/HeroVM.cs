@@ -499,7 +499,7 @@ public class HeroVM : M4uContext
                 this.IsTalentUpgradeAvailable = this.rec.IsTalentUpgradeAvailable();
                 this.IsSkillUpgradeAvailable = this.rec.IsSkillUpgradeAvailable();
 
-                class_Config_LevelLimitEntry_hx levelLimitEntry = ConfigManager.Inst.config_LevelLimitTable.func_FindWithLevelLimit_hx(this.rec.levelLimit);
+                Config_LevelLimitEntry levelLimitEntry = ConfigManager.Inst.config_LevelLimitTable.func_FindWithLevelLimit_hx(this.rec.levelLimit);
                 this.Title = levelLimitEntry.name;
                 this.LevelLimitIcon = levelLimitEntry.iconSprite;
             }

@@ -17,7 +17,7 @@ public class HomeInfoHandler : HttpRequestHandler
         {
             public int fistPayReward;
             public int vipLevel;
-            public global::Record.ChargeMap chargeMap;
+            public class_Record_ChargeMap_hx chargeMap;
         }
 
         public Dictionary<string, long> resource;
@@ -42,7 +42,7 @@ public class HomeInfoHandler : HttpRequestHandler
         public class RET_TASK
         {
             public TaskHandler.RetBody_Main_Enter TASK_1;
-            public Record.DayCountMap TASK_2;
+            public class_Record_DayCountMap_hx TASK_2;
             public TaskHandler.RetBody_ACV_Enter TASK_3;
         }
 
@@ -52,7 +52,7 @@ public class HomeInfoHandler : HttpRequestHandler
 
         public RET_ACTIVITY ACTIVITY;
 
-        public Dictionary<string, Record.XgsrEvent> XGSR;
+        public Dictionary<string, class_Record_XgsrEvent_hx> XGSR;
         public GVG gvg;
         public RetPay pay;
 
@@ -122,16 +122,16 @@ public class HomeInfoHandler : HttpRequestHandler
                 }
                 if(pay.resource != null)
                 {
-                    RecordManager.Inst.SetRes(pay.resource);
+                    RecordManager.Inst.func_SetRes_hx(pay.resource);
                 }
             }
             RecordManager.Inst.xgsrEventList = XGSR;
-            RecordManager.Inst.UpdateRecord();
+            RecordManager.Inst.func_UpdateRecord_hx();
             RecordManager.Inst.UpdateTaskRecord();
         }
     }
 
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         if (statusCode == 1000)
         {

@@ -67,7 +67,7 @@ public class HomeVC : M4uContextMonoBehaviour
         // Refresh recomputes every flag from the record on each call, so each flag is reset first
         // and only raised when a matching entry is found.
         WifeEnable = false;
-        foreach (KeyValuePair<string, class_Record_Wife_hx> pair in RecordManager.rec.wifeMap)
+        foreach (KeyValuePair<string, Record_Wife> pair in RecordManager.rec.wifeMap)
         {
             if (pair.Value.islock == 1)
             {
@@ -626,7 +626,7 @@ public class HomeVC : M4uContextMonoBehaviour
                 // A pending wife-unlock dialogue replaces any list left from an earlier one. It
                 // plays once, because unlockWife is cleared afterwards.
                 dialogue.dialogueList.Clear();
-                class_Config_WifePlotTable_hx.class_Entry_hx wifePlot = ConfigManager.Inst.FindWifePlot(LocalSaveManager.Inst.unlockWife);
+                class_Config_WifePlotTable_hx.Entry wifePlot = ConfigManager.Inst.FindWifePlot(LocalSaveManager.Inst.unlockWife);
                 if (wifePlot != null)
                 {
                     dialogue.dialogueList.AddRange(wifePlot.dialogues);
@@ -659,7 +659,7 @@ public class HomeVC : M4uContextMonoBehaviour
 
             if (RecordManager.rec.taskMap.ManTaskReward != string.Empty)
             {
-                class_Config_MainMissionTable_hx.class_Entry_hx config = ConfigManager.Inst.config_MainMissionTable.Find(RecordManager.rec.taskMap.ManTaskReward);
+                class_Config_MainMissionTable_hx.Entry config = ConfigManager.Inst.config_MainMissionTable.Find(RecordManager.rec.taskMap.ManTaskReward);
                 // Main-mission type 57 triggers fetching the union base data.
                 if (config != null && config.type == 57)
                 {

@@ -50,7 +50,7 @@ public abstract class HttpRequestHandler
     public bool showLoading = true;
     readonly int max_timeout_times = 3;
     readonly int timeout = 8;
-    public virtual void Send()
+    public virtual void func_Send_hx()
     {
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
@@ -171,7 +171,7 @@ public abstract class HttpRequestHandler
                 return;
             }
         }
-        Handle(statusCode, jsonStr);
+        func_Handle_hx(statusCode, jsonStr);
     }
 
     IEnumerator WaitForFakeHandle()
@@ -184,7 +184,7 @@ public abstract class HttpRequestHandler
         FakeHandle();
     }
 
-    public virtual void Handle(int statusCode, string jsonStr) { }
+    public virtual void func_Handle_hx(int statusCode, string jsonStr) { }
     public virtual void FakeHandle() { }
     public virtual void TimeOut()
     {
@@ -196,7 +196,7 @@ public abstract class HttpRequestHandler
         }
         else
         {
-            Send();
+            func_Send_hx();
         }
     }
 

@@ -279,7 +279,7 @@ public class ItemVM : M4uContext
         else if(tg.type == ThingType.Wife)
         {
             // Unlike the other branches, this entry is used without a null check.
-            class_Config_WifeTable_hx.class_Entry_hx wifeEntry = ConfigManager.Inst.config_WifeTable.func_Find_hx(itemId);
+            Config_WifeTable.Entry wifeEntry = ConfigManager.Inst.config_WifeTable.func_Find_hx(itemId);
             Name = wifeEntry.name;
             Describe = wifeEntry.introduce;
             Type = ThingType.Wife;

@@ -9,7 +9,7 @@ public class JailHandler : HttpRequestHandler
     }
 
     public override string subAddress { get { return "jail"; } }
-    public delegate void Delegate(bool success, Ret_Reward reward);
+    public delegate void Delegate(bool success, class_RewardRet_hx reward);
     Delegate del;
     [System.Serializable]
     [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
@@ -22,8 +22,8 @@ public class JailHandler : HttpRequestHandler
     [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
     public class RetBody
     {
-        public Ret_Reward reward;
-        public Record.JailMap record;
+        public class_RewardRet_hx reward;
+        public RecordJailMap record;
     }
 
     public JailHandler(Module _module, Delegate _del = null)
@@ -35,7 +35,7 @@ public class JailHandler : HttpRequestHandler
         del = _del;
     }
 
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         if (statusCode == 1000)
         {
@@ -55,18 +55,18 @@ public class JailHandler : HttpRequestHandler
                     {
                         if(retBody.reward.resource != null)
                         {
-                            RecordManager.Inst.SetAddRes(retBody.reward.resource);
+                            RecordManager.Inst.func_SetAddRes_hx(retBody.reward.resource);
                         }
                         if(retBody.reward.props != null)
                         {
-                            RecordManager.Inst.SetProps(retBody.reward.props);
+                            RecordManager.Inst.func_SetProps_hx(retBody.reward.props);
                         }
                     }
                     if (retBody.record != null)
                     {
                         RecordManager.Inst.playerRecord.jailMap = retBody.record;
                     }
-                    RecordManager.Inst.UpdateRecord();
+                    RecordManager.Inst.func_UpdateRecord_hx();
                     if (del != null)
                     {
                         del.Invoke(true, retBody.reward);

@@ -181,7 +181,7 @@ public class JailVC : M4uContextMonoBehaviour
     {
         // Returns an empty string when the speak table is missing or empty rather than indexing
         // into it.
-        class_Config_PrisonSpeakTable_hx.class_Entry_hx[] speaks = ConfigManager.Inst.config_PrisonSpeakTable.array;
+        class_Config_PrisonSpeakTable_hx.Entry[] speaks = ConfigManager.Inst.config_PrisonSpeakTable.array;
         string speakStr = string.Empty;
         if (speaks != null && speaks.Length > 0)
         {
@@ -190,7 +190,7 @@ public class JailVC : M4uContextMonoBehaviour
         return speakStr;
     }
 
-    private class_Config_PrisonerTable_hx.class_Entry_hx prisonerCfg;
+    private class_Config_PrisonerTable_hx.Entry prisonerCfg;
 
     /// <summary>
     /// Copies the jail record into the bound properties and returns true when the shown prisoner
@@ -205,7 +205,7 @@ public class JailVC : M4uContextMonoBehaviour
         }
 
         string oldPrisonerName = PrisonerName;
-        class_Record_JailMap_hx jail = RecordManager.Inst.playerRecord.jailMap;
+        RecordJailMap jail = RecordManager.Inst.playerRecord.jailMap;
         // With no record or an empty list nothing is updated and prisonerCfg keeps its earlier
         // value.
         if (jail != null && jail.List.Count > 0)
@@ -311,7 +311,7 @@ public class JailVC : M4uContextMonoBehaviour
     /// Returns null, not an empty list, when there is no reward; otherwise resources with positive
     /// amounts come first, then every prop as given.
     /// </summary>
-    private List<KeyValuePair<string,int>> ParseReward(Ret_Reward reward)
+    private List<KeyValuePair<string,int>> ParseReward(class_RewardRet_hx reward)
     {
         List<KeyValuePair<string, int>> list = new List<KeyValuePair<string, int>>();
         if(reward == null)

@@ -36,7 +36,7 @@ public class LYpayHandler:HttpRequestHandler
 
             public int vipLevel;
 
-			public RecordChargeMap chargeMap;
+			public class_Record_ChargeMap_hx chargeMap;
 
 		}
 		public Record record;
@@ -54,8 +54,8 @@ public class LYpayHandler:HttpRequestHandler
 				RecordManager.rec.fuliMap.fistPayReward = record.fistPayReward;
                 RecordManager.rec.vipLevel = record.vipLevel;
 			}
-			RecordManager.Inst.SetRes(resource);
-			RecordManager.Inst.UpdateRecord();
+			RecordManager.Inst.func_SetRes_hx(resource);
+			RecordManager.Inst.func_UpdateRecord_hx();
 		}
 	}
 

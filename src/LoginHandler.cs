@@ -61,7 +61,7 @@ public class LoginHandler : HttpRequestHandler
         ClientDownloadHandler cdh = new ClientDownloadHandler(_id, (obj) => {
             ShowVersionNotice(obj);
         });
-        cdh.Send();
+        cdh.func_Send_hx();
     }
 
     static string GetDefaultClienDownloadtAddress()
@@ -83,7 +83,7 @@ public class LoginHandler : HttpRequestHandler
         }, ConfirmWindowVC.Style.YesAndNo);
     }
 
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         Debug.Log("statusCode：" + statusCode);
         if (statusCode == 1000)

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using BestHTTP.SignalR;
-using BestHTTP.JSON;
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 public class LoginServerHandler : HttpRequestHandler
@@ -13,7 +11,7 @@ public class LoginServerHandler : HttpRequestHandler
     [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
     public class LoginServerRet
     {
-        public PlayerRecord.Main record;
+        public class_PlayerRecord_Main_hx record;
         public List<string> msg = new List<string>();
         public Extension extension;
         [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
@@ -33,7 +31,7 @@ public class LoginServerHandler : HttpRequestHandler
         del = _del;
     }
 
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         if (statusCode == 1000)
         {
@@ -74,7 +72,7 @@ public class LoginServerHandler : HttpRequestHandler
         var file = Resources.Load<TextAsset>("_Config/test_record");
         if(file != null)
         {
-            var pr = Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerRecord.Main>(file.text);
+            var pr = Newtonsoft.Json.JsonConvert.DeserializeObject<class_PlayerRecord_Main_hx>(file.text);
             if(pr != null)
             {
                 RecordManager.Inst.playerRecord = pr;

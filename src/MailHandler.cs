@@ -40,7 +40,7 @@ using Newtonsoft.Json;
 //	}
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
-public class MailHandler : class_HttpRequestHandler_hx
+public class MailHandler : HttpRequestHandler
 {
     public override string subAddress => "mail";
 
@@ -93,7 +93,7 @@ public class MailHandler : class_HttpRequestHandler_hx
         public Ret_Property property;
 
         public string unlock_hero;
-        public Dictionary<string, class_Record_Wife_hx> unlock_wife;
+        public Dictionary<string, Record_Wife> unlock_wife;
         public class_Record_Hero_hx heroMap;
         public void Set()
         {

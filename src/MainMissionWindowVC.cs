@@ -11,7 +11,7 @@ public class MainMissionWindowVC : M4uContextMonoBehaviour
     public GameObject GetRewardButton;
     public GameObject GotStamp;
     public RewardRiser rewardRiser;
-    private class_Config_MainMissionTable_hx.class_Entry_hx missionCfg;
+    private class_Config_MainMissionTable_hx.Entry missionCfg;
     private M4u.M4uProperty<int> missionId = new M4u.M4uProperty<int>();
 
 	public int MissionId
@@ -144,7 +144,7 @@ public class MainMissionWindowVC : M4uContextMonoBehaviour
     /// <summary>
     /// Only the first hero reward is queued for the unlock popup.
     /// </summary>
-    private void CheckRewardHero(class_Config_MainMissionTable_hx.class_Entry_hx missionEntry)
+    private void CheckRewardHero(class_Config_MainMissionTable_hx.Entry missionEntry)
     {
         foreach(ThingGroup reward in missionEntry.rewards)
         {

@@ -73,7 +73,7 @@ using Newtonsoft.Json;
 //		}
 //	}
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
-public class MarryHandler : class_HttpRequestHandler_hx
+public class MarryHandler : HttpRequestHandler
 {
     public override string subAddress => "marry";
 
@@ -240,7 +240,7 @@ public class MarryHandler : class_HttpRequestHandler_hx
 
         public Dictionary<string, long> resource;   //跟服务器兼容之前
 
-        public class_Record_Marry_hx marryMap = new class_Record_Marry_hx();
+        public RecordMarry marryMap = new RecordMarry();
 
         public Dictionary<string, long> child;
 

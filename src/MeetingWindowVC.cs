@@ -1,4 +1,3 @@
-using EZReward;
 using M4u;
 using System;
 using System.Collections.Generic;
@@ -68,10 +67,10 @@ public class MeetingWindowVC:M4uContextMonoBehaviour
 	/// </summary>
 	public void SetDataWithWife(string _wifeId,int _intimacy,int _meet)
 	{
-		RecordWife wifeRec = RecordManager.Inst.FindWife (_wifeId);
+		Record_Wife wifeRec = RecordManager.Inst.FindWife (_wifeId);
 
-		ConfigWifeTable.Entry wifeCfg = ConfigManager.Inst.FindWife (_wifeId);
-		ConfigTravelBuildingTable.Entry buildingCfg = ConfigManager.Inst.config_buildingTable.FindBuilding (wifeCfg.build);
+		Config_WifeTable.Entry wifeCfg = ConfigManager.Inst.FindWife (_wifeId);
+		class_Config_TravelBuildingTable_hx.Entry buildingCfg = ConfigManager.Inst.config_buildingTable.FindBuilding (wifeCfg.build);
 
 		BuildingName = buildingCfg.name;
 		BuildingTexture = buildingCfg.bgTexture;
@@ -125,7 +124,7 @@ public class MeetingWindowVC:M4uContextMonoBehaviour
 	public string SetDataWithResource(ResourceType resType,int resNumber)
 	{
 		ConfigTravelTable.Entry travelCfg = FindRoleByResource (resNumber);
-		ConfigTravelBuildingTable.Entry buildingCfg = ConfigManager.Inst.config_buildingTable.FindBuilding (travelCfg.build);
+		class_Config_TravelBuildingTable_hx.Entry buildingCfg = ConfigManager.Inst.config_buildingTable.FindBuilding (travelCfg.build);
 
 		BuildingName = buildingCfg.name;
 		BuildingTexture = buildingCfg.bgTexture;

@@ -9,7 +9,7 @@ using XLua;
 [Hotfix(HotfixFlag.Stateless)]
 public class MiracleItemVC : M4uContextMonoBehaviour
 {
-	Config_GodSign.Entry cfg;
+	class_Config_GodSign_hx.class_Entry_hx cfg;
 	M4uProperty<int> times = new M4uProperty<int>();
 	public int Times { get { return times.Value; } set { times.Value = value; } }
 	M4uProperty<string> title = new M4uProperty<string>();
@@ -17,12 +17,12 @@ public class MiracleItemVC : M4uContextMonoBehaviour
 	M4uProperty<string> description = new M4uProperty<string>();
 	public string Description { get { return description.Value; } set { description.Value = value; } }
 
-	public void SetData(Config_GodSign.Entry _cfg)
+	public void SetData(class_Config_GodSign_hx.class_Entry_hx _cfg)
 	{
 		cfg = _cfg;
 		Title = cfg.name;
 		Description = cfg.introduce;
-		Config_VipList.Entry vipCfg = ConfigManager.Inst.config_VipList.Find(RecordManager.rec.vipLevel);
+		class_Config_VipList_hx.class_Entry_hx vipCfg = ConfigManager.Inst.config_VipList.Find(RecordManager.rec.vipLevel);
 		// When the VIP level has no config row, Times keeps its previous value.
 		if(vipCfg != null)
 		{

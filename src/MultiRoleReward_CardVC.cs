@@ -61,7 +61,7 @@ public class MultiRoleReward_CardVC : M4uContextMonoBehaviour {
     /// attraction, otherwise it shows attraction even if that is zero or negative.
     /// </summary>
     public void SetDataForWife (string wifeId, int intimacy, int atrraction) {
-        class_Config_WifeTable_hx.class_Entry_hx wife = ConfigManager.Inst.FindWife (wifeId);
+        Config_WifeTable.Entry wife = ConfigManager.Inst.FindWife (wifeId);
         if (wife != null) {
             // If the consort id is unknown the previous sprite stays, so a reused card can show
             // another consort's icon.

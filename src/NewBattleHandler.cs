@@ -37,7 +37,7 @@ using Newtonsoft.Json;
 //	}
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
-public class NewBattleHandler : class_HttpRequestHandler_hx
+public class NewBattleHandler : HttpRequestHandler
 {
     public override string subAddress => "battle";
 
@@ -75,7 +75,7 @@ public class NewBattleHandler : class_HttpRequestHandler_hx
         [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
         public class Record
         {
-            public class_Record_Battle_hx battleMap;
+            public RecordBattle battleMap;
         }
 
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
-public class NotifyHandler : class_HttpRequestHandler_hx
+public class NotifyHandler : HttpRequestHandler
 {
     public override string subAddress => "notify";
 

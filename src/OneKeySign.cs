@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
-public class OneKeySign : class_HttpRequestHandler_hx
+public class OneKeySign : HttpRequestHandler
 {
     public override ServerType serverType {
         get {

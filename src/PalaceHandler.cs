@@ -18,7 +18,7 @@ using System.Collections.Generic;
  * ******************************/
 
 [Hotfix]
-public class PalaceHandler : class_HttpRequestHandler_hx
+public class PalaceHandler : HttpRequestHandler
 {
     public enum Module
     {

@@ -18,7 +18,7 @@ using System.Collections.Generic;
  * ******************************/
 
 [Hotfix]
-public class PartyHandler : class_HttpRequestHandler_hx
+public class PartyHandler : HttpRequestHandler
 {
     public enum Module
     {
@@ -89,10 +89,10 @@ public class PartyHandler : class_HttpRequestHandler_hx
     [Hotfix]
     public class RetBody_Enter//返回给逻辑的结果，和Json一致
     {
-        public Record_PartyEnd partyEnd;
-        public List<Record_PartyInst> partyList;
+        public class_Record_PartyEnd_hx partyEnd;
+        public List<class_Record_PartyInst_hx> partyList;
         public Record_PartyMap PartyMap;
-        public Record_PartyInst partySelf;
+        public class_Record_PartyInst_hx partySelf;
 
         /// <summary>
         /// PartyMap, partyEnd and partySelf are kept when the reply omits them. partyList is always
@@ -128,7 +128,7 @@ public class PartyHandler : class_HttpRequestHandler_hx
 
         public class Record
         {
-            public Record_PartyInst open;
+            public class_Record_PartyInst_hx open;
             public Record_PartyMap PartyMap;
         }
         public Record record;
@@ -179,7 +179,7 @@ public class PartyHandler : class_HttpRequestHandler_hx
         {
             public HostInfo host_info;
             public int integral;
-            public Record_PartyInst open;
+            public class_Record_PartyInst_hx open;
             public int times;
         }
 
@@ -328,7 +328,7 @@ public class PartyHandler : class_HttpRequestHandler_hx
             {
                 // Search returns a bare party instance with no wrapper, and it is not written to
                 // the local record.
-                var retBody = JsonConvert.DeserializeObject<Record_PartyInst>(jsonStr);
+                var retBody = JsonConvert.DeserializeObject<class_Record_PartyInst_hx>(jsonStr);
 
                 del(true, retBody);
             }

@@ -23,7 +23,7 @@ public class class_Record_PartyEntity_hx
 /// </summary>
 [Serializable]
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
-public class class_Record_PartyMap_hx
+public class Record_PartyMap
 {
     // 場次刷新時間 
     public long refresh;

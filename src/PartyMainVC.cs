@@ -49,7 +49,7 @@ public class PartyMainVC : M4uContextMonoBehaviour {
     {
         // Skips work while the game state is still its default, so record data may not be loaded
         // yet. No change subscription happens in that case.
-        if(default(GameStateType) == GameStateManager.Inst.curGameStateType)
+        if(default(GameStateEnum) == GameStateManager.Inst.curGameStateType)
         {
             return;
         }

@@ -12,7 +12,7 @@ using System.Text;
 using System.Security.Cryptography;
 
 [Hotfix]
-public class PlayerInfoHandler : class_HttpRequestHandler_hx
+public class PlayerInfoHandler : HttpRequestHandler
 {
     [Serializable]
     [Hotfix]

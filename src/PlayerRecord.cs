@@ -7,7 +7,7 @@ using System.Linq;
 
 [Hotfix]
 [Serializable]
-public class RecordPlot
+public class Record_Plot
 {
 	// 本回合伤害
 	public int integral;
@@ -30,7 +30,7 @@ public class RecordPlot
 
 [Hotfix]
 [Serializable]
-public class RecordWorldBoss
+public class Record_WorldBoss
 {
     public long hp;
 
@@ -49,9 +49,9 @@ public class RecordWorldBoss
 [Serializable]
 public class RecordMarry
 {
-	public Dictionary<string,RecordOthersChild> marryReq = new Dictionary<string, RecordOthersChild>();
+	public Dictionary<string,class_Record_OthersChild_hx> marryReq = new Dictionary<string, class_Record_OthersChild_hx>();
 
-	public Dictionary<string,RecordOthersChild> marrySuc = new Dictionary<string, RecordOthersChild>();
+	public Dictionary<string,class_Record_OthersChild_hx> marrySuc = new Dictionary<string, class_Record_OthersChild_hx>();
 }
 
 [Hotfix]
@@ -87,7 +87,7 @@ public class RecordBattle
 
 [Hotfix]
 [Serializable]
-public class RecordHero
+public class class_Record_Hero_hx
 {
 	public int talentSn;
 	/// <summary>
@@ -101,7 +101,7 @@ public class RecordHero
 	/// <summary>
 	/// 武学成长
 	/// </summary>
-	public HeroTalentRecord[] talentMap;
+	public class_Record_HeroTalent_hx[] talentMap;
 	/// <summary>
 	///武力成长
 	/// </summary>
@@ -327,7 +327,7 @@ public class RecordProduce
 
 [Hotfix]
 [Serializable]
-public class HeroTalentRecord
+public class class_Record_HeroTalent_hx
 {
 	public string id;
 
@@ -452,7 +452,7 @@ public class RecordHeroSkill
 
 [Hotfix]
 [Serializable]
-public class RecordMaster
+public class class_Record_Master_hx
 {
     /// <summary>
     /// 收留上限
@@ -521,7 +521,7 @@ public class RecordJailMap
 
 [Hotfix]
 [Serializable]
-public class RecordCollegeSeat
+public class class_Record_CollegeSeat_hx
 {
 	public enum CollegeSeatStatus
 	{
@@ -550,11 +550,11 @@ public class RecordCollegeSeat
 
 [Hotfix]
 [Serializable]
-public class RecordCollegeMap
+public class class_Record_CollegeMap_hx
 {
 	public int seatSn;
 
-	public List<RecordCollegeSeat> seatMap = new List<RecordCollegeSeat>();
+	public List<class_Record_CollegeSeat_hx> seatMap = new List<class_Record_CollegeSeat_hx>();
 }
 
 /// <summary>
@@ -562,7 +562,7 @@ public class RecordCollegeMap
 /// </summary>
 [Hotfix]
 [Serializable]
-public class PlayerRecordMain
+public class class_PlayerRecord_Main_hx
 {
     public long lastUpdateTime;
 
@@ -648,12 +648,12 @@ public class PlayerRecordMain
     /// <summary>
     /// 学堂状态
     /// </summary>
-	public RecordCollegeMap collegeMap;
+	public class_Record_CollegeMap_hx collegeMap;
 
     /// <summary>
     /// 妻子属性
     /// </summary>
-	public Dictionary<string,RecordWife> wifeMap;
+	public Dictionary<string,Record_Wife> wifeMap;
 
     /// <summary>
     /// 求子属性
@@ -673,12 +673,12 @@ public class PlayerRecordMain
     /// <summary>
     /// 子嗣
     /// </summary>
-	public Dictionary<string,RecordChild> chidrenMap;
+	public Dictionary<string,class_Record_Child_hx> chidrenMap;
 
     /// <summary>
     /// 当前座位属性
     /// </summary>
-	public RecordChildSeatMap chidrenSeatMap;
+	public class_Record_ChildSeatMap_hx chidrenSeatMap;
 
     /// <summary>
     /// 玩家idc
@@ -698,7 +698,7 @@ public class PlayerRecordMain
     /// <summary>
     /// 名士属性
     /// </summary>
-	public Dictionary<string,RecordHero> heroMap = new Dictionary<string, RecordHero>();
+	public Dictionary<string,class_Record_Hero_hx> heroMap = new Dictionary<string, class_Record_Hero_hx>();
 
     /// <summary>
     /// 民政系统属性
@@ -713,7 +713,7 @@ public class PlayerRecordMain
     /// <summary>
     /// 收留系统属性
     /// </summary>
-	public RecordMaster masterMap = new RecordMaster();
+	public class_Record_Master_hx masterMap = new class_Record_Master_hx();
 
     /// <summary>
     /// 婚配系统属性
@@ -723,43 +723,43 @@ public class PlayerRecordMain
     /// <summary>
     /// 玩法属性：洛阳征途、镇压盘、世界BOSS
     /// </summary>
-	public RecordPlot PlotMap = new RecordPlot();
+	public Record_Plot PlotMap = new Record_Plot();
     #region DOC_PrivilegesEffectArray
     /// <summary>
     /// 状元银币统计
     /// DOC_PrivilegesEffectArray_YAMEN_COUNT_GET,
     /// </summary>
-    public RecordYamenMap yamenMap = new RecordYamenMap();
+    public class_Record_YamenMap_hx yamenMap = new class_Record_YamenMap_hx();
     /// <summary>
     /// 状元银币统计
     /// DOC_PrivilegesEffectArray_GVG_COUNT_GET,
     /// </summary>
-    public RecordGvgYamenMap gvgMap = new RecordGvgYamenMap();
+    public class_Record_gvgYamenMap_hx gvgMap = new class_Record_gvgYamenMap_hx();
     #endregion
     /// <summary>
     /// 组队属性
     /// </summary>
-	public RecordUnion LMMap = new RecordUnion();
+	public Record_Union_hx LMMap = new Record_Union_hx();
 
     /// <summary>
     /// 课程系统
     /// </summary>
-	public RecordTaskMap taskMap = new RecordTaskMap();
+	public class_Record_TaskMap_hx taskMap = new class_Record_TaskMap_hx();
 
     /// <summary>
     /// 活动系统属性
     /// </summary>
-	public RecordActivitymap activityMap=new RecordActivitymap();
+	public class_Record_Activitymap_hx activityMap=new class_Record_Activitymap_hx();
 
     /// <summary>
     /// 充值属性
     /// </summary>
-	public RecordChargeMap chargeMap=new RecordChargeMap();
+	public class_Record_ChargeMap_hx chargeMap=new class_Record_ChargeMap_hx();
 
     /// <summary>
     /// 福利系统
     /// </summary>
-	public RecordFuliMap fuliMap=new RecordFuliMap();
+	public class_Record_FuliMap_hx fuliMap=new class_Record_FuliMap_hx();
 
     /// <summary>
     /// 西关送瑞异闻奇谈特有数据
@@ -769,14 +769,14 @@ public class PlayerRecordMain
     /// <summary>
     /// 西关送瑞异闻奇谈特有数据
     /// </summary>
-    public Dictionary<string, RecordXgsrPersonalData> XgsrPersonalData = new Dictionary<string, RecordXgsrPersonalData>();
+    public Dictionary<string, class_Record_XgsrPersonalData_hx> XgsrPersonalData = new Dictionary<string, class_Record_XgsrPersonalData_hx>();
 
     /// <summary>
     /// 拔河活动
     /// 记录玩家在打比赛时改变的人数
     /// 以及本人是否在线
     /// </summary>
-    public RecordPartyMap PartyMap = new RecordPartyMap();
+    public Record_PartyMap PartyMap = new Record_PartyMap();
 
 	private float _updateTime;
 	private long _updateTimeStamp;
@@ -824,7 +824,7 @@ public class PlayerRecordMain
 
 		// All timer changes are pushed with a single UpdateRecord.
 		if (updated) {
-			RecordManager.Inst.UpdateRecord ();
+			RecordManager.Inst.func_UpdateRecord_hx ();
 		}
 	}
 
@@ -855,7 +855,7 @@ public class PlayerRecordMain
 	{
 		chargeMap.AcDaysn = 0;
 		chargeMap.AcDayGet.Clear ();
-		RecordManager.Inst.UpdateRecord ();
+		RecordManager.Inst.func_UpdateRecord_hx ();
 	}
 }
 
@@ -870,7 +870,7 @@ public enum SexType
 /// </summary>
 [Hotfix]
 [Serializable]
-public class RecordOthersChild
+public class class_Record_OthersChild_hx
 {
     /// <summary>
     /// 名字

@@ -9,7 +9,7 @@ using XLua;
 /// </summary>
 [Hotfix]
 [Serializable]
-public class RecordWife
+public class Record_Wife
 {
 	/// <summary>
 	/// 0未解锁，1已解锁

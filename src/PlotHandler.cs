@@ -17,7 +17,7 @@ using System.Collections.Generic;
  * ******************************/
 
 [Hotfix]
-public class PlotHandler : class_HttpRequestHandler_hx
+public class PlotHandler : HttpRequestHandler
 {
     public enum Module
     {
@@ -162,7 +162,7 @@ public class PlotHandler : class_HttpRequestHandler_hx
             public int rank;
         }
 
-        public List<MongoliaLogEntry> rank;
+        public List<class_MongoliaLogEntry_hx> rank;
         public Extension extension;
 
         public void Set()
@@ -190,7 +190,7 @@ public class PlotHandler : class_HttpRequestHandler_hx
         }
 
         public Extension extension;
-        public List<GourdinLogEntry> rank;
+        public List<class_GourdinLogEntry_hx> rank;
 
         public void Set()
         {

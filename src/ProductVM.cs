@@ -12,7 +12,7 @@ public class ProductVM : M4uContext
     private ProduceType produceType;
 
     // 当前生产次数 (界面根据次数显示产量)
-    private class_Record_Produce_hx produceRec;
+    private RecordProduce produceRec;
     // 统计时间
     private long lastUpdateTime;
     public M4uProperty<int> sum = new M4uProperty<int>();

@@ -26,7 +26,7 @@ public class QQGroupVC : M4uContextMonoBehaviour
         // Only the entry with id 3 is used. If several rows have id 3, the last one wins.
         if (ConfigManager.Inst.config_qq.array != null)
         {
-            foreach (Config_QQ.Entry tace in ConfigManager.Inst.config_qq.array)
+            foreach (class_Config_QQ_hx.Entry tace in ConfigManager.Inst.config_qq.array)
             {
 
                 if (tace.id == 3)

@@ -80,7 +80,7 @@ public class QuickMsg : QuickSDKListener
         productId = productId_;
         OrderInfo orderInfo = new OrderInfo();
         OnpaySuc = cb;
-        class_Config_IAPTable_hx.class_Entry_hx entry = ConfigManager.Inst.config_IAPTable.FindGoods(productId_);
+        class_Config_IAPTable_hx.Entry entry = ConfigManager.Inst.config_IAPTable.FindGoods(productId_);
         //商品ID
         orderInfo.goodsID = productId_;
         //商品名称
@@ -312,7 +312,7 @@ public class QuickMsg : QuickSDKListener
     public override void onPaySuccess(PayResult payResult)
     {
         IAPManager.Inst.BTsdkPay(1);
-        class_Config_IAPTable_hx.class_Entry_hx entry = ConfigManager.Inst.config_IAPTable.FindGoods(productId);
+        class_Config_IAPTable_hx.Entry entry = ConfigManager.Inst.config_IAPTable.FindGoods(productId);
         if (entry != null)
         {
             MonoSingleton<DataStatistics>.instance.OnChargeRequest(

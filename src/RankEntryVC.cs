@@ -153,7 +153,7 @@ public class RankEntryVC : M4uContextMonoBehaviour
         SetColor(entry.rank);
         Name = RecordManager.rec.recordName;
         Score = entry.score;
-        Config_PlayerLevel_hx.Entry pLevel = ConfigManager.Inst.FindPlayerLevel(RecordManager.rec.guanzhiLevel);
+        class_Config_PlayerLevelEntry_hx pLevel = ConfigManager.Inst.FindPlayerLevel(RecordManager.rec.guanzhiLevel);
         Idc = pLevel.level_name;
         // This overwrites the level name set just above, so only the GetIdcName result is shown.
         Idc = CommonFunctions.GetIdcName(RecordManager.rec.guanzhiLevel, string.Empty);
@@ -181,7 +181,7 @@ public class RankEntryVC : M4uContextMonoBehaviour
     /// A non-empty serverid replaces the level text with the server number plus "区", and it is
     /// stored for the name click.
     /// </summary>
-    public void SetData(YamenHandler.RetBody_Rank.RankEntry entry)
+    public void SetData(YamenHandler.class_RetBody_Rank_hx.class_RankEntry_hx entry)
     {
         SetRank(entry.rank);
         SetColor(entry.rank);
@@ -202,13 +202,13 @@ public class RankEntryVC : M4uContextMonoBehaviour
         StageName = GetStageName(Score);
     }
 
-    public void SetData(YamenHandler.RetBody_Rank.Extension entry)
+    public void SetData(YamenHandler.class_RetBody_Rank_hx.class_Extension_hx entry)
     {
         SetRank(entry.rank);
         SetColor(entry.rank);
         Name = RecordManager.rec.recordName;
         Score = entry.score;
-        Config_PlayerLevel_hx.Entry pLevel = ConfigManager.Inst.FindPlayerLevel(RecordManager.rec.guanzhiLevel);
+        class_Config_PlayerLevelEntry_hx pLevel = ConfigManager.Inst.FindPlayerLevel(RecordManager.rec.guanzhiLevel);
         Idc = pLevel.level_name;
         Idc = CommonFunctions.GetIdcName(RecordManager.rec.guanzhiLevel, string.Empty);
         StageName = GetStageName(Score);
@@ -217,7 +217,7 @@ public class RankEntryVC : M4uContextMonoBehaviour
     /// <summary>
     /// These ranks are one-based, so they are shifted down to match SetRank and SetColor.
     /// </summary>
-    public void SetData(int _rank, Record_UnionBossMap_hx.RankEntry entry)
+    public void SetData(int _rank, class_Record_UnionBossMapEntry_hx.class_RankEntry_hx entry)
     {
         SetRank(_rank - 1);
         SetColor(_rank - 1);
@@ -226,7 +226,7 @@ public class RankEntryVC : M4uContextMonoBehaviour
         Score2 = entry.gx;
     }
 
-    public void SetData(int _rank, string _uid,Record_PartyMap_hx.VisitorEntry visitor)
+    public void SetData(int _rank, string _uid,Record_PartyMap.class_VisitorEntry_hx visitor)
     {
         SetRank(_rank - 1);
         SetColor(_rank - 1);
@@ -238,7 +238,7 @@ public class RankEntryVC : M4uContextMonoBehaviour
     /// <summary>
     /// _id is already used as a zero-based seat index.
     /// </summary>
-    public void SetData(int _id,Record_PartyInst_hx.SeatInfo _seatRec)
+    public void SetData(int _id,class_Record_PartyInst_hx.class_SeatInfo_hx _seatRec)
     {
         SetRank(_id);
         SetColor(_id);
@@ -277,7 +277,7 @@ public class RankEntryVC : M4uContextMonoBehaviour
     string GetStageName(long score)
     {
         int keyIndex = (int)(score / 100);
-        Config_Stage_hx.Entry entry = ConfigManager.Inst.FindStage(keyIndex, 1);
+        class_Config_StageEntry_hx entry = ConfigManager.Inst.FindStage(keyIndex, 1);
         if (entry != null)
         {
             return entry.level_name;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LitJson_hx;
+using LitJson;
 using DG.Tweening;
 using M4u;
 using XLua;

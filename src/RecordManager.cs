@@ -269,7 +269,7 @@ public class RecordManager : MonoBehaviour
         if (onUnionRecardChange != null) { onUnionRecardChange(); }
     }
 
-    public void func_UpdateTaskRecord_hx()
+    public void UpdateTaskRecord()
     {
         if (onTaskRecordChange != null) { onTaskRecordChange(); }
     }
@@ -422,10 +422,10 @@ public class RecordManager : MonoBehaviour
         return false;
     }
 
-    public class_Record_Wife_hx func_FindWife_hx(string wifeId)
+    public Record_Wife FindWife(string wifeId)
     {
-        Dictionary<string, class_Record_Wife_hx> wifeMap = playerRecord.wifeMap;
-        class_Record_Wife_hx wifeRec = null;
+        Dictionary<string, Record_Wife> wifeMap = playerRecord.wifeMap;
+        Record_Wife wifeRec = null;
         if (wifeMap.ContainsKey(wifeId))
         {
             wifeRec = wifeMap[wifeId];

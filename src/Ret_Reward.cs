@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 [System.Serializable]
-public class Ret_Reward
+public class class_RewardRet_hx
 {
     public Dictionary<string, long> resource;
     public Dictionary<string, int> props;

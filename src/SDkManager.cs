@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using AnySDK;
 using LitJson;
 using UnityEngine.SceneManagement;
 

@@ -59,5 +59,5 @@ class LoginResponse
     public string lastId;
     public string eat_method;
     public bool isCdk;
-    public Dictionary<string, Bulletin> bulletin;
+    public Dictionary<string, class_Bulletin_hx> bulletin;
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LitJson_hx;
+using LitJson;
 using M4u;
 using UnityEngine.UI;
 using System;
@@ -118,7 +118,7 @@ public class SettingVC : M4uContextMonoBehaviour {
         // ignored.
         if (ConfigManager.Inst.config_qq.array != null)
         {
-            foreach (Config_QQ_hx.Entry i in ConfigManager.Inst.config_qq.array)
+            foreach (class_Config_QQ_hx.Entry i in ConfigManager.Inst.config_qq.array)
             {
                 if (Convert.ToInt32(i.id) == 1)
                 {

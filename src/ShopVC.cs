@@ -1,5 +1,4 @@
 using UnityEngine;
-using G2;
 using M4u;
 using UnityEngine.UI;
 using XLua;

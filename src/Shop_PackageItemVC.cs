@@ -1,6 +1,5 @@
 using UnityEngine;
-using LitJson_hx;
-using G2;
+using LitJson;
 using M4u;
 using UnityEngine.UI;
 using XLua;

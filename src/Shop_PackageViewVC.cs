@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using G2;
-using LitJson_hx;
+using LitJson;
 using M4u;
 using UnityEngine.UI;
 using XLua;
@@ -15,7 +14,7 @@ public class Shop_PackageViewVC : M4uContextMonoBehaviour
 {
     public UIItemAlloter alloter;
 
-    Record_ActivityDetail_hx currentActivity;
+    class_Record_ActivityDetail_hx currentActivity;
 
     M4uProperty<string> countDown = new M4uProperty<string>();
     M4uProperty<bool> open = new M4uProperty<bool>();

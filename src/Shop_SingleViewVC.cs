@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using G2;
-using LitJson_hx;
+using LitJson;
 using M4u;
 using UnityEngine.UI;
 using XLua;

@@ -1,6 +1,5 @@
 using UnityEngine;
-using G2;
-using LitJson_hx;
+using LitJson;
 using XLua;
 
 [Hotfix]

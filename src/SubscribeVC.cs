@@ -78,7 +78,7 @@ public class SubscribeVC : M4uContextMonoBehaviour
 
     private class_Record_ChargeMap_hx.class_SubscribeMap_hx rec;
 
-    private class_Config_IAPTable_hx.class_Entry_hx cfg;    
+    private class_Config_IAPTable_hx.Entry cfg;    
 
     #endregion 数据绑定属性
 
@@ -154,7 +154,7 @@ public class SubscribeVC : M4uContextMonoBehaviour
         {
             type = class_Config_IAPTable_hx.Type.MiShu;
         }
-        class_Config_IAPTable_hx.class_Entry_hx iapCfg = ConfigManager.Inst.config_IAPTable.FindByType(type);
+        class_Config_IAPTable_hx.Entry iapCfg = ConfigManager.Inst.config_IAPTable.FindByType(type);
         if (iapCfg != null)
         {
             this.DoBuy(iapCfg.id);

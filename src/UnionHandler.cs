@@ -9,7 +9,7 @@ using XLua;
 
 
 [Hotfix]
-public class UnionHandler : HttpRequestHandler_hx
+public class UnionHandler : HttpRequestHandler
 {
 	
 	private Delegate del;
@@ -201,7 +201,7 @@ public class UnionHandler : HttpRequestHandler_hx
 				del(true, retBody);
 			}else if (module == Module._base)
 			{
-				var retBody = JsonConvert.DeserializeObject<Record_UnionBase_hx>(jsonStr);
+				var retBody = JsonConvert.DeserializeObject<class_Record_UnionBase_hx>(jsonStr);
 				del(true, retBody);
 			}else if (module == Module.group)
 			{
@@ -219,7 +219,7 @@ public class UnionHandler : HttpRequestHandler_hx
 				del(true, retBody);
 			}else if (module == Module.detailed)
 			{
-				var retBody = JsonConvert.DeserializeObject<List<Record_UnionMember_Detail_hx>>(jsonStr);
+				var retBody = JsonConvert.DeserializeObject<List<class_Record_UnionMember_Detail_hx>>(jsonStr);
 				// The cast holds only when the detailed request was built with Extension_UnionId;
 				// another extension type throws InvalidCastException here.
 				var extension = (Extension_UnionId) postBody.extension;
@@ -541,8 +541,8 @@ public class UnionHandler : HttpRequestHandler_hx
 		[Hotfix]
 		public class Extension
 		{
-			public List<Record_UnionLogEntry_hx> Log;
-			public Dictionary<string, Record_UnionBossMapEntry_hx> bossMap;
+			public List<class_Record_UnionLogEntry_hx> Log;
+			public Dictionary<string, class_Record_UnionBossMapEntry_hx> bossMap;
 		}
 
 	}
@@ -565,7 +565,7 @@ public class UnionHandler : HttpRequestHandler_hx
 	[Hotfix]
 	public class RetBody_BossMap
 	{
-		public Dictionary<string,Record_UnionBossMapEntry_hx> bossMap;
+		public Dictionary<string,class_Record_UnionBossMapEntry_hx> bossMap;
 		public void Set()
 		{
 			RecordManager.Inst.unionBossMap = bossMap;
@@ -589,7 +589,7 @@ public class UnionHandler : HttpRequestHandler_hx
 		[Hotfix]
 		public class Extension
 		{
-			public Dictionary<string, Record_UnionBase_hx.ApplyEntry_hx> apply = new Dictionary<string, Record_UnionBase_hx.ApplyEntry_hx>();
+			public Dictionary<string, class_Record_UnionBase_hx.class_ApplyEntry_hx> apply = new Dictionary<string, class_Record_UnionBase_hx.class_ApplyEntry_hx>();
 		}
 	}
 	
@@ -786,7 +786,7 @@ public class UnionHandler : HttpRequestHandler_hx
 			
 			// A type-1 log entry is added locally with the simulated server time instead of
 			// reloading the log, so the log bar shows the donation at once.
-			var log = new Record_UnionLogEntry_hx();
+			var log = new class_Record_UnionLogEntry_hx();
 			log.name = RecordManager.rec.recordName;
 			log.time = NetConfigManager.Inst.SimServerTime;
 			log.tp = 1;

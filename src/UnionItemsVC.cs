@@ -122,7 +122,7 @@ public class UnionItemsVC : M4uContextMonoBehaviour
         ExpNow = rec.exp;
         // ExpNext is written only when the level table has an entry for rec.level. Otherwise it
         // keeps the value from the last record shown.
-        class_Config_UnionLevelTable_hx.class_Entry_hx entry = ConfigManager.Inst.config_UnionLevelTable.FindLevel(rec.level);
+        class_Config_UnionLevelTable_hx.Entry entry = ConfigManager.Inst.config_UnionLevelTable.FindLevel(rec.level);
         if(entry != null)
         {
             ExpNext = entry.exp;

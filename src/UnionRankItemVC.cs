@@ -110,7 +110,7 @@ public class UnionRankItemVC : M4uContextMonoBehaviour
                 }
                 else
                 {
-                    class_Record_Union_hx.class_JoinInfo_hx joinInfo = RecordManager.rec.LMMap.joinInfo;
+                    Record_Union_hx.class_JoinInfo_hx joinInfo = RecordManager.rec.LMMap.joinInfo;
                     if (joinInfo != null)
                     {
                         if (joinInfo.req != null)

@@ -25,7 +25,7 @@ public class UnionRankMainVC : M4uContextMonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        if (GameStateManager.Inst.curGameStateType == GameStateManager.GameStateType.Login)
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.Login)
         {
             return;
         }

@@ -85,7 +85,7 @@ public class UnionRootVC : MonoBehaviour
 
     void OnEnable()
     {
-        if (GameStateManager.Inst.curGameStateType == GameStateManager.GameStateType.Login)
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.Login)
         {
             return;
         }

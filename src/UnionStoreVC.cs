@@ -21,7 +21,7 @@ public class UnionStoreVC : MonoBehaviour
 
     void OnEnable()
     {
-        if(GameStateManager.Inst.curGameStateType == GameStateManager.GameStateType.Login)
+        if(GameStateManager.Inst.curGameStateType == GameStateEnum.Login)
         {
             return;
         }

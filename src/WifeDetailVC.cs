@@ -77,7 +77,7 @@ public class WifeDetailVC : M4uContextMonoBehaviour {
 		for (int i = 0; i < skillsList.Length; i++) {
 			var skillCfg = ConfigManager.Inst.FindWifeSkill (skillsList [i]);
 			// 索引技能记录
-			class_Record_WifeSkill_hx skillRec = null;
+			RecordWifeSkill skillRec = null;
 			Wife.rec.skillMap.TryGetValue (skillsList [i], out skillRec);
 			if (skillRec != null) {
 				// 索引到了记录，说明已开启技能，因此为本级提升矩阵
@@ -140,9 +140,9 @@ public class WifeDetailVC : M4uContextMonoBehaviour {
 	}
 
 	void DoPatronize () {
-		var handler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.patronize, delegate(bool success, object retObj) {
+		var handler = new WifeHandler (WifeHandler.Module.patronize, delegate(bool success, object retObj) {
 			if (success) {
-				var retData = (class_WifeHandler_hx.class_RetBody_patronize_hx)retObj;
+				var retData = (WifeHandler.class_RetBody_patronize_hx)retObj;
 				// If several children are returned, the last one enumerated is used.
 				var babyId = string.Empty;
 				if (retData.get_child != null && retData.get_child.Count > 0) {

@@ -107,7 +107,7 @@ public class WifeListVC : M4uContextMonoBehaviour {
     void OnChange()
     {
         if (RecordManager.Inst.playerRecord == null) return;
-        Record_WifePaternityMap wpm = RecordManager.Inst.playerRecord.wifePaternityMap;
+        RecordWifePaternityMap wpm = RecordManager.Inst.playerRecord.wifePaternityMap;
 
         Energy = wpm.times;
         MaxEnergy = wpm.limit;
@@ -212,7 +212,7 @@ public class WifeListVC : M4uContextMonoBehaviour {
 
     public void OnClick_RestoreEnergy()
     {
-        if (RecordManager.Inst.GetPropsNumber(energyItemId) > 0)
+        if (RecordManager.Inst.func_GetPropsNumber_hx(energyItemId) > 0)
         {
             // Acts only on confirmation with a positive count.
             UseItemSingleVC.Show(energyItemId, "恢复精力", delegate (bool yes, int useNumber) {
@@ -233,7 +233,7 @@ public class WifeListVC : M4uContextMonoBehaviour {
             {
             }
         });
-        handler.Send();
+        handler.func_Send_hx();
     }
 
     /// <summary>
@@ -254,13 +254,13 @@ public class WifeListVC : M4uContextMonoBehaviour {
 					{
 						if (pair.Value.LuckReward > 1)
 						{
-							CommonObjects.Inst.miracleNotice.Component.Show(Config_GodSign.GodSignType.Wife);
+							CommonObjects.Inst.miracleNotice.Component.Show(class_Config_GodSign_hx.GodSignType.Wife);
 							break;
 						}
 					}
 				}
             });
-            handler.Send();
+            handler.func_Send_hx();
         }
     }
 
@@ -290,14 +290,14 @@ public class WifeListVC : M4uContextMonoBehaviour {
 					{
 						if (pair.Value.LuckReward > 1)
 						{
-							CommonObjects.Inst.miracleNotice.Component.Show(Config_GodSign.GodSignType.Wife);
+							CommonObjects.Inst.miracleNotice.Component.Show(class_Config_GodSign_hx.GodSignType.Wife);
 						}
 						StartCoroutine(FanPaiZi(pair.Key, 0, pair.Value.exp, baby));
 						break;
 					}
                 }
             });
-            handler.Send();
+            handler.func_Send_hx();
         }
         else
         {

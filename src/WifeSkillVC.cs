@@ -83,7 +83,7 @@ public class WifeSkillVC : M4uContextMonoBehaviour {
 		skillIdx = _skillIdx;
 		OnChange();
 	}
-	Record_WifeSkill rec;
+	RecordWifeSkill rec;
 	Config_WifeSkillTable.Entry cfg;
 	/// <summary>
 	/// Runs from SetData and on every record change. It returns without updating when the companion
@@ -129,7 +129,7 @@ public class WifeSkillVC : M4uContextMonoBehaviour {
 	public void OnClick_Upgrade()
 	{
 		Record_Wife wife = RecordManager.Inst.FindWife(wifeId);
-		if (RecordManager.Inst.FindHeroRecord(cfg.influence_hero) == null)
+		if (RecordManager.Inst.func_FindHeroRecord_hx(cfg.influence_hero) == null)
 		{
 			//弟子未解锁
 			MessageVC.Show("弟子未解锁");
@@ -148,7 +148,7 @@ public class WifeSkillVC : M4uContextMonoBehaviour {
 	{
 		WifeHandler handler = new WifeHandler(WifeHandler.Module.up, delegate (bool success, object retObj) {
 		}, wifeId, string.Empty, skillId);
-		handler.Send();
+		handler.func_Send_hx();
 	}
 
 }

@@ -162,7 +162,7 @@ public class WifeVM : M4uContext
 		if (cfg.luck_tp == Config_WifeTable.UnlockMethod.GuanzhiLevel)
 		{
 			// The first unlock value is parsed as an int player-level id.
-			Config_PlayerLevelEntry levelEntry = ConfigManager.Inst.FindPlayerLevel(System.Convert.ToInt32(cfg.unlockArray[0]));
+			class_Config_PlayerLevelEntry_hx levelEntry = ConfigManager.Inst.FindPlayerLevel(System.Convert.ToInt32(cfg.unlockArray[0]));
 			desc = string.Format("官职达到{0}解锁", levelEntry.level_name);
 		}
 		else if (cfg.luck_tp == Config_WifeTable.UnlockMethod.Travel)

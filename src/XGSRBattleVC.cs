@@ -20,7 +20,7 @@ public class XGSRBattleVC : M4uContextMonoBehaviour
     public XGSRBattle_ReportVC report;
     public AudioClip welcomeAudio;
 
-    private Config_XGSR_Main.Entry cfg;
+    private class_Config_XGSR_Main_hx.class_Entry_hx cfg;
     private AudioSource audioSource;
 
     //排名
@@ -107,7 +107,7 @@ public class XGSRBattleVC : M4uContextMonoBehaviour
                 DoAttack(arg2 as XGSRHandler.RetBody_Attack);
             }
         });
-        handler.Send();
+        handler.func_Send_hx();
     }
 
     /// <summary>
@@ -228,7 +228,7 @@ public class XGSRBattleVC : M4uContextMonoBehaviour
     /// </summary>
     void AnimEnd()
     {
-        RecordManager.Inst.UpdateRecord();
+        RecordManager.Inst.func_UpdateRecord_hx();
         RefreshHP();
         RefreshWeapon();
         CommonFunctions.Show(attackButton);

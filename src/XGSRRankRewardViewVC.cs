@@ -15,7 +15,7 @@ public class XGSRRankRewardViewVC : M4uContextMonoBehaviour
     public XGSRRankDetailVC rankDetail;
     public RewardRiser rewardRiser;
 
-    private Config_XGSR_Main.Entry cfg;
+    private class_Config_XGSR_Main_hx.class_Entry_hx cfg;
     public enum EType
     {
         Person,
@@ -117,7 +117,7 @@ public class XGSRRankRewardViewVC : M4uContextMonoBehaviour
         string key = type == EType.Person ? cfg.personal_rank_reward : cfg.union_rank_reward;
         // An unknown reward key leaves the list as it was, without clearing it.
         if (!ConfigManager.Inst.config_xgsr_rank_reward.typeDict.ContainsKey(key)) return;
-        Dictionary<int, List<Config_RankList.Entry>> data =
+        Dictionary<int, List<class_Config_RankList_hx.Entry>> data =
             ConfigManager.Inst.config_xgsr_rank_reward.typeDict[key];
         alloter.ResetAllItems();
 
@@ -146,7 +146,7 @@ public class XGSRRankRewardViewVC : M4uContextMonoBehaviour
                 ShowRanking();
             }
         });
-        handler.Send();
+        handler.func_Send_hx();
     }
 
     /// <summary>
@@ -224,6 +224,6 @@ public class XGSRRankRewardViewVC : M4uContextMonoBehaviour
                     MessageVC.Show("领取成功");
                 }
             });
-        handler.Send();
+        handler.func_Send_hx();
     }
 }

@@ -10,7 +10,7 @@ using XLua;
 [Hotfix(HotfixFlag.Stateless)]
 public class XGSRWeapon_ShopItemVC : ItemVC
 {
-    private Config_XGSR_Weapons.Entry cfg;
+    private class_Config_XGSR_Weapons_hx.class_Entry_hx cfg;
     public RewardRiser rewardRiser;
 
     private M4uProperty<int> price = new M4uProperty<int>();
@@ -140,7 +140,7 @@ public class XGSRWeapon_ShopItemVC : ItemVC
                 XGSRHelper.instance.currentXgsrUIRoot.battle.RefreshWeapon();
             }
         });
-        handler.Send();
+        handler.func_Send_hx();
     }
 
     public void OnClick_Jump()

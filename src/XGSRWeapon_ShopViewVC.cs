@@ -19,7 +19,7 @@ public class XGSRWeapon_ShopViewVC : MonoBehaviour
     /// </summary>
     public void Refresh()
     {
-        Config_XGSR_Main.Entry cfg =
+        class_Config_XGSR_Main_hx.class_Entry_hx cfg =
             ConfigManager.Inst.config_xgsr_main.Find(RecordManager.Inst.currentXGSREvent.event_template_id);
         alloter.ResetAllItems();
         foreach (var weaponCfg in cfg.weaponCfgs)

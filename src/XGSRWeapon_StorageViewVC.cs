@@ -17,7 +17,7 @@ public class XGSRWeapon_StorageViewVC : MonoBehaviour
     public void Refresh()
     {
         int[] weapons = RecordManager.Inst.currentXGSRPersonalData.weapon_bag;
-        Config_XGSR_Main.Entry cfg =
+        class_Config_XGSR_Main_hx.class_Entry_hx cfg =
             ConfigManager.Inst.config_xgsr_main.Find(RecordManager.Inst.currentXGSREvent.event_template_id);
         alloter.ResetAllItems();
         // weapon_bag and cfg.weaponIds share indices; the bag must not be longer than the id list.

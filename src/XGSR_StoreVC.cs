@@ -11,7 +11,7 @@ public class XGSRStore_ItemVC : ItemVC
 {
     public RewardRiser rewardRiser;
 
-    private Config_XGSR_TokenExchange.Entry cfg;
+    private class_Config_XGSR_TokenExchange_hx.class_Entry_hx cfg;
 
     private M4uProperty<int> cost = new M4uProperty<int>();
     public int Cost
@@ -34,7 +34,7 @@ public class XGSRStore_ItemVC : ItemVC
     /// <summary>
     /// A null config leaves the entry unchanged.
     /// </summary>
-    public void SetData(Config_XGSR_TokenExchange.Entry _cfg)
+    public void SetData(class_Config_XGSR_TokenExchange_hx.class_Entry_hx _cfg)
     {
         cfg = _cfg;
         if (cfg != null)
@@ -98,7 +98,7 @@ public class XGSRStore_ItemVC : ItemVC
                 rewardRiser.Rise();
             }
         });
-        handler.Send();
+        handler.func_Send_hx();
     }
 }
 
@@ -143,13 +143,13 @@ public class XGSRStoreVC : M4uContextMonoBehaviour
             return;
         alloter.ResetAllItems();
         // The list is cleared before the config check, so a missing template shows an empty store.
-        Config_XGSR_Main.Entry cfg = RecordManager.Inst.currentXGSREvent.GetEventTemplateConfig();
+        class_Config_XGSR_Main_hx.class_Entry_hx cfg = RecordManager.Inst.currentXGSREvent.GetEventTemplateConfig();
         if (cfg == null)
         {
             return;
         }
 
-        List<Config_XGSR_TokenExchange.Entry> items =
+        List<class_Config_XGSR_TokenExchange_hx.class_Entry_hx> items =
             ConfigManager.Inst.config_xgsr_token_exchange.FindByGroup(cfg.token_exchange_group);
         for (int i = 0; i < items.Count; i++)
         {

@@ -12,7 +12,7 @@ using XLua;
 /// the time the reply arrives, not when the request was built.
 /// </summary>
 [Hotfix(HotfixFlag.Stateless)]
-public class YamenHandler : class_HttpRequestHandler_hx
+public class YamenHandler : HttpRequestHandler
 {
     /// <summary>
     /// success is false only when the status code is not 1000; retBody is then null. On success it

@@ -83,7 +83,7 @@ public class YamenStreakRewardVC : M4uContextMonoBehaviour
     {
         List<string> list = new List<string>();
         // Decoys leave out the real reward, so it appears only on the picked card.
-        foreach (class_Config_YamenRewardTable_hx.class_Entry_hx o in ConfigManager.Inst.config_YamenRewardTable.array)
+        foreach (class_Config_YamenRewardTable_hx.Entry o in ConfigManager.Inst.config_YamenRewardTable.array)
         {
             if (o.id != rewardId)
             {

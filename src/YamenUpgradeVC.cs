@@ -164,8 +164,8 @@ public class YamenUpgradeVC : M4uContextMonoBehaviour
     /// </summary>
     int SortStoreList(string a, string b)
     {
-        class_Config_YamenBoostTable_hx.class_Entry_hx aa = ConfigManager.Inst.config_YamenBoostTable.Find(a);
-        class_Config_YamenBoostTable_hx.class_Entry_hx bb = ConfigManager.Inst.config_YamenBoostTable.Find(b);
+        class_Config_YamenBoostTable_hx.Entry aa = ConfigManager.Inst.config_YamenBoostTable.Find(a);
+        class_Config_YamenBoostTable_hx.Entry bb = ConfigManager.Inst.config_YamenBoostTable.Find(b);
         if (aa.level > bb.level)
             return 1;
 

@@ -7,13 +7,13 @@ using DG.Tweening;
 /// </summary>
 [System.Serializable]
 [XLua.Hotfix]
-public class class_Config_MallList_hx
+public class Config_MallList_hx
 {
-    public class_Entry_hx[] array;
+    public Entry[] array;
 
     [System.Serializable]
     [XLua.Hotfix]
-    public class class_Entry_hx
+    public class Entry
     {
         public string ra;
         public string mall_id;
@@ -52,10 +52,10 @@ public class class_Config_MallList_hx
     /// <param name="_ra">活动类型</param>
     /// <param name="_type">配置类型</param>
     /// <returns></returns>
-    public List<class_Entry_hx> FindByRA(string _ra, int _type)
+    public List<Entry> FindByRA(string _ra, int _type)
     {
         // Both the activity key and the type must match; an empty list means nothing is on sale.
-        List<class_Entry_hx> _list = new List<class_Entry_hx>();
+        List<Entry> _list = new List<Entry>();
         for (int i = 0; i < array.Length; i++)
         {
             if (array[i].ra == _ra && array[i].all_type == _type)

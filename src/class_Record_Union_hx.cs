@@ -9,7 +9,7 @@ using XLua;
 /// </summary>
 [Serializable]
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
-public class class_Record_Union_hx
+public class Record_Union_hx
 {
     /// <summary>
     /// 0 means the player is in no legion.

@@ -26,7 +26,7 @@ public class iOSCheckPayHandler : HttpRequestHandler
     {
         del.Invoke(false, 0);
     }
-    public override void Handle(int statusCode, string jsonStr)
+    public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         del.Invoke(true, statusCode);
     }

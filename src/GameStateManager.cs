@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's state machine: one GameState per mode, one of them current.
+/// </summary>
+[XLua.Hotfix(XLua.HotfixFlag.Stateless)]
+public class GameStateManager : MonoBehaviour
+{
+    private static GameStateManager _sInst = null;
+    public static GameStateManager Inst
+    {
+        get
+        {
+            if (_sInst == null)
+            {
+                _sInst = FindObjectOfType(typeof(GameStateManager)) as GameStateManager;
+            }
+            if (_sInst == null)
+            {
+                _sInst = new GameObject("GameStateManager").AddComponent<GameStateManager>();
+            }
+            return _sInst;
+        }
+    }
+
+    Dictionary<GameStateEnum, GameState> states;
+    GameState current;
+
+    public GameStateEnum curGameStateType
+    {
+        get { return current == null ? GameStateEnum.None : current.type; }
+    }
+
+    void Awake()
+    {
+        var objs = CommonObjects.Inst;
+        states = new Dictionary<GameStateEnum, GameState>();
+        Add(GameStateEnum.Login, objs.loginVC).onEnter = () => objs.loginVC.Component.assetbundle.StartLoadABs();
+    }
+
+    GameState Add(GameStateEnum type, ObjectLoaderBase screen)
+    {
+        var state = new GameState(type, screen);
+        states[type] = state;
+        return state;
+    }
+
+    /// <summary>The state of that mode, or null when the game has none.</summary>
+    public GameState func_FindState_hx(GameStateEnum type)
+    {
+        GameState state;
+        states.TryGetValue(type, out state);
+        return state;
+    }
+
+    /// <summary>Leaves the current state and enters the given one; entering the current one again does nothing.</summary>
+    public void ToState(GameStateEnum type)
+    {
+        var next = func_FindState_hx(type);
+        if (next == null)
+        {
+            Debug.LogWarningFormat("No game state {0}", type);
+            return;
+        }
+        if (next == current)
+        {
+            return;
+        }
+        if (current != null)
+        {
+            current.Exit();
+        }
+        current = next;
+        Debug.LogFormat("Game state {0}", type);
+        next.Enter();
+    }
+}
