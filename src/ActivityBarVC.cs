@@ -78,7 +78,7 @@ public class ActivityBarVC : M4u.M4uContextMonoBehaviour
         ShowExchange2 = false;
         foreach (var kvp in RecordManager.Inst.activityRunLog.list)
         {
-            if (kvp.Value.statusEnum == class_Record_ActivityDetail_hx.StatusEnum.Running)
+            if (kvp.Value.statusEnum == ActivityStatus.Running)
                 enableTask = true;
 
             // 是否开启兑换

@@ -93,7 +93,7 @@ public class ActivityDetailVC : M4uContextMonoBehaviour
         // For the last activity that has already left init, the current round is counted as the
         // previous one, clamped at 0; for example loop 1 becomes 0 and the first-round table is
         // used.
-        if (cfg.isLastActivity && rec.statusEnum != ActivityStatusEnum.init)
+        if (cfg.isLastActivity && rec.statusEnum != ActivityStatus.init)
         {
             loopTime = Mathf.Max(0, loopTime - 1);
         }
@@ -139,7 +139,7 @@ public class ActivityDetailVC : M4uContextMonoBehaviour
             if (success)
             {
                 rankInfo = (RankHandler.RetBody_Get)ret;
-                if (Status == (int)ActivityStatusEnum.init)
+                if (Status == (int)ActivityStatus.init)
                 {
                     RewardStatus = ActivityRankRewardStatus.TooEarly;
                 }

@@ -36,6 +36,25 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<MessageVC> message;
     public ObjectLoader<AlertVC> alert;
     public ObjectLoader<ConfirmWindowVC> confirm;
+    public ObjectLoader<CreatePlayerVC> createPlayer;
+    public ObjectLoader<NotifyVC> notify;
+    public ObjectLoader<HomeVC> homeUI;
+    public ObjectLoader<CityVC> cityUI;
+    public ObjectLoader<StoryVC> story;
+    public ObjectLoader<MainMissionWindowVC> mainMissionWindow;
+    public ObjectLoader<ItemDetailVC> itemDetail;
+    public ObjectLoader<UnlockNewHeroVC> unlockNewHero;
+    public ObjectLoader<UseItemSingleVC> useItemSingle;
+    public ObjectLoader<UseItemMultipleVC> useItemMultiple;
+    public ObjectLoader<SettingVC> setting;
+    public ObjectLoader<NameWindowVC> nameWindow;
+    public ObjectLoader<RuleVC> rule;
+    public ObjectLoader<MiracleNoticeVC> miracleNotice;
+    public ObjectLoader<MailMainVC> mailbox;
+    public ObjectLoader<RectTransform> chat;
+    public ObjectLoader<PlotVC> plot;
+    public ObjectLoader<ManageVC> manageVC;
+    public ObjectLoader<YamenVC> yamen;
 
     void Awake()
     {
@@ -49,5 +68,24 @@ public class CommonObjects : MonoBehaviour
         message = new ObjectLoader<MessageVC>(uiRoot, "UI/MessageVC");
         alert = new ObjectLoader<AlertVC>(uiRoot, "UI/AlertVC");
         confirm = new ObjectLoader<ConfirmWindowVC>(uiRoot, "UI/ConfirmWindowVC");
+        createPlayer = new ObjectLoader<CreatePlayerVC>(uiRoot, "UI/CreatePlayerVC");
+        notify = new ObjectLoader<NotifyVC>(uiRoot, "UI/NotifyVC");
+        homeUI = new ObjectLoader<HomeVC>(uiRoot, "UI/HomeVC");
+        cityUI = new ObjectLoader<CityVC>(uiRoot, "UI/CityVC");
+        story = new ObjectLoader<StoryVC>(uiRoot, "UI/StoryVC");
+        mainMissionWindow = new ObjectLoader<MainMissionWindowVC>(uiRoot, "UI/MainMissionWindowVC");
+        itemDetail = new ObjectLoader<ItemDetailVC>(uiRoot, "UI/ItemDetailVC");
+        unlockNewHero = new ObjectLoader<UnlockNewHeroVC>(uiRoot, "UI/UnlockNewHeroVC");
+        useItemSingle = new ObjectLoader<UseItemSingleVC>(uiRoot, "UI/UseItemSingleVC");
+        useItemMultiple = new ObjectLoader<UseItemMultipleVC>(uiRoot, "UI/UseItemMultipleVC");
+        setting = new ObjectLoader<SettingVC>(uiRoot, "UI/SettingVC");
+        nameWindow = new ObjectLoader<NameWindowVC>(uiRoot, "UI/NameWindowVC");
+        rule = new ObjectLoader<RuleVC>(uiRoot, "UI/RuleVC");
+        miracleNotice = new ObjectLoader<MiracleNoticeVC>(uiRoot, "UI/MiracleNoticeVC");
+        mailbox = new ObjectLoader<MailMainVC>(uiRoot, "UI/MailMainVC");
+        chat = new ObjectLoader<RectTransform>(uiRoot, "UI/ChatWindow");
+        plot = new ObjectLoader<PlotVC>(uiRoot, "UI/PlotVC");
+        manageVC = new ObjectLoader<ManageVC>(uiRoot, "UI/ManageVC");
+        yamen = new ObjectLoader<YamenVC>(uiRoot, "UI/YamenVC");
     }
 }

@@ -174,7 +174,7 @@ public class NetConfigManager : MonoBehaviour {
     {
         get
         {
-            return string.Format("{0}:{1}", "203.0.113.10", pay_port);
+            return string.Format("{0}:{1}", server_address, pay_port);
         }
     }
     public string chat_server

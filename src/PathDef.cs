@@ -9,6 +9,10 @@ public static class PathDef
     public const string bgmPath = "bgm";
     public const string bookImagePath = "book/image";
     public const string chapterBGPath = "chapter/bg";
+    public const string chapterBossPath = "chapter/boss";
+    public const string playerClothPath = "player/cloth";
+    public const string roleIconPath = "role/icon";
+    public const string roleDrawPath = "role/draw";
     public const string childAdultTexturePath_Female = "child/adult/texture/female";
     public const string childAdultTexturePath_Male = "child/adult/texture/male";
     public const string childMinorTexturePath_Female = "child/minor/texture/female";

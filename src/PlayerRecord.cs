@@ -39,7 +39,7 @@ public class Record_WorldBoss
     /// <summary>
     /// Stores this instance by reference, so later edits to it show through the boss component.
     /// </summary>
-    public void Set()
+    public void func_Set_hx()
     {
         CommonObjects.Inst.plot.Component.gourdin.bossRec = this;
     }
@@ -525,7 +525,7 @@ public class class_Record_CollegeSeat_hx
 {
 	public enum CollegeSeatStatus
 	{
-		Empty,
+		Vacant,
 		InProgress,
 		Completed,
 	}

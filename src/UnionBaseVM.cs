@@ -120,7 +120,7 @@ public class UnionBaseVM : M4uContextMonoBehaviour
         // Scans every member; if several have the Host group, the last one wins.
         foreach (var info in rec.palyerInfo)
         {
-            if (info.group == (int)UnionGroup.Host)
+            if (info.group == (int)UnionGroup.admin)
             {
                 Owner = info.recordName;
             }

@@ -208,15 +208,20 @@ namespace UnityEngine
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 
-        /// <summary>A child by name, or a path of names separated by '/', active or not.</summary>
+        /// <summary>
+        /// A child by name, or a path of names separated by '/', active or not. A placeholder asked for
+        /// a child it lacks adds a blank one, as it adds a component it is asked for.
+        /// </summary>
         public Transform Find(string path)
         {
             Transform cur = this;
             foreach (var part in path.Split('/'))
             {
                 if (part.Length == 0) continue;
-                cur = cur.children.FirstOrDefault(c => c.name == part);
-                if (cur == null) return null;
+                var next = cur.children.FirstOrDefault(c => c.name == part);
+                if (next == null && cur.gameObject.placeholder) next = Resources.Placeholder(part, null, 0, cur).transform;
+                if (next == null) return null;
+                cur = next;
             }
             return cur;
         }
@@ -257,6 +262,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition;
+        public Vector3 anchoredPosition3D { get { return new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z); } set { anchoredPosition = value; localPosition.z = value.z; } }
         public Vector2 sizeDelta;
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMin, anchorMax;

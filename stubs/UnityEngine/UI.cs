@@ -101,6 +101,7 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
+        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     public class Selectable : UIBehaviour

@@ -1,0 +1,13 @@
+#!/bin/bash
+# The start: runs the game server stand-in (stubs/server) on the port of
+# Assets/Resources/config/server_config.txt, then the game, which reads its commands from stdin.
+set -e
+cd "$(dirname "$0")"
+port=$(sed -n 's/^login_port *= *\([0-9]*\).*/\1/p' Assets/Resources/config/server_config.txt)
+dotnet build -nologo -v q stubs/server/Server.csproj >&2
+dotnet build -nologo -v q example/Example.csproj >&2
+dotnet stubs/server/bin/Debug/net10.0/GameServerStandIn.dll "$port" stubs/server/replies &
+server=$!
+trap 'kill $server 2>/dev/null' EXIT
+sleep 1
+dotnet example/bin/Debug/net10.0/GameStart.dll

@@ -1,0 +1,8 @@
+/// <summary>
+/// A hero's two skills.
+/// </summary>
+public enum HeroSkillType
+{
+    debate,
+    learn,
+}

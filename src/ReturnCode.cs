@@ -1,0 +1,7 @@
+/// <summary>
+/// Reply status codes.
+/// </summary>
+public enum ReturnCode
+{
+    EnumSuccess = 1000,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Which server a request goes to.
+/// </summary>
+public enum ServerType
+{
+    LoginServer,
+    LogicServer,
+    PayServer,
+    ChatServer,
+}
