@@ -197,9 +197,9 @@ public class ActivityBarVC : M4u.M4uContextMonoBehaviour
 
     public void OnClick_FirstPay()
     {
-        // Common pay style opens the Fuli state on page index 6; any other style goes to the first
+        // The first-pay style opens the Fuli state on page index 6; any other style goes to the first
         // VIP page instead.
-        if (CommonObjects.Inst.homeUI.Component.PayStyle == PayStyleEnum.Common)
+        if (CommonObjects.Inst.homeUI.Component.PayStyle == HomeVC.PayStyleEnum.FirstPay)
         {
             GameStateManager.Inst.ToState(GameStateEnum.Fuli);
             // Set after ToState, so the Fuli view must read initIdx after this call returns.

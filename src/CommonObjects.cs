@@ -55,6 +55,11 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<PlotVC> plot;
     public ObjectLoader<ManageVC> manageVC;
     public ObjectLoader<YamenVC> yamen;
+    public ObjectLoader<BattleHeroListVC> battleHerolist;
+    public ObjectLoader<FuliVC> fuli;
+    public ObjectLoader<HeroVC> heroes;
+    public ObjectLoader<UnionRootVC> union;
+    public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
 
     void Awake()
     {
@@ -87,5 +92,10 @@ public class CommonObjects : MonoBehaviour
         plot = new ObjectLoader<PlotVC>(uiRoot, "UI/PlotVC");
         manageVC = new ObjectLoader<ManageVC>(uiRoot, "UI/ManageVC");
         yamen = new ObjectLoader<YamenVC>(uiRoot, "UI/YamenVC");
+        battleHerolist = new ObjectLoader<BattleHeroListVC>(uiRoot, "UI/BattleHeroListVC");
+        fuli = new ObjectLoader<FuliVC>(uiRoot, "UI/FuliVC");
+        heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
+        union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
+        otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
     }
 }

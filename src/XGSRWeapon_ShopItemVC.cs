@@ -170,7 +170,7 @@ public class XGSRWeapon_ShopItemVC : ItemVC
     {
         if (targetState != GameStateEnum.GSInvalid)
         {
-            GameState gs = GameStateManager.Inst.FindState(targetState);
+            GameState gs = GameStateManager.Inst.func_FindState_hx(targetState);
             bool hackStart = !(LocalSaveManager.Inst.GetInt(LocalSaveManager.UNLOCK_ALL_MODULES_KEY, 0) == 0);
             if (!hackStart && !gs.IsUnlocked())
             {
