@@ -4,8 +4,8 @@
 set -e
 cd "$(dirname "$0")"
 port=$(sed -n 's/^login_port *= *\([0-9]*\).*/\1/p' Assets/Resources/config/server_config.txt)
-dotnet build -nologo -v q stubs/server/Server.csproj >&2
-dotnet build -nologo -v q example/Example.csproj >&2
+dotnet build -nologo -v q -clp:NoSummary\;ErrorsOnly stubs/server/Server.csproj >&2
+dotnet build -nologo -v q -clp:NoSummary\;ErrorsOnly example/Example.csproj >&2
 dotnet stubs/server/bin/Debug/net10.0/GameServerStandIn.dll "$port" stubs/server/replies &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT

@@ -26,6 +26,7 @@ public class GameStateManager : MonoBehaviour
 
     Dictionary<GameStateEnum, GameState> states;
     GameState current;
+    GameState next;
 
     public GameStateEnum curGameStateType
     {
@@ -37,6 +38,9 @@ public class GameStateManager : MonoBehaviour
         var objs = CommonObjects.Inst;
         states = new Dictionary<GameStateEnum, GameState>();
         Add(GameStateEnum.Login, objs.loginVC).onEnter = () => objs.loginVC.Component.assetbundle.StartLoadABs();
+        Add(GameStateEnum.CreatePlayer, objs.createPlayer);
+        Add(GameStateEnum.Home, objs.homeUI).request = done => new HomeInfoHandler(done);
+        Add(GameStateEnum.City, objs.cityUI);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)
@@ -54,16 +58,31 @@ public class GameStateManager : MonoBehaviour
         return state;
     }
 
-    /// <summary>Leaves the current state and enters the given one; entering the current one again does nothing.</summary>
+    /// <summary>
+    /// Asks for the given state: the switch happens on this object's next Update, so what the caller
+    /// sets after asking is in place when the new screen opens. Asking for the current state does
+    /// nothing.
+    /// </summary>
     public void ToState(GameStateEnum type)
     {
-        var next = func_FindState_hx(type);
-        if (next == null)
+        var state = func_FindState_hx(type);
+        if (state == null)
         {
             Debug.LogWarningFormat("No game state {0}", type);
             return;
         }
-        if (next == current)
+        next = state;
+    }
+
+    void Update()
+    {
+        if (next == null)
+        {
+            return;
+        }
+        var state = next;
+        next = null;
+        if (state == current)
         {
             return;
         }
@@ -71,8 +90,8 @@ public class GameStateManager : MonoBehaviour
         {
             current.Exit();
         }
-        current = next;
-        Debug.LogFormat("Game state {0}", type);
-        next.Enter();
+        current = state;
+        Debug.LogFormat("Game state {0}", state.type);
+        state.Enter();
     }
 }

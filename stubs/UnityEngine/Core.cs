@@ -189,8 +189,43 @@ namespace UnityEngine
             }
         }
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new UnityFields() };
-        public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, settings); }
-        public static object FromJson(string json, Type type) { return JsonConvert.DeserializeObject(json, type, settings); }
+        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+        public static object FromJson(string json, Type type) { return NoNulls(JsonConvert.DeserializeObject(json, type, settings), 0); }
+
+        static bool Serializable(Type t)
+        {
+            return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t)
+                && (t.IsValueType || t.GetConstructor(Type.EmptyTypes) != null);
+        }
+
+        /// <summary>As Unity's serializer leaves no serialized string, list, array or serializable object null.</summary>
+        static object NoNulls(object obj, int depth)
+        {
+            if (obj == null || depth > 7) return obj;
+            if (obj is System.Collections.IList list)
+            {
+                foreach (var item in list) NoNulls(item, depth + 1);
+                return obj;
+            }
+            var type = obj.GetType();
+            if (!Serializable(type)) return obj;
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Engine.IsSerialized))
+            {
+                var ft = f.FieldType;
+                var v = f.GetValue(obj);
+                if (v == null)
+                {
+                    if (ft == typeof(string)) v = string.Empty;
+                    else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+                    else if (Serializable(ft) && depth < 7) v = Activator.CreateInstance(ft);
+                    else continue;
+                    f.SetValue(obj, v);
+                }
+                if (!ft.IsPrimitive && ft != typeof(string)) NoNulls(v, depth + 1);
+            }
+            return obj;
+        }
         public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, settings); }
         public static string ToJson(object obj, bool prettyPrint) { return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings); }
         public static void FromJsonOverwrite(string json, object target) { JsonConvert.PopulateObject(json, target, settings); }

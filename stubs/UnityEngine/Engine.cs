@@ -218,7 +218,7 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) return false;
             if (f.FieldType.IsSubclassOf(typeof(Delegate))) return false;
             return f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
         }

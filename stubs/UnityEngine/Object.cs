@@ -96,14 +96,19 @@ namespace UnityEngine
             Engine.HierarchyChanged(this, before);
         }
 
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) { return AddComponent(type, -1); }
+
+        /// <summary>Adds a component; a placeholder's serialized fields are filled first (fillDepth >= 0).</summary>
+        internal Component AddComponent(Type type, int fillDepth)
         {
             var c = (Component)Activator.CreateInstance(type);
             c.Attach(this);
             components.Add(c);
+            if (fillDepth >= 0) Resources.Fill(c, fillDepth);
             if (activeInHierarchy && c is MonoBehaviour mb) Engine.Activate(mb);
             return c;
         }
+        internal const int askedDepth = 2;
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         internal static bool CanAdd(Type t)
@@ -113,7 +118,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var c = components.FirstOrDefault(x => type.IsInstanceOfType(x));
-            if (c == null && placeholder && CanAdd(type)) c = AddComponent(type);
+            if (c == null && placeholder && CanAdd(type)) c = AddComponent(type, askedDepth);
             return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -241,7 +246,7 @@ namespace UnityEngine
                 var c = t.gameObject.components.FirstOrDefault(type.IsInstanceOfType);
                 if (c != null) return c;
             }
-            return gameObject.placeholder && GameObject.CanAdd(type) ? gameObject.AddComponent(type) : null;
+            return gameObject.placeholder && GameObject.CanAdd(type) ? gameObject.AddComponent(type, GameObject.askedDepth) : null;
         }
         public new T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

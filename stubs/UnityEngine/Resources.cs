@@ -106,12 +106,12 @@ namespace UnityEngine
             go.placeholder = true;
             if (parent != null) go.transform.SetParent(parent);
             if (componentType == null) return go;
-            var c = typeof(Transform).IsAssignableFrom(componentType) ? go.transform : go.AddComponent(componentType);
-            Fill(c, depth);
+            if (typeof(Transform).IsAssignableFrom(componentType)) Fill(go.transform, depth);
+            else go.AddComponent(componentType, depth);
             return go;
         }
 
-        static void Fill(Component c, int depth)
+        internal static void Fill(Component c, int depth)
         {
             foreach (var f in Engine.SerializedFields(c.GetType()))
             {

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using MoonSharp.Interpreter;
 
 namespace XLua
@@ -43,6 +44,15 @@ namespace XLua
 
     public class LuaEnv : IDisposable
     {
+        static LuaEnv()
+        {
+            // MoonSharp takes the stand-in's UnityEngine types for Unity and would look for Unity's
+            // asset loader: mark its platform detection done (plain .NET) before it runs.
+            var detector = typeof(Script).Assembly.GetType("MoonSharp.Interpreter.Platforms.PlatformAutoDetector");
+            var done = detector == null ? null : detector.GetField("m_AutoDetectionsDone", BindingFlags.NonPublic | BindingFlags.Static);
+            if (done != null) done.SetValue(null, true);
+        }
+
         readonly Script script = new Script(CoreModules.Preset_SoftSandbox);
         public LuaTable Global { get; private set; }
         public LuaEnv() { Global = new LuaTable(script.Globals); }
