@@ -75,11 +75,16 @@ namespace UnityEngine
                 return dir;
             }
         }
-        /// <summary>The project's Assets folder: found upwards from the working folder or the program's.</summary>
+        /// <summary>
+        /// The project's Assets folder: the environment variable GAME_ASSETS_DIR, else found upwards from
+        /// the working folder or the program's.
+        /// </summary>
         public static string dataPath
         {
             get
             {
+                string dir = Environment.GetEnvironmentVariable("GAME_ASSETS_DIR");
+                if (!string.IsNullOrEmpty(dir)) return dir;
                 foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
                     for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
                         if (Directory.Exists(Path.Combine(d.FullName, "Assets"))) return Path.Combine(d.FullName, "Assets");
