@@ -32,6 +32,7 @@ public class CommonObjects : MonoBehaviour
     public AudioSource mainAudioSource;
 
     public ObjectLoader<LoginVC> loginVC;
+    public ObjectLoader<LoginViewController> loginViewController;
     public ObjectLoader<RectTransform> loadingUI;
     public ObjectLoader<MessageVC> message;
     public ObjectLoader<AlertVC> alert;
@@ -69,6 +70,7 @@ public class CommonObjects : MonoBehaviour
         mainAudioSource = gameObject.AddComponent<AudioSource>();
 
         loginVC = new ObjectLoader<LoginVC>(uiRoot, "UI/LoginVC");
+        loginViewController = new ObjectLoader<LoginViewController>(uiRoot, "UI/LoginViewController");
         loadingUI = new ObjectLoader<RectTransform>(uiRoot, "UI/LoadingUI");
         message = new ObjectLoader<MessageVC>(uiRoot, "UI/MessageVC");
         alert = new ObjectLoader<AlertVC>(uiRoot, "UI/AlertVC");

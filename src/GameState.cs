@@ -16,8 +16,9 @@ public class GameState
     /// <summary>The unlock rule; null means always unlocked.</summary>
     public System.Func<bool> unlockRule;
     public string unlockTip = string.Empty;
-    /// <summary>Extra work on entering, after the screen is shown.</summary>
+    /// <summary>Extra work on entering, after the screen is shown, and on leaving.</summary>
     public System.Action onEnter;
+    public System.Action onExit;
     public System.Action<bool> onRequestDone;
 
     public GameState(GameStateEnum _type, ObjectLoaderBase _screen)
@@ -73,6 +74,10 @@ public class GameState
         if (screen != null && screen.instance != null)
         {
             screen.instance.SetActive(false);
+        }
+        if (onExit != null)
+        {
+            onExit();
         }
     }
 }

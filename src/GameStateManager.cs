@@ -37,7 +37,18 @@ public class GameStateManager : MonoBehaviour
     {
         var objs = CommonObjects.Inst;
         states = new Dictionary<GameStateEnum, GameState>();
-        Add(GameStateEnum.Login, objs.loginVC).onEnter = () => objs.loginVC.Component.assetbundle.StartLoadABs();
+        // The login screen loads the asset bundles on each entry; in debug mode the developer login
+        // screen opens over it.
+        var login = Add(GameStateEnum.Login, objs.loginVC);
+        login.onEnter = () =>
+        {
+            objs.loginVC.Component.assetbundle.StartLoadABs();
+            if (NetConfigManager.Inst.debugMode)
+            {
+                objs.loginViewController.Inst.SetActive(true);
+            }
+        };
+        login.onExit = objs.loginViewController.HideInst;
         Add(GameStateEnum.CreatePlayer, objs.createPlayer);
         Add(GameStateEnum.Home, objs.homeUI).request = done => new HomeInfoHandler(done);
         Add(GameStateEnum.City, objs.cityUI);

@@ -188,8 +188,8 @@ public class LoginViewController : M4uContextMonoBehaviour
 	void OnClick_ChooseServer()
 	{
 		NetConfigManager.Inst.logicServerInfo = NetConfigManager.Inst.serverList[serverDropdown.value];
-		NetConfigManager.Inst.currentServerIdx = serverDropdown.value;
-		LoginServerHandler loginServerHandler = new LoginServerHandler(NetConfigManager.Inst.ac, NetConfigManager.Inst.pw, serverDropdown.value, OnRequestFinished_ChooseServer);
+		NetConfigManager.Inst.currentServerIdx = NetConfigManager.Inst.serverList[serverDropdown.value].id;
+		LoginServerHandler loginServerHandler = new LoginServerHandler(NetConfigManager.Inst.ac, NetConfigManager.Inst.pw, NetConfigManager.Inst.currentServerIdx, OnRequestFinished_ChooseServer);
         loginServerHandler.func_Send_hx();
 	}
 

@@ -14,8 +14,11 @@ public static class TestGame
     static GameServer server;
     public static int Port { get; private set; }
 
-    /// <summary>A fresh game: no objects, no saved settings, the settings pointed at the server stand-in.</summary>
-    public static void Boot()
+    /// <summary>
+    /// A fresh game: no objects, no saved settings, the settings pointed at the server stand-in. Replies
+    /// given as (file, JSON) pairs take the place of the stand-in's files of those names.
+    /// </summary>
+    public static void Boot(params (string file, string json)[] replies)
     {
         if (server == null)
         {
@@ -23,12 +26,21 @@ public static class TestGame
             server = new GameServer(Port, GameServer.DefaultRepliesDir());
             server.Start();
         }
+        int port = Port;
+        if (replies.Length > 0)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (var r in replies) File.WriteAllText(Path.Combine(dir, r.file), r.json);
+            port = GameServer.FreePort();
+            new GameServer(port, dir, GameServer.DefaultRepliesDir()).Start();
+        }
         string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
         PlayerLoop.Reset();
         ObjectLoaderBase.objs.Clear();
         CommonObjects.allObjects.Clear();
-        PointAt(Port);
+        PointAt(port);
         new GameObject("GameManager").AddComponent<GameManager>();
         PlayerLoop.Frame();
     }
@@ -41,6 +53,29 @@ public static class TestGame
     }
 
     public static void Wait(float seconds) { PlayerLoop.Wait(seconds); }
+
+    /// <summary>From the start: the SDK sign-in and its login reply (the server list).</summary>
+    public static void SignIn(params (string file, string json)[] replies)
+    {
+        Boot(replies);
+        Wait(2);
+    }
+
+    /// <summary>From the start: sign in, choose server 1 and enter, through the notices and the loading screen.</summary>
+    public static void EnterGame(params (string file, string json)[] replies)
+    {
+        SignIn(replies);
+        var choose = Get<Login_ChooseServerVC>("chooseServer");
+        choose.SetCurrentServer(1);
+        choose.OnClick_ChooseServer();
+        Wait(3);
+    }
+
+    /// <summary>The text the message toast shows now.</summary>
+    public static string Message()
+    {
+        return CommonObjects.Inst.message.Component.text.text;
+    }
 
     /// <summary>Runs player-loop commands and returns what they printed.</summary>
     public static string Run(params string[] commands)

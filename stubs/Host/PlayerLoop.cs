@@ -153,8 +153,8 @@ namespace Host
         static void Click(string path)
         {
             var go = Find(path);
-            var button = go.GetComponent<Button>();
-            var toggle = go.GetComponent<Toggle>();
+            var button = go.components.OfType<Button>().FirstOrDefault();
+            var toggle = go.components.OfType<Toggle>().FirstOrDefault();
             if (button != null) { if (!button.Press()) Say(path + " is not interactable"); }
             else if (toggle != null) { if (!toggle.Press()) Say(path + " is not interactable"); }
             else throw new HostError("no Button or Toggle on " + path);
@@ -208,7 +208,7 @@ namespace Host
             if (typeof(Object).IsAssignableFrom(type))
             {
                 var go = Find(text);
-                return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+                return type == typeof(GameObject) ? go : (object)go.components.FirstOrDefault(type.IsInstanceOfType);
             }
             if (type.IsEnum) return Enum.Parse(type, text, true);
             var converter = System.ComponentModel.TypeDescriptor.GetConverter(type);

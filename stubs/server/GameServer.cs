@@ -1,7 +1,8 @@
 // Stand-in for the game's server (login, logic, pay and chat servers in one): a console program on
 // 127.0.0.1 that answers http://HOST:PORT/<subAddress>/ the way the game's handlers read a reply: a
 // 4-digit status (1000 = success) followed by JSON. The reply for a request is read from
-// replies/<subAddress>.json, an object keyed by the request's "module" ("" for requests without one).
+// <subAddress>.json in the first of its replies folders that has it (replies/ by default), an object
+// keyed by the request's "module" ("" for requests without one).
 // A reply's "_status" sets its status. A string "$host" in a reply becomes the address the request was
 // sent to, "$now" the server's clock (Unix seconds), and "$a.b" the request's value at that path. It
 // keeps no game rules and decides nothing.
@@ -20,13 +21,13 @@ namespace GameServerStandIn
     public sealed class GameServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
-        readonly string repliesDir;
+        readonly string[] repliesDirs;
         public int Port { get; private set; }
 
-        public GameServer(int port, string repliesDir)
+        public GameServer(int port, params string[] repliesDirs)
         {
             Port = port;
-            this.repliesDir = repliesDir;
+            this.repliesDirs = repliesDirs;
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         }
 
@@ -124,8 +125,8 @@ namespace GameServerStandIn
 
         JToken FindReply(string sub, string module)
         {
-            string file = Path.Combine(repliesDir, sub + ".json");
-            if (!File.Exists(file)) return null;
+            string file = repliesDirs.Select(d => Path.Combine(d, sub + ".json")).FirstOrDefault(File.Exists);
+            if (file == null) return null;
             var replies = JObject.Parse(File.ReadAllText(file));
             return replies[module];
         }
@@ -158,11 +159,11 @@ namespace GameServerStandIn
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 18080;
-            string dir = args.Length > 1 ? args[1] : DefaultRepliesDir();
-            using (var server = new GameServer(port, dir))
+            string[] dirs = args.Length > 1 ? args.Skip(1).ToArray() : new[] { DefaultRepliesDir() };
+            using (var server = new GameServer(port, dirs))
             {
                 server.Start();
-                Console.Out.WriteLine("[server] listening on 127.0.0.1:" + port + ", replies from " + dir);
+                Console.Out.WriteLine("[server] listening on 127.0.0.1:" + port + ", replies from " + string.Join(", ", dirs));
                 Console.Out.Flush();
                 new ManualResetEvent(false).WaitOne();
             }
