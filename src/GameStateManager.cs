@@ -52,6 +52,11 @@ public class GameStateManager : MonoBehaviour
         Add(GameStateEnum.CreatePlayer, objs.createPlayer);
         Add(GameStateEnum.Home, objs.homeUI).request = done => new HomeInfoHandler(done);
         Add(GameStateEnum.City, objs.cityUI);
+        Add(GameStateEnum.Manage, objs.manageVC);
+        // The union opens at the rank where the home screen shows its unlock hint.
+        var union = Add(GameStateEnum.Union, objs.union);
+        union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
+        union.unlockTip = "官职达到6级";
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

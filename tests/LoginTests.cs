@@ -20,16 +20,6 @@ public class LoginTests : IDisposable
 
     public void Dispose() { Debug.logged -= listen; }
 
-    /// <summary>The stand-in's player record with a name and a head: a player who has made a role.</summary>
-    static string NamedRecord()
-    {
-        var replies = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(
-            System.IO.Path.Combine(GameServerStandIn.GameServer.DefaultRepliesDir(), "login_server.json")));
-        replies[""]["record"]["recordName"] = "老玩家";
-        replies[""]["record"]["iconId"] = "head_3";
-        return replies.ToString();
-    }
-
     [Fact]
     public void SdkSignInFillsTheServerListAndOpensTheChooseServerPanel()
     {
@@ -141,7 +131,7 @@ public class LoginTests : IDisposable
         Assert.Contains("维护补偿", RecordManager.Inst.notifyData["n1"].name);
         Assert.Equal(GameStateEnum.CreatePlayer, GameStateManager.Inst.curGameStateType);
 
-        TestGame.EnterGame(("login_server.json", NamedRecord()));
+        TestGame.EnterGame(("login_server.json", TestGame.NamedRecord()));
         Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
         Assert.Equal("老玩家", RecordManager.rec.recordName);
         var notices = TestGame.Get<NotifyVC>("NotifyVC").alloter.GetAvailableItems().Select(i => i.GetComponent<NotifyItemVC>().Title);

@@ -71,6 +71,16 @@ public static class TestGame
         Wait(3);
     }
 
+    /// <summary>The stand-in's player record with a name and a head: a player who has made a role.</summary>
+    public static string NamedRecord()
+    {
+        var replies = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(
+            System.IO.Path.Combine(GameServerStandIn.GameServer.DefaultRepliesDir(), "login_server.json")));
+        replies[""]["record"]["recordName"] = "老玩家";
+        replies[""]["record"]["iconId"] = "head_3";
+        return replies.ToString();
+    }
+
     /// <summary>The text the message toast shows now.</summary>
     public static string Message()
     {

@@ -134,8 +134,13 @@ namespace Host
             return context == null ? string.Empty : " [" + context.GetType().Name + Properties(context) + "]";
         }
 
-        /// <summary>The M4u properties of a context: each field that holds an M4uProperty, with its value.</summary>
-        public static string Properties(object context)
+        /// <summary>
+        /// The M4u properties of a context: each field that holds an M4uProperty, with its value, then
+        /// each plain context it holds in a property (a view-model), with its own properties in braces.
+        /// </summary>
+        public static string Properties(object context) { return Properties(context, true); }
+
+        static string Properties(object context, bool nested)
         {
             var sb = new StringBuilder();
             for (var type = context.GetType(); type != null && type != typeof(object) && type.Assembly != typeof(PlayerLoop).Assembly; type = type.BaseType)
@@ -146,6 +151,14 @@ namespace Host
                     if (prop == null) continue;
                     var v = prop.GetType().GetProperty("Value").GetValue(prop);
                     sb.Append(' ').Append(f.Name).Append('=').Append(v is Object o ? (o ? o.name : "null") : Quote(v));
+                }
+            if (nested)
+                foreach (var p in context.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!typeof(M4uContext).IsAssignableFrom(p.PropertyType) || p.GetIndexParameters().Length > 0) continue;
+                    object vm;
+                    try { vm = p.GetValue(context); } catch (Exception) { continue; }
+                    if (vm != null) sb.Append(' ').Append(p.Name).Append("={").Append(Properties(vm, false).TrimStart()).Append('}');
                 }
             return sb.ToString();
         }

@@ -24,6 +24,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
         internal static void Advance() { time += step; frameCount++; }
+        internal static void Reset() { time = 0; frameCount = 0; timeScale = 1f; }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -203,7 +204,6 @@ namespace UnityEngine
                 && (t.IsValueType || t.GetConstructor(Type.EmptyTypes) != null);
         }
 
-        /// <summary>As Unity's serializer leaves no serialized string, list, array or serializable object null.</summary>
         static object NoNulls(object obj, int depth)
         {
             if (obj == null || depth > 7) return obj;
@@ -212,9 +212,17 @@ namespace UnityEngine
                 foreach (var item in list) NoNulls(item, depth + 1);
                 return obj;
             }
-            var type = obj.GetType();
-            if (!Serializable(type)) return obj;
-            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Engine.IsSerialized))
+            if (Serializable(obj.GetType())) FillNulls(obj, depth);
+            return obj;
+        }
+
+        /// <summary>
+        /// As Unity's serializer leaves no serialized string, list, array or serializable object null:
+        /// done to what it reads and to each component it makes.
+        /// </summary>
+        internal static void FillNulls(object obj, int depth)
+        {
+            foreach (var f in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Engine.IsSerialized))
             {
                 var ft = f.FieldType;
                 var v = f.GetValue(obj);
@@ -229,7 +237,6 @@ namespace UnityEngine
                 }
                 if (!ft.IsPrimitive && ft != typeof(string)) NoNulls(v, depth + 1);
             }
-            return obj;
         }
         public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, settings); }
         public static string ToJson(object obj, bool prettyPrint) { return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings); }

@@ -347,6 +347,7 @@ namespace UnityEngine
             Action a;
             while (mainThread.TryDequeue(out a)) { }
             quitRequested = false;
+            Time.Reset();
         }
     }
 

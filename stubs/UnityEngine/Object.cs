@@ -104,7 +104,12 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type);
             c.Attach(this);
             components.Add(c);
-            if (fillDepth >= 0) Resources.Fill(c, fillDepth);
+            if (fillDepth >= 0)
+            {
+                // A prefab's component comes from its serialized data, so nothing serialized is null.
+                JsonUtility.FillNulls(c, 0);
+                Resources.Fill(c, fillDepth);
+            }
             if (activeInHierarchy && c is MonoBehaviour mb) Engine.Activate(mb);
             return c;
         }

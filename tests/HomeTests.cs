@@ -1,0 +1,257 @@
+// Home and city (issue "Home and city screens"): the home screen, the opening story, the city, main
+// missions, settings and the shared popups. Widgets that only a screen's prefab holds (a mode button,
+// the chat ticker, the top bar, a rule button) are mounted under the screen as the prefab would hold them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class HomeTests : IDisposable
+{
+    readonly List<string> log = new List<string>();
+    readonly Action<LogType, string> listen;
+
+    public HomeTests()
+    {
+        listen = (type, text) => log.Add(text);
+        Debug.logged += listen;
+    }
+
+    public void Dispose() { Debug.logged -= listen; }
+
+    /// <summary>From the start to the home screen of a new player, past the opening story.</summary>
+    static HomeVC ToHome()
+    {
+        TestGame.EnterGame();
+        TestGame.Get<CreatePlayerVC>("CreatePlayerVC").OnClick_OK();
+        TestGame.Wait(0.5f);
+        TestGame.Get<StoryVC>("StoryVC").OnClick_Skip();
+        TestGame.Wait(0.5f);
+        return TestGame.Get<HomeVC>("HomeVC");
+    }
+
+    static T Mount<T>(Component screen) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name, typeof(Button));
+        go.transform.SetParent(screen.transform);
+        return go.AddComponent<T>();
+    }
+
+    [Fact]
+    public void HomeFetchesItsDataShowsTheFlagsAndRefreshesOnRecordChanges()
+    {
+        TestGame.EnterGame(("login_server.json", TestGame.NamedRecord()));
+        var home = TestGame.Get<HomeVC>("HomeVC");
+
+        Assert.Contains(log, l => l.StartsWith("Send to http://127.0.0.1:") && l.EndsWith("/home/"));
+        Assert.True(home.WifeEnable);
+        Assert.False(home.ChildEnable);
+        Assert.True(home.ManageMsg);
+        Assert.Equal(HomeVC.PayStyleEnum.FirstPay, home.PayStyle);
+        Assert.Equal("柳三变", home.Hero.Name);
+        Assert.Equal("初入仕途", home.mainMissionNotice.MissionName);
+
+        var produce = RecordManager.rec.produceMap;
+        produce.business.times = produce.agriculture.times = produce.soldiers.times = 0;
+        RecordManager.Inst.func_UpdateRecord_hx();
+        Assert.False(home.ManageMsg);
+    }
+
+    [Fact]
+    public void ModeButtonsOpenTheirStateOrShowTheUnlockCondition()
+    {
+        var home = ToHome();
+        var city = Mount<GameStateButton>(home);
+        city.targetState = GameStateEnum.City;
+        var union = Mount<GameStateButton>(home);
+        union.name = "UnionButton";
+        union.targetState = GameStateEnum.Union;
+
+        TestGame.Run("click UnionButton");
+        Assert.Equal("解锁条件：官职达到6级", TestGame.Message());
+        TestGame.Run("click GameStateButton", "wait 0.2");
+        Assert.Equal(GameStateEnum.City, GameStateManager.Inst.curGameStateType);
+    }
+
+    [Fact]
+    public void ANewPlayerSeesTheOpeningStoryThenTheTutorialStarts()
+    {
+        TestGame.EnterGame();
+        TestGame.Get<CreatePlayerVC>("CreatePlayerVC").OnClick_OK();
+        TestGame.Wait(0.5f);
+
+        var story = TestGame.Get<StoryVC>("StoryVC");
+        Assert.Equal("天下初定，朝廷广纳贤才。", story.dialogue.Content);
+        story.dialogue.OnClick_Next();
+        Assert.Equal("你金榜题名，初入仕途。", story.dialogue.Content);
+        Assert.DoesNotContain("Tutorial finished", log);
+        story.OnClick_Skip();
+        Assert.False(story.gameObject.activeSelf);
+        Assert.Contains("Tutorial finished", log);
+    }
+
+    [Fact]
+    public void TheCityOpensItsEntriesAndShowsTheMailFlagAndTheChatTicker()
+    {
+        ToHome();
+        GameStateManager.Inst.ToState(GameStateEnum.City);
+        TestGame.Wait(0.2f);
+        var city = TestGame.Get<CityVC>("CityVC");
+        var ticker = Mount<ChatBarVC>(city);
+        ticker.name = new GameObject("name", typeof(Text)).GetComponent<Text>();
+        ticker.content = new GameObject("content", typeof(Text)).GetComponent<Text>();
+        ticker.gameObject.SetActive(false);
+        ticker.gameObject.SetActive(true);
+        TestGame.Wait(0.2f);
+        Assert.Equal("王子墨: ", ticker.name.text);
+        Assert.Equal("欢迎新人！", ticker.content.text);
+
+        Assert.False(city.PlotEnable);
+        Assert.False(city.NewMail);
+        city.OnClick_Setting();
+        Assert.True(CommonObjects.Inst.setting.Inst.activeSelf);
+        city.OnClick_Mail();
+        Assert.True(CommonObjects.Inst.mailbox.Inst.activeSelf);
+        Assert.Contains("OpenURL https://help.example.com/", TestGame.Run("call CityVC CityVC.OnClick_Help").Replace("[", "").Replace("]", ""));
+    }
+
+    [Fact]
+    public void MainMissionsClaimTheRewardMoveOnAndGoToTheirScreen()
+    {
+        var home = ToHome();
+        home.mainMissionNotice.OnClick();
+        var window = CommonObjects.Inst.mainMissionWindow.Component;
+        Assert.Equal(1, window.Progress);
+        Assert.Equal(1, window.ConditionValue);
+        Assert.Equal("元宝", window.alloter.GetAvailableItems()[0].GetComponent<ItemVC>().Item.Name);
+
+        window.OnClick_GetReward();
+        TestGame.Wait(0.1f);
+        Assert.Equal(600, RecordManager.rec.gold);
+        Assert.NotEmpty(window.rewardRiser.itemAlloter.GetAvailableItems());
+        TestGame.Wait(1.5f);
+        Assert.Equal("结交盟友", window.MissionName);
+        Assert.Equal("结交盟友", home.mainMissionNotice.MissionName);
+        Assert.False(window.IsCurMissionDone);
+
+        window.OnClick_Goto();
+        Assert.Equal("解锁条件：官职达到6级", TestGame.Message());
+        window.SetData("zx001");
+        window.OnClick_Goto();
+        TestGame.Wait(0.1f);
+        Assert.Equal(GameStateEnum.Manage, GameStateManager.Inst.curGameStateType);
+    }
+
+    [Fact]
+    public void SettingsKeepTheSwitchesShowSupportChangeServerAndRedeemAGiftCode()
+    {
+        ToHome();
+        var setting = CommonObjects.Inst.setting.Component;
+        setting.gameObject.SetActive(true);
+        Assert.Equal("一区 青云", setting.ServerName);
+        setting.OnValueChanged_SoundSwitch(false);
+        setting.OnValueChanged_FastBattle(true);
+        Assert.False(LocalSaveManager.Inst.soundSwitch);
+        Assert.True(LocalSaveManager.Inst.fastBattle);
+        setting.OnClick_Support();
+        Assert.Equal("客服QQ 10000", setting.Qq);
+        Assert.Equal("官方贴吧", setting.Tb);
+
+        setting.OnClick_RedeemCode();
+        var cdk = setting.cdkey;
+        cdk.inputField.text = "";
+        cdk.OnClick_DoIt();
+        Assert.Equal("请输入兑换码", TestGame.Message());
+        cdk.inputField.text = "VIP888";
+        cdk.OnClick_DoIt();
+        TestGame.Wait(0.1f);
+        Assert.Equal("兑换成功", TestGame.Message());
+        Assert.Equal(1300, RecordManager.rec.power);
+
+        setting.OnClick_ChangeServer();
+        TestGame.Wait(0.1f);
+        Assert.Equal(GameStateEnum.Login, GameStateManager.Inst.curGameStateType);
+    }
+
+    [Fact]
+    public void AGiftCodeIsRefusedInTheFirstFiveSecondsAndAWrongOneIsReported()
+    {
+        TestGame.Boot();
+        var early = CommonObjects.Inst.setting.Component.cdkey;
+        early.inputField.text = "VIP888";
+        early.OnClick_DoIt();
+        Assert.Equal("输入太频繁，请稍后再试", TestGame.Message());
+
+        TestGame.EnterGame(("fuli.json", "{\"cdk\":{\"_status\":1001}}"));
+        TestGame.Wait(5);
+        var cdk = CommonObjects.Inst.setting.Component.cdkey;
+        cdk.gameObject.SetActive(true);
+        cdk.inputField.text = "NOPE";
+        cdk.OnClick_DoIt();
+        TestGame.Wait(0.1f);
+        Assert.Equal("兑换码不存在", TestGame.Message());
+    }
+
+    [Fact]
+    public void SharedPopupsShowItemsRulesBlessingsNamesSpeechAndTheTopBar()
+    {
+        var home = ToHome();
+        home.mainMissionNotice.OnClick();
+        var reward = CommonObjects.Inst.mainMissionWindow.Component.alloter.GetAvailableItems()[0].GetComponent<ItemVC>();
+        reward.OnClick_Detail();
+        Assert.Equal("元宝", CommonObjects.Inst.itemDetail.Component.Item.Name);
+
+        var top = Mount<TopPlayerInfoVC>(home);
+        Assert.False(top.IsLevelUpEnable);
+        RecordManager.rec.guanzhiExp = 100;
+        RecordManager.Inst.func_UpdateRecord_hx();
+        Assert.True(top.IsLevelUpEnable);
+        var label = new GameObject("gold", typeof(Text));
+        label.SetActive(false);
+        var recordText = label.AddComponent<PlayerRecordText>();
+        recordText.recordItem = PlayerRecordText.RecordItem.Gold;
+        recordText.format = "{0}";
+        label.SetActive(true);
+        Assert.Equal("500", label.GetComponent<Text>().text);
+
+        var rule = Mount<RuleButton>(home);
+        rule.ruleTextKey = "Rule_Level";
+        TestGame.Run("click RuleButton");
+        Assert.Equal("官职越高，每日俸禄越多", CommonObjects.Inst.rule.Component.RuleText);
+
+        CommonObjects.Inst.miracleNotice.Component.Show(class_Config_GodSign_hx.GodSignType.Produce);
+        Assert.Equal("财神签", CommonObjects.Inst.miracleNotice.Component.MiracleName);
+
+        string named = null;
+        NameWindowVC.Show((yes, name) => named = name);
+        var nameWindow = CommonObjects.Inst.nameWindow.Component;
+        Assert.Contains(nameWindow.nameIF.text.Substring(0, 1), ConfigManager.Inst.config_NameTable.firstNames);
+        foreach (var (text, message) in new[] { ("", "名字不能为空"), ("坏蛋", "名字中含有敏感字符"), ("李", "名字必须包含两个以上的字符") })
+        {
+            nameWindow.nameIF.text = text;
+            nameWindow.OnClick_Yes();
+            Assert.Equal(message, TestGame.Message());
+        }
+        nameWindow.nameIF.text = "王青云";
+        nameWindow.OnClick_Yes();
+        Assert.Equal("王青云", named);
+
+        var throne = Mount<ThroneInfoVC>(home);
+        throne.textInputField = new GameObject("input", typeof(InputField)).GetComponent<InputField>();
+        string said = null;
+        throne.Show(text => said = text);
+        throne.textInputField.text = "  ";
+        throne.OnClick_Yes();
+        Assert.Equal("发言不能为空", TestGame.Message());
+        throne.textInputField.text = " 天下太平 ";
+        throne.OnClick_Yes();
+        Assert.Equal("天下太平", said);
+
+        ConfirmWindowVC.Show("确定吗？", yes => said = yes ? "yes" : "no", ConfirmWindowVC.Style.YesAndNo);
+        Assert.Equal("确定吗？", CommonObjects.Inst.confirm.Component.Text);
+        AlertVC.Show("出错了");
+        Assert.Equal("出错了", CommonObjects.Inst.alert.Component.inputField.text);
+    }
+}
