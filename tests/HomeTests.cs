@@ -24,7 +24,7 @@ public class HomeTests : IDisposable
     /// <summary>From the start to the home screen of a new player, past the opening story.</summary>
     static HomeVC ToHome()
     {
-        TestGame.EnterGame();
+        TestGame.EnterGame(TestGame.NewPlayer());
         TestGame.Get<CreatePlayerVC>("CreatePlayerVC").OnClick_OK();
         TestGame.Wait(0.5f);
         TestGame.Get<StoryVC>("StoryVC").OnClick_Skip();
@@ -42,7 +42,7 @@ public class HomeTests : IDisposable
     [Fact]
     public void HomeFetchesItsDataShowsTheFlagsAndRefreshesOnRecordChanges()
     {
-        TestGame.EnterGame(("login_server.json", TestGame.NamedRecord()));
+        TestGame.EnterGame();
         var home = TestGame.Get<HomeVC>("HomeVC");
 
         Assert.Contains(log, l => l.StartsWith("Send to http://127.0.0.1:") && l.EndsWith("/home/"));
@@ -78,7 +78,7 @@ public class HomeTests : IDisposable
     [Fact]
     public void ANewPlayerSeesTheOpeningStoryThenTheTutorialStarts()
     {
-        TestGame.EnterGame();
+        TestGame.EnterGame(TestGame.NewPlayer());
         TestGame.Get<CreatePlayerVC>("CreatePlayerVC").OnClick_OK();
         TestGame.Wait(0.5f);
 

@@ -124,16 +124,16 @@ public class LoginTests : IDisposable
     [Fact]
     public void EnteringTheGameLoadsTheRecordShowsTheNoticesAndCreatesANewPlayer()
     {
-        TestGame.EnterGame();
+        TestGame.EnterGame(TestGame.NewPlayer());
 
         Assert.Equal("guest", RecordManager.rec.uid);
         Assert.InRange(NetConfigManager.Inst.serverTimeOffset, -5, 5);
         Assert.Contains("维护补偿", RecordManager.Inst.notifyData["n1"].name);
         Assert.Equal(GameStateEnum.CreatePlayer, GameStateManager.Inst.curGameStateType);
 
-        TestGame.EnterGame(("login_server.json", TestGame.NamedRecord()));
+        TestGame.EnterGame();
         Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
-        Assert.Equal("老玩家", RecordManager.rec.recordName);
+        Assert.Equal("苏明远", RecordManager.rec.recordName);
         var notices = TestGame.Get<NotifyVC>("NotifyVC").alloter.GetAvailableItems().Select(i => i.GetComponent<NotifyItemVC>().Title);
         Assert.Equal(new[] { "开服公告" }, notices);
     }
@@ -164,7 +164,7 @@ public class LoginTests : IDisposable
         try
         {
             TestGame.EnterGame();
-            Assert.Equal(GameStateEnum.CreatePlayer, GameStateManager.Inst.curGameStateType);
+            Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
             NetConfigManager.Inst.logicServerInfo.location = "127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port;
             var handler = new NotifyHandler();
             handler.request.Timeout = TimeSpan.FromMilliseconds(200);
@@ -180,7 +180,7 @@ public class LoginTests : IDisposable
     [Fact]
     public void CreatingThePlayerRefusesAnEmptyOrBannedNameAndEntersHome()
     {
-        TestGame.EnterGame();
+        TestGame.EnterGame(TestGame.NewPlayer());
         var create = TestGame.Get<CreatePlayerVC>("CreatePlayerVC");
         Assert.Contains(create.nameIF.text.Substring(0, 1), ConfigManager.Inst.config_NameTable.firstNames);
 
@@ -220,6 +220,6 @@ public class LoginTests : IDisposable
         TestGame.Run("click chooseServerButton", "wait 1");
         Assert.Equal(1, NetConfigManager.Inst.currentServerIdx);
         Assert.Equal("alice", RecordManager.rec.uid);
-        Assert.Equal(GameStateEnum.CreatePlayer, GameStateManager.Inst.curGameStateType);
+        Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
     }
 }

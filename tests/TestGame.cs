@@ -71,14 +71,11 @@ public static class TestGame
         Wait(3);
     }
 
-    /// <summary>The stand-in's player record with a name and a head: a player who has made a role.</summary>
-    public static string NamedRecord()
+    /// <summary>The server stand-in's reply for a player who has not made a role yet.</summary>
+    public static (string, string) NewPlayer()
     {
-        var replies = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(
-            System.IO.Path.Combine(GameServerStandIn.GameServer.DefaultRepliesDir(), "login_server.json")));
-        replies[""]["record"]["recordName"] = "老玩家";
-        replies[""]["record"]["iconId"] = "head_3";
-        return replies.ToString();
+        string dir = Path.Combine(GameServer.DefaultRepliesDir(), "..", "new-player");
+        return ("login_server.json", File.ReadAllText(Path.Combine(dir, "login_server.json")));
     }
 
     /// <summary>The text the message toast shows now.</summary>
