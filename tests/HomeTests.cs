@@ -2,25 +2,13 @@
 // missions, settings and the shared popups. Widgets that only a screen's prefab holds (a mode button,
 // the chat ticker, the top bar, a rule button) are mounted under the screen as the prefab would hold them.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class HomeTests : IDisposable
+public class HomeTests : LoggedTest
 {
-    readonly List<string> log = new List<string>();
-    readonly Action<LogType, string> listen;
-
-    public HomeTests()
-    {
-        listen = (type, text) => log.Add(text);
-        Debug.logged += listen;
-    }
-
-    public void Dispose() { Debug.logged -= listen; }
-
     /// <summary>From the start to the home screen of a new player, past the opening story.</summary>
     static HomeVC ToHome()
     {
@@ -114,7 +102,7 @@ public class HomeTests : IDisposable
         Assert.True(CommonObjects.Inst.setting.Inst.activeSelf);
         city.OnClick_Mail();
         Assert.True(CommonObjects.Inst.mailbox.Inst.activeSelf);
-        Assert.Contains("OpenURL https://help.example.com/", TestGame.Run("call CityVC CityVC.OnClick_Help").Replace("[", "").Replace("]", ""));
+        Assert.Contains("[OpenURL] https://help.example.com/", TestGame.Run("call CityVC CityVC.OnClick_Help"));
     }
 
     [Fact]

@@ -1,25 +1,13 @@
 // Login (issue "Login"): SDK sign-in, account login and registration, the server list, entering the
 // game, creating the player and the developer login screen, with the refusals and failures they rest on.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class LoginTests : IDisposable
+public class LoginTests : LoggedTest
 {
-    readonly List<string> log = new List<string>();
-    readonly Action<LogType, string> listen;
-
-    public LoginTests()
-    {
-        listen = (type, text) => log.Add(text);
-        Debug.logged += listen;
-    }
-
-    public void Dispose() { Debug.logged -= listen; }
-
     [Fact]
     public void SdkSignInFillsTheServerListAndOpensTheChooseServerPanel()
     {

@@ -1,25 +1,15 @@
 // The start (issue "The start"): boot to the login screen with the settings, design tables and Lua
 // constants loaded, and the table-loading rules the boot rests on.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class StartTests : IDisposable
+public class StartTests : LoggedTest
 {
-    readonly List<string> log = new List<string>();
-    readonly Action<LogType, string> listen;
-
-    public StartTests()
+    public override void Dispose()
     {
-        listen = (type, text) => log.Add(text);
-        Debug.logged += listen;
-    }
-
-    public void Dispose()
-    {
-        Debug.logged -= listen;
+        base.Dispose();
         Environment.SetEnvironmentVariable("GAME_ASSETS_DIR", null);
     }
 

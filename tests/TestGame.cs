@@ -98,3 +98,18 @@ public static class TestGame
     public static GameObject Find(string path) { return PlayerLoop.Find(path); }
     public static T Get<T>(string path) where T : Component { return Find(path).GetComponent<T>(); }
 }
+
+/// <summary>A test that keeps the lines the game logs while it runs.</summary>
+public abstract class LoggedTest : IDisposable
+{
+    protected readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+    readonly Action<LogType, string> listen;
+
+    protected LoggedTest()
+    {
+        listen = (type, text) => log.Add(text);
+        Debug.logged += listen;
+    }
+
+    public virtual void Dispose() { Debug.logged -= listen; }
+}
