@@ -1,6 +1,6 @@
 // Home and city (issue "Home and city screens"): the home screen, the opening story, the city, main
 // missions, settings and the shared popups. Widgets that only a screen's prefab holds (a mode button,
-// the chat ticker, the top bar, a rule button) are mounted under the screen as the prefab would hold them.
+// the chat ticker, the top bar, a rule button) come from the screens' layouts.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -18,13 +18,6 @@ public class HomeTests : LoggedTest
         TestGame.Get<StoryVC>("StoryVC").OnClick_Skip();
         TestGame.Wait(0.5f);
         return TestGame.Get<HomeVC>("HomeVC");
-    }
-
-    static T Mount<T>(Component screen) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name, typeof(Button));
-        go.transform.SetParent(screen.transform);
-        return go.AddComponent<T>();
     }
 
     [Fact]
@@ -50,17 +43,18 @@ public class HomeTests : LoggedTest
     [Fact]
     public void ModeButtonsOpenTheirStateOrShowTheUnlockCondition()
     {
-        var home = ToHome();
-        var city = Mount<GameStateButton>(home);
-        city.targetState = GameStateEnum.City;
-        var union = Mount<GameStateButton>(home);
-        union.name = "UnionButton";
-        union.targetState = GameStateEnum.Union;
-
-        TestGame.Run("click UnionButton");
-        Assert.Equal("解锁条件：官职达到6级", TestGame.Message());
-        TestGame.Run("click GameStateButton", "wait 0.2");
+        ToHome();
+        TestGame.Run("click cityButton", "wait 0.2");
         Assert.Equal(GameStateEnum.City, GameStateManager.Inst.curGameStateType);
+        TestGame.Run("click unionButton");
+        Assert.Equal("解锁条件：官职达到6级", TestGame.Message());
+        Assert.False(TestGame.Get<GameStateButton>("unionButton").Unlocked);
+        log.Clear();
+        TestGame.Run("click homeButton", "wait 0.2");
+        Assert.Contains(log, l => l.EndsWith("/home/"));
+        Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
+        TestGame.Run("click manageButton", "wait 0.2");
+        Assert.Equal(GameStateEnum.Manage, GameStateManager.Inst.curGameStateType);
     }
 
     [Fact]
@@ -87,12 +81,7 @@ public class HomeTests : LoggedTest
         GameStateManager.Inst.ToState(GameStateEnum.City);
         TestGame.Wait(0.2f);
         var city = TestGame.Get<CityVC>("CityVC");
-        var ticker = Mount<ChatBarVC>(city);
-        ticker.name = new GameObject("name", typeof(Text)).GetComponent<Text>();
-        ticker.content = new GameObject("content", typeof(Text)).GetComponent<Text>();
-        ticker.gameObject.SetActive(false);
-        ticker.gameObject.SetActive(true);
-        TestGame.Wait(0.2f);
+        var ticker = TestGame.Get<ChatBarVC>("CityVC/chatBar");
         Assert.Equal("王子墨: ", ticker.name.text);
         Assert.Equal("欢迎新人！", ticker.content.text);
 
@@ -191,23 +180,20 @@ public class HomeTests : LoggedTest
         reward.OnClick_Detail();
         Assert.Equal("元宝", CommonObjects.Inst.itemDetail.Component.Item.Name);
 
-        var top = Mount<TopPlayerInfoVC>(home);
+        var top = TestGame.Get<TopPlayerInfoVC>("HomeVC/topBar");
         Assert.False(top.IsLevelUpEnable);
+        Assert.Equal("500", TestGame.Get<Text>("topBar/gold").text);
         RecordManager.rec.guanzhiExp = 100;
+        RecordManager.rec.gold = 650;
         RecordManager.Inst.func_UpdateRecord_hx();
         Assert.True(top.IsLevelUpEnable);
-        var label = new GameObject("gold", typeof(Text));
-        label.SetActive(false);
-        var recordText = label.AddComponent<PlayerRecordText>();
-        recordText.recordItem = PlayerRecordText.RecordItem.Gold;
-        recordText.format = "{0}";
-        label.SetActive(true);
-        Assert.Equal("500", label.GetComponent<Text>().text);
+        Assert.Equal("650", TestGame.Get<Text>("topBar/gold").text);
 
-        var rule = Mount<RuleButton>(home);
-        rule.ruleTextKey = "Rule_Level";
-        TestGame.Run("click RuleButton");
+        int exceptions = Host.PlayerLoop.Exceptions;
+        TestGame.Run("click ruleButton");
         Assert.Equal("官职越高，每日俸禄越多", CommonObjects.Inst.rule.Component.RuleText);
+        RecordManager.Inst.func_UpdateRecord_hx();
+        Assert.Equal(exceptions, Host.PlayerLoop.Exceptions);
 
         CommonObjects.Inst.miracleNotice.Component.Show(class_Config_GodSign_hx.GodSignType.Produce);
         Assert.Equal("财神签", CommonObjects.Inst.miracleNotice.Component.MiracleName);
@@ -226,8 +212,7 @@ public class HomeTests : LoggedTest
         nameWindow.OnClick_Yes();
         Assert.Equal("王青云", named);
 
-        var throne = Mount<ThroneInfoVC>(home);
-        throne.textInputField = new GameObject("input", typeof(InputField)).GetComponent<InputField>();
+        var throne = TestGame.Get<ThroneInfoVC>("HomeVC/throne");
         string said = null;
         throne.Show(text => said = text);
         throne.textInputField.text = "  ";

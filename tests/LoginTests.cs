@@ -172,20 +172,19 @@ public class LoginTests : LoggedTest
         var create = TestGame.Get<CreatePlayerVC>("CreatePlayerVC");
         Assert.Contains(create.nameIF.text.Substring(0, 1), ConfigManager.Inst.config_NameTable.firstNames);
 
-        create.nameIF.text = "";
-        create.OnClick_OK();
+        TestGame.Run("set CreatePlayerVC/nameIF InputField.text \"\"", "call CreatePlayerVC CreatePlayerVC.OnClick_OK");
         Assert.Equal("名字不能为空", TestGame.Message());
         create.nameIF.text = "大坏蛋";
         create.OnClick_OK();
         Assert.Equal("名字中含有敏感字符", TestGame.Message());
 
-        create.OnChange(1);
+        TestGame.Run("click buttonTab/tab1", "click head_3");
         create.nameIF.text = "李青云";
         create.OnClick_OK();
         TestGame.Wait(1);
         Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
         Assert.Equal("李青云", RecordManager.rec.recordName);
-        Assert.Equal("head_1", RecordManager.rec.iconId);
+        Assert.Equal("head_3", RecordManager.rec.iconId);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Resources and assets: a file under Assets/Resources is a TextAsset; a prefab,
-// sprite, texture or sound that is not there is a blank placeholder (DESIGN.md, "The engine stand-in").
+// sprite, texture or sound that is not there is a blank placeholder (DESIGN.md, "The engine stand-in"),
+// with its layout (Layout.cs) where Assets/Resources holds one.
 // Also the plain components that keep what is set on them and play nothing: Animator, AudioSource,
 // Camera, colliders, renderers.
 using System;
@@ -63,7 +64,13 @@ namespace UnityEngine
                 return new TextAsset(File.ReadAllText(file)) { name = LastSegment(path) };
             string name = LastSegment(path);
             if (type == typeof(TextAsset)) return null;
-            if (type == typeof(Object) || type == typeof(GameObject)) return Placeholder(name, ComponentType(name), placeholderDepth, null);
+            if (type == typeof(Object) || type == typeof(GameObject))
+            {
+                var prefab = Placeholder(name, ComponentType(name), placeholderDepth, null);
+                string layout = Path.Combine(Application.dataPath, "Resources", path + ".layout");
+                if (File.Exists(layout)) PrefabLayout.Apply(prefab, layout);
+                return prefab;
+            }
             if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 var blank = (Object)Activator.CreateInstance(type);
