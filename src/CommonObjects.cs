@@ -61,6 +61,9 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroVC> heroes;
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
+    public ObjectLoader<MasterVC> master;
+    public ObjectLoader<CollegeVC> college;
+    public ObjectLoader<JailVC> jail;
 
     void Awake()
     {
@@ -99,5 +102,8 @@ public class CommonObjects : MonoBehaviour
         heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
+        master = new ObjectLoader<MasterVC>(uiRoot, "UI/MasterVC");
+        college = new ObjectLoader<CollegeVC>(uiRoot, "UI/CollegeVC");
+        jail = new ObjectLoader<JailVC>(uiRoot, "UI/JailVC");
     }
 }

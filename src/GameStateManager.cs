@@ -57,6 +57,10 @@ public class GameStateManager : MonoBehaviour
         var union = Add(GameStateEnum.Union, objs.union);
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
+        Add(GameStateEnum.Affair, objs.master);
+        Add(GameStateEnum.College, objs.college);
+        // The jail fetches its prisoners first.
+        Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

@@ -279,7 +279,7 @@ public class JailVC : M4uContextMonoBehaviour
         // one is playing.
         buttonMask.SetActive(true);
         // The toggle picks between punishing every prisoner and only the current one.
-        JailHandler hr = new JailHandler(onekeyToggle.isOn ? JailHandler.Module.to_all : JailHandler.Module.to_one, (success, reward) =>
+        JailHandler hr = new JailHandler(onekeyToggle.isOn ? JailHandler.Module.onekey : JailHandler.Module.punish, (success, reward) =>
         {
             if (animController != null)
             {

@@ -26,17 +26,18 @@ public class UIItemAlloter : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs before every use: takes the children already placed under this object as pool items
-    /// (once), so items laid out in the scene are reused before any copy is made; keeps the
-    /// template out of the pool, hidden when it sits under this object; and forgets items destroyed
-    /// elsewhere.
+    /// Runs before every use: without a template, takes the children already placed under this
+    /// object as pool items (once), so items laid out in the scene are used; with one, the items
+    /// are its copies and the other children (the rest of a screen that holds the alloter) stay
+    /// out; keeps the template out of the pool, hidden when it sits under this object; and forgets
+    /// items destroyed elsewhere.
     /// </summary>
     private void Prepare()
     {
         if (!inited)
         {
             inited = true;
-            for (int i = 0; i < transform.childCount; i++)
+            for (int i = 0; itemPrefab == null && i < transform.childCount; i++)
             {
                 items.Add(transform.GetChild(i).gameObject);
             }

@@ -230,9 +230,18 @@ namespace UnityEngine
                     if (IsSerialized(f)) yield return f;
         }
 
+        /// <summary>
+        /// As Unity, a field of a class that is not serializable (an M4uProperty, a view model) is not
+        /// copied: the copy keeps the one its own initializer made.
+        /// </summary>
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            foreach (var f in SerializedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map));
+            foreach (var f in SerializedFields(src.GetType()))
+            {
+                var t = f.FieldType;
+                if (t.IsClass && !t.IsSerializable && !t.IsArray && !typeof(Object).IsAssignableFrom(t)) continue;
+                f.SetValue(dst, CopyValue(f.GetValue(src), map));
+            }
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
