@@ -264,7 +264,7 @@ public class MasterVC : M4uContextMonoBehaviour
         RecoverItem.SetData(recoverItemid);
         // lastUpdateTime is reset here so Update only counts recovery steps that happen after this
         // refresh.
-        lastUpdateTime = CommonFunctions.GetTimeStamp(true);
+        lastUpdateTime = NetConfigManager.Inst.SimServerTime;
         startRecoverTime = master.time;
 
         // Recovery period from the constant table, in the same units as the server time; Update

@@ -165,7 +165,7 @@ public class ProductVM : M4uContext
         Up = rec.produceMap.up;
         Refresh = rec.produceMap.refresh;
         // 当前计算时间
-        lastUpdateTime = CommonFunctions.GetTimeStamp(true);
+        lastUpdateTime = NetConfigManager.Inst.SimServerTime;
     }
 
     /// <summary>
