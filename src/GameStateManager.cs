@@ -57,6 +57,10 @@ public class GameStateManager : MonoBehaviour
         var union = Add(GameStateEnum.Union, objs.union);
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
+        Add(GameStateEnum.Child, objs.child);
+        // The marriage screen opens once the enter request has filled the marriage record.
+        Add(GameStateEnum.Marry, objs.marry).request = done => new MarryHandler(MarryHandler.Module.enter,
+            string.Empty, string.Empty, 0, string.Empty, string.Empty, (success, retBody) => done(success));
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

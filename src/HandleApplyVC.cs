@@ -49,5 +49,9 @@ public class HandleApplyVC : M4uContextMonoBehaviour
             MessageVC.Show("没有可以拒绝的提亲请求");
             return;
         }
+        foreach (var card in cardAlloter.GetAvailableItems())
+        {
+            card.GetComponent<HandleApplyCardVC>().OnClick_Reject();
+        }
     }
 }

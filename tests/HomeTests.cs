@@ -28,7 +28,7 @@ public class HomeTests : LoggedTest
 
         Assert.Contains(log, l => l.StartsWith("Send to http://127.0.0.1:") && l.EndsWith("/home/"));
         Assert.True(home.WifeEnable);
-        Assert.False(home.ChildEnable);
+        Assert.True(home.ChildEnable);
         Assert.True(home.ManageMsg);
         Assert.Equal(HomeVC.PayStyleEnum.FirstPay, home.PayStyle);
         Assert.Equal("柳三变", home.Hero.Name);

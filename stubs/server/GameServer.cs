@@ -4,8 +4,9 @@
 // <subAddress>.json in the first of its replies folders that has it (replies/ by default), an object
 // keyed by the request's "module" ("" for requests without one).
 // A reply's "_status" sets its status. A string "$host" in a reply becomes the address the request was
-// sent to, "$now" the server's clock (Unix seconds), and "$a.b" the request's value at that path. It
-// keeps no game rules and decides nothing.
+// sent to, "$now" the server's clock (Unix seconds), and "$a.b" the request's value at that path; a key
+// "$a.b" becomes that value too, and its entry is left out when the request has none. It keeps no game
+// rules and decides nothing.
 using System;
 using System.IO;
 using System.Linq;
@@ -144,7 +145,14 @@ namespace GameServerStandIn
             if (token is JContainer c)
                 foreach (var child in c.Children().ToList())
                 {
-                    if (child is JProperty p) p.Value = Fill(p.Value, request, host);
+                    if (child is JProperty p)
+                    {
+                        p.Value = Fill(p.Value, request, host);
+                        if (!p.Name.StartsWith("$") || p.Name.Length < 2) continue;
+                        string key = request.SelectToken(p.Name.Substring(1))?.ToString();
+                        if (string.IsNullOrEmpty(key)) p.Remove();
+                        else p.Replace(new JProperty(key, p.Value));
+                    }
                     else ((JArray)c)[((JArray)c).IndexOf(child)] = Fill(child, request, host);
                 }
             return token;
