@@ -94,10 +94,8 @@ public class HeroDetailVC : M4uContextMonoBehaviour
         SetBooksData();
         UpdateElite();
         this.InitSkillCards();
-        // The learn card is given the debate type and the debate card the learn type; each card
-        // shows whatever type it is passed.
-        this.skillCard_learn.SetData(heroId, HeroSkillType.debate);
-        this.skillcard_debate.SetData(heroId, HeroSkillType.learn);
+        this.skillCard_learn.SetData(heroId, HeroSkillType.learn);
+        this.skillcard_debate.SetData(heroId, HeroSkillType.debate);
 		haloList.SetData(heroId);
 		// The bar shows copper already paid toward this level as a fraction of the price; e.g. 300
 		// paid of a 1200 price gives 0.25.
@@ -145,7 +143,8 @@ public class HeroDetailVC : M4uContextMonoBehaviour
     }
 
     private void InitSkillCards() {
-        
+        this.skillCard_learn.GetComponent<SkillCardVC>().Init(heroId, HeroSkillType.learn);
+        this.skillcard_debate.GetComponent<SkillCardVC>().Init(heroId, HeroSkillType.debate);
     }
 
     /// <summary>

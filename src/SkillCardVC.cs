@@ -25,7 +25,7 @@ public class SkillCardVC : MonoBehaviour
         }
         else
         {
-            currentSkillLevel = heroRec.skillMap.debate.level;
+            currentSkillLevel = heroRec.skillMap.learn.level;
         }
         // The skill level is looked up directly as a config key, so one table serves both skill
         // types.
