@@ -43,7 +43,7 @@ public class ChildTests : LoggedTest
         Assert.Equal(GameStateEnum.Child, GameStateManager.Inst.curGameStateType);
         var list = vc.childListAlloter;
         Assert.Equal(5, list.GetAvailableItems().Count);
-        Assert.Equal("苏文", Item<ChildListItemVC>(list, 0).Child.Name);
+        Assert.Equal("苏念", Item<ChildListItemVC>(list, 0).Child.Name);
         Assert.True(Item<ChildListItemVC>(list, 4).IsEmpty);
         Assert.Equal(3, vc.UsedSeatNumber);
 
@@ -113,7 +113,7 @@ public class ChildTests : LoggedTest
         Assert.Equal("秀才", adult.IdcName);
         Assert.Equal(ChildMode.Single, Rec("child_3").childMode);
         Assert.Equal(2, vc.UsedSeatNumber);
-        Assert.Equal("苏文", vc.Child.Name);
+        Assert.Equal("苏念", vc.Child.Name);
         Assert.True(Item<ChildListItemVC>(vc.childListAlloter, 2).IsEmpty);
     }
 
