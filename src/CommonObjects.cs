@@ -61,6 +61,9 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroVC> heroes;
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
+    public ObjectLoader<HeroListVC> heroList;
+    public ObjectLoader<ChildVC> child;
+    public ObjectLoader<MarryVC> marry;
     public ObjectLoader<MasterVC> master;
     public ObjectLoader<CollegeVC> college;
     public ObjectLoader<JailVC> jail;
@@ -102,6 +105,9 @@ public class CommonObjects : MonoBehaviour
         heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
+        heroList = new ObjectLoader<HeroListVC>(uiRoot, "UI/HeroListVC");
+        child = new ObjectLoader<ChildVC>(uiRoot, "UI/ChildVC");
+        marry = new ObjectLoader<MarryVC>(uiRoot, "UI/MarryVC");
         master = new ObjectLoader<MasterVC>(uiRoot, "UI/MasterVC");
         college = new ObjectLoader<CollegeVC>(uiRoot, "UI/CollegeVC");
         jail = new ObjectLoader<JailVC>(uiRoot, "UI/JailVC");

@@ -144,7 +144,7 @@ public class ManageTests : LoggedTest
         PassServerTime(600);
         Assert.Equal(1, master.Times);
 
-        RecordManager.rec.propsMap["dj002"] = 0;
+        RecordManager.rec.propsMap["dj010"] = 0;
         master.OnChange();
         master.OnClick_Restore();
         Assert.Equal("道具不足", TestGame.Message());
@@ -160,11 +160,13 @@ public class ManageTests : LoggedTest
         Assert.Equal(3, college.EmptySeatNumber);
         Assert.True(college.ShowOneKey);
 
+        var hero = RecordManager.rec.heroMap["mk001"];
+        long bookExp = hero.bookExp, skillExp = hero.skillExp;
         seats[0].OnClick();
         TestGame.Wait(0.3f);
         Assert.Equal(new[] { "书籍经验 +120", "技能经验 +30" }, Risen(seats[0].rewardRiser));
-        Assert.Equal(120, RecordManager.rec.heroMap["mk001"].bookExp);
-        Assert.Equal(30, RecordManager.rec.heroMap["mk001"].skillExp);
+        Assert.Equal(bookExp + 120, hero.bookExp);
+        Assert.Equal(skillExp + 30, hero.skillExp);
         Assert.Equal("Vacant", seats[0].Status.ToString());
 
         seats[0].OnClick();
@@ -205,10 +207,11 @@ public class ManageTests : LoggedTest
     {
         var college = Open<CollegeVC>("collegeButton", false, ("college.json", "{\"complete\":{\"_status\":1001}}"));
         var seat = TestGame.Get<CollegeSeatVC>("CollegeVC/itemPrefab_0");
+        long bookExp = RecordManager.rec.heroMap["mk001"].bookExp;
         seat.OnClick();
         TestGame.Wait(0.3f);
         Assert.Equal("Completed", seat.Status.ToString());
-        Assert.Equal(0, RecordManager.rec.heroMap["mk001"].bookExp);
+        Assert.Equal(bookExp, RecordManager.rec.heroMap["mk001"].bookExp);
 
         RecordManager.rec.collegeMap.seatMap[0].status = 0;
         seat.func_Refresh_hx();
