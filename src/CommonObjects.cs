@@ -61,6 +61,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroVC> heroes;
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
+    public ObjectLoader<CampaignVC> campaignVC;
+    public ObjectLoader<FightVC> fightVC;
+    public ObjectLoader<FightAnimController> fightStage;
+    public ObjectLoader<BossVC> bossVC;
 
     void Awake()
     {
@@ -99,5 +103,9 @@ public class CommonObjects : MonoBehaviour
         heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
+        campaignVC = new ObjectLoader<CampaignVC>(uiRoot, "UI/CampaignVC");
+        fightVC = new ObjectLoader<FightVC>(uiRoot, "UI/FightVC");
+        fightStage = new ObjectLoader<FightAnimController>(uiRoot, "UI/FightStage");
+        bossVC = new ObjectLoader<BossVC>(uiRoot, "UI/BossVC");
     }
 }

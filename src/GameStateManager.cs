@@ -57,6 +57,9 @@ public class GameStateManager : MonoBehaviour
         var union = Add(GameStateEnum.Union, objs.union);
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
+        // The campaign's chapter map; its stage fights open over it, its chapter boss is a state.
+        Add(GameStateEnum.Campaign, objs.campaignVC);
+        Add(GameStateEnum.Boss, objs.bossVC);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

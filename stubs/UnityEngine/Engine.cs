@@ -238,6 +238,8 @@ namespace UnityEngine
         static object CopyValue(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) { Object m; return map.TryGetValue(o, out m) ? m : o; }
+            // Listeners added at run time are not serialized: a copy's events start empty.
+            if (v is UnityEngine.Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
             if (v is Array a)
             {
                 var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
@@ -342,7 +344,9 @@ namespace UnityEngine
         /// <summary>Destroys every object of the scene: a fresh start for the next boot.</summary>
         internal static void Reset()
         {
-            foreach (var r in roots.ToList()) DestroyNow(r);
+            // What the ending scene makes on its way out (a singleton asked for in OnDisable) ends too.
+            for (int pass = 0; pass < 8 && roots.Count > 0; pass++)
+                foreach (var r in roots.ToList()) DestroyNow(r);
             coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); behaviours.Clear();
             Action a;
             while (mainThread.TryDequeue(out a)) { }
