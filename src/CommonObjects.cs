@@ -61,6 +61,7 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroVC> heroes;
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
+    public ObjectLoader<HeroListVC> heroList;
     public ObjectLoader<CampaignVC> campaignVC;
     public ObjectLoader<FightVC> fightVC;
     public ObjectLoader<FightAnimController> fightStage;
@@ -103,6 +104,7 @@ public class CommonObjects : MonoBehaviour
         heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
+        heroList = new ObjectLoader<HeroListVC>(uiRoot, "UI/HeroListVC");
         campaignVC = new ObjectLoader<CampaignVC>(uiRoot, "UI/CampaignVC");
         fightVC = new ObjectLoader<FightVC>(uiRoot, "UI/FightVC");
         fightStage = new ObjectLoader<FightAnimController>(uiRoot, "UI/FightStage");
