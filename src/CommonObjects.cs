@@ -64,6 +64,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroListVC> heroList;
     public ObjectLoader<ChildVC> child;
     public ObjectLoader<MarryVC> marry;
+    public ObjectLoader<CampaignVC> campaignVC;
+    public ObjectLoader<FightVC> fightVC;
+    public ObjectLoader<FightAnimController> fightStage;
+    public ObjectLoader<BossVC> bossVC;
 
     void Awake()
     {
@@ -105,5 +109,9 @@ public class CommonObjects : MonoBehaviour
         heroList = new ObjectLoader<HeroListVC>(uiRoot, "UI/HeroListVC");
         child = new ObjectLoader<ChildVC>(uiRoot, "UI/ChildVC");
         marry = new ObjectLoader<MarryVC>(uiRoot, "UI/MarryVC");
+        campaignVC = new ObjectLoader<CampaignVC>(uiRoot, "UI/CampaignVC");
+        fightVC = new ObjectLoader<FightVC>(uiRoot, "UI/FightVC");
+        fightStage = new ObjectLoader<FightAnimController>(uiRoot, "UI/FightStage");
+        bossVC = new ObjectLoader<BossVC>(uiRoot, "UI/BossVC");
     }
 }
