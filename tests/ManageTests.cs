@@ -264,7 +264,7 @@ public class ManageTests : LoggedTest
     public void JailRefusesAPunishWithoutFameAndStaysInTheCityWhenItsRefreshFails()
     {
         var jail = Open<JailVC>("jailButton", true, ("jail.json",
-            "{\"refresh\":{\"record\":{\"List\":[\"fr001\"],\"hp\":40,\"up\":100,\"check\":0,\"fame\":5,\"fameUp\":100}}}"));
+            "{\"refresh\":{\"record\":{\"List\":[\"pr001\"],\"hp\":40,\"up\":100,\"check\":0,\"fame\":5,\"fameUp\":100}}}"));
         Assert.False(jail.ShowOneKey);
         log.Clear();
         jail.OnClick_Punish();
