@@ -218,6 +218,18 @@ public class ActivityBarVC : M4u.M4uContextMonoBehaviour
         GameManager.Inst.StartCoroutine(CommonObjects.Inst.fuli.Component.ToFirstVIPPage());
     }
 
+    /// <summary>Opens the ranked activities.</summary>
+    public void OnClick_Activity()
+    {
+        CommonObjects.Inst.activity.Inst.SetActive(true);
+    }
+
+    /// <summary>Opens the activity tasks.</summary>
+    public void OnClick_ActivityTask()
+    {
+        CommonObjects.Inst.activityTask.Inst.SetActive(true);
+    }
+
     public void OnClick_MonthCard()
     {
         GameStateManager.Inst.ToState(GameStateEnum.Fuli);

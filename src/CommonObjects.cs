@@ -61,6 +61,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroVC> heroes;
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
+    public ObjectLoader<ActivityVC> activity;
+    public ObjectLoader<ActivityTaskVC> activityTask;
+    public ObjectLoader<ActivityExchangeVC> activityExchange;
+    public ObjectLoader<DailyTaskVC> dailyTaskVC;
 
     void Awake()
     {
@@ -99,5 +103,9 @@ public class CommonObjects : MonoBehaviour
         heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
+        activity = new ObjectLoader<ActivityVC>(uiRoot, "UI/ActivityVC");
+        activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
+        activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
+        dailyTaskVC = new ObjectLoader<DailyTaskVC>(uiRoot, "UI/DailyTaskVC");
     }
 }

@@ -57,6 +57,7 @@ public class GameStateManager : MonoBehaviour
         var union = Add(GameStateEnum.Union, objs.union);
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
+        Add(GameStateEnum.ActivityExchange, objs.activityExchange);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

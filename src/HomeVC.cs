@@ -673,6 +673,12 @@ public class HomeVC : M4uContextMonoBehaviour
         RecordManager.Inst.onRecordChange += Refresh;
     }
 
+    /// <summary>Opens the daily tasks and the liveness chests.</summary>
+    public void OnClick_DailyTask()
+    {
+        CommonObjects.Inst.dailyTaskVC.Inst.SetActive(true);
+    }
+
     /// <summary>
     /// VIP显示
     /// </summary>
