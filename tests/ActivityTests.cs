@@ -182,7 +182,7 @@ public class ActivityTests : LoggedTest
         Assert.Equal("柳三变", card.Hero.Name);
         Assert.True(card.CanExchange);
         Assert.False(card.AlreadyHave);
-        Assert.Equal("诗经", card.bookAlloter.GetAvailableItems()[0].GetComponent<ExchangeHeroBookVC>().Name);
+        Assert.Equal("六韬", card.bookAlloter.GetAvailableItems()[0].GetComponent<ExchangeHeroBookVC>().Name);
 
         card.OnClick_Exchange();
         var use = CommonObjects.Inst.useItemSingle.Component;
@@ -190,7 +190,7 @@ public class ActivityTests : LoggedTest
         log.Clear();
         use.OnClick_Yes();
         TestGame.Wait(0.2f);
-        Assert.Contains(log, l => l.Contains("\"module\":\"unlockHero\"") && l.Contains("\"key\":\"gh001\"") && l.Contains("\"activityId\":\"hd001\""));
+        Assert.Contains(log, l => l.Contains("\"module\":\"unlockHero\"") && l.Contains("\"key\":\"hh001\"") && l.Contains("\"activityId\":\"hd001\""));
         Assert.Equal("兑换成功", TestGame.Message());
         Assert.True(RecordManager.rec.heroMap.ContainsKey("mk003"));
         Assert.True(card.AlreadyHave);
