@@ -64,6 +64,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroListVC> heroList;
     public ObjectLoader<ChildVC> child;
     public ObjectLoader<MarryVC> marry;
+    public ObjectLoader<CampaignVC> campaignVC;
+    public ObjectLoader<FightVC> fightVC;
+    public ObjectLoader<FightAnimController> fightStage;
+    public ObjectLoader<BossVC> bossVC;
     public ObjectLoader<ActivityVC> activity;
     public ObjectLoader<ActivityTaskVC> activityTask;
     public ObjectLoader<ActivityExchangeVC> activityExchange;
@@ -109,6 +113,10 @@ public class CommonObjects : MonoBehaviour
         heroList = new ObjectLoader<HeroListVC>(uiRoot, "UI/HeroListVC");
         child = new ObjectLoader<ChildVC>(uiRoot, "UI/ChildVC");
         marry = new ObjectLoader<MarryVC>(uiRoot, "UI/MarryVC");
+        campaignVC = new ObjectLoader<CampaignVC>(uiRoot, "UI/CampaignVC");
+        fightVC = new ObjectLoader<FightVC>(uiRoot, "UI/FightVC");
+        fightStage = new ObjectLoader<FightAnimController>(uiRoot, "UI/FightStage");
+        bossVC = new ObjectLoader<BossVC>(uiRoot, "UI/BossVC");
         activity = new ObjectLoader<ActivityVC>(uiRoot, "UI/ActivityVC");
         activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
         activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
