@@ -71,6 +71,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<MasterVC> master;
     public ObjectLoader<CollegeVC> college;
     public ObjectLoader<JailVC> jail;
+    public ObjectLoader<ActivityVC> activity;
+    public ObjectLoader<ActivityTaskVC> activityTask;
+    public ObjectLoader<ActivityExchangeVC> activityExchange;
+    public ObjectLoader<DailyTaskVC> dailyTaskVC;
 
     void Awake()
     {
@@ -119,5 +123,9 @@ public class CommonObjects : MonoBehaviour
         master = new ObjectLoader<MasterVC>(uiRoot, "UI/MasterVC");
         college = new ObjectLoader<CollegeVC>(uiRoot, "UI/CollegeVC");
         jail = new ObjectLoader<JailVC>(uiRoot, "UI/JailVC");
+        activity = new ObjectLoader<ActivityVC>(uiRoot, "UI/ActivityVC");
+        activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
+        activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
+        dailyTaskVC = new ObjectLoader<DailyTaskVC>(uiRoot, "UI/DailyTaskVC");
     }
 }

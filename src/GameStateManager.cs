@@ -69,6 +69,7 @@ public class GameStateManager : MonoBehaviour
         Add(GameStateEnum.College, objs.college);
         // The jail fetches its prisoners first.
         Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
+        Add(GameStateEnum.ActivityExchange, objs.activityExchange);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)
