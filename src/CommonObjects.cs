@@ -61,6 +61,8 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroVC> heroes;
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
+    public ObjectLoader<WifeRootVC> wives;
+    public ObjectLoader<VisitVC> visit;
 
     void Awake()
     {
@@ -99,5 +101,7 @@ public class CommonObjects : MonoBehaviour
         heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
+        wives = new ObjectLoader<WifeRootVC>(uiRoot, "UI/WifeRootVC");
+        visit = new ObjectLoader<VisitVC>(uiRoot, "UI/VisitVC");
     }
 }

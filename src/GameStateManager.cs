@@ -57,6 +57,8 @@ public class GameStateManager : MonoBehaviour
         var union = Add(GameStateEnum.Union, objs.union);
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
+        Add(GameStateEnum.Wives, objs.wives);
+        Add(GameStateEnum.Visit, objs.visit);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

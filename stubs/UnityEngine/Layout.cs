@@ -2,7 +2,8 @@
 // prefab's path (Assets/Resources/<path>.layout, DESIGN.md "Prefab layouts"), applied to the blank
 // placeholder when it is made. Not Unity's prefab format. One object a line, a path under the
 // prefab's root ("." is the root), then the components it holds and field=value or field+=value
-// settings; "active=false" leaves the object inactive, as a prefab's hidden popup is.
+// settings; "active=false" leaves the object inactive, as a prefab's hidden popup is. An asset field
+// (a sprite) takes the asset's path under Resources.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,6 +79,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject)) return Find(root, text);
             if (typeof(Component).IsAssignableFrom(type)) return Find(root, text).GetComponent(type);
+            if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(text, type);
             if (type == typeof(string)) return text;
             if (type.IsEnum) return Enum.Parse(type, text);
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
