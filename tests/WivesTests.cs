@@ -80,7 +80,7 @@ public class WivesTests : LoggedTest
         list.OnClick_RestoreEnergy();
         CommonObjects.Inst.useItemSingle.Component.OnClick_Yes();
         TestGame.Wait(0.1f);
-        Assert.Equal(0, RecordManager.Inst.func_GetPropsNumber_hx("dj002"));
+        Assert.Equal(0, RecordManager.Inst.func_GetPropsNumber_hx("dj031"));
         list.OnClick_RestoreEnergy();
         Assert.Equal("道具不足", TestGame.Message());
 
