@@ -62,6 +62,9 @@ public class GameStateManager : MonoBehaviour
         // The marriage screen opens once the enter request has filled the marriage record.
         Add(GameStateEnum.Marry, objs.marry).request = done => new MarryHandler(MarryHandler.Module.enter,
             string.Empty, string.Empty, 0, string.Empty, string.Empty, (success, retBody) => done(success));
+        // The campaign's chapter map; its stage fights open over it, its chapter boss is a state.
+        Add(GameStateEnum.Campaign, objs.campaignVC);
+        Add(GameStateEnum.Boss, objs.bossVC);
         Add(GameStateEnum.Wives, objs.wives);
         Add(GameStateEnum.Visit, objs.visit);
     }
