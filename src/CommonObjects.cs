@@ -75,6 +75,8 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<ActivityTaskVC> activityTask;
     public ObjectLoader<ActivityExchangeVC> activityExchange;
     public ObjectLoader<DailyTaskVC> dailyTaskVC;
+    public ObjectLoader<WifeRootVC> wives;
+    public ObjectLoader<VisitVC> visit;
 
     void Awake()
     {
@@ -127,5 +129,7 @@ public class CommonObjects : MonoBehaviour
         activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
         activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
         dailyTaskVC = new ObjectLoader<DailyTaskVC>(uiRoot, "UI/DailyTaskVC");
+        wives = new ObjectLoader<WifeRootVC>(uiRoot, "UI/WifeRootVC");
+        visit = new ObjectLoader<VisitVC>(uiRoot, "UI/VisitVC");
     }
 }

@@ -70,6 +70,8 @@ public class GameStateManager : MonoBehaviour
         // The jail fetches its prisoners first.
         Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
         Add(GameStateEnum.ActivityExchange, objs.activityExchange);
+        Add(GameStateEnum.Wives, objs.wives);
+        Add(GameStateEnum.Visit, objs.visit);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)
