@@ -72,6 +72,8 @@ public class GameStateManager : MonoBehaviour
         Add(GameStateEnum.ActivityExchange, objs.activityExchange);
         Add(GameStateEnum.Wives, objs.wives);
         Add(GameStateEnum.Visit, objs.visit);
+        // The plot events' screen asks for the current event itself when it shows.
+        Add(GameStateEnum.Plot, objs.plot);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

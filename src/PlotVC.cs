@@ -3,8 +3,10 @@ using M4u;
 using UnityEngine;
 
 /// <summary>
-/// The plot-events screen: the Mongolian-army event (monglia) and the world boss (gourdin).
-/// Entering it fetches the plot and world-boss records, then shows the part whose event is on.
+/// The plot-events screen: the Mongolian-army event (monglia) and the world boss (gourdin), and the
+/// store where plot points buy items.
+/// Entering it fetches the plot and world-boss records, then shows the part whose event is on and
+/// fetches that event's log.
 /// </summary>
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 public class PlotVC : M4uContextMonoBehaviour
@@ -22,6 +24,8 @@ public class PlotVC : M4uContextMonoBehaviour
     public GourdinVC gourdin;
 
     public MongoliaVC monglia;
+
+    public PlotStoreVC store;
 
     /// <summary>
     /// Title of the world-boss event, shown as the event name of its rank report.
@@ -64,10 +68,37 @@ public class PlotVC : M4uContextMonoBehaviour
         {
             if (success)
             {
-                ShowStatus(UpdateStatus());
+                PlotStatus status = UpdateStatus();
+                ShowStatus(status);
+                if (status != PlotStatus.Idle)
+                {
+                    RequestLog(status);
+                }
             }
         });
         handler.func_Send_hx();
+    }
+
+    /// <summary>
+    /// The Mongolian army's log shows itself when it comes (PlotHandler hands it to monglia); the
+    /// world boss's is kept in RecordManager, where its part reads it.
+    /// </summary>
+    private void RequestLog(PlotStatus status)
+    {
+        PlotHandler.Module module = status == PlotStatus.Gourdin ? PlotHandler.Module.Boss : PlotHandler.Module.MGJ;
+        PlotHandler handler = new PlotHandler(module, PlotHandler.Exc.log, string.Empty, string.Empty, (success, retBody) =>
+        {
+            if (success && status == PlotStatus.Gourdin)
+            {
+                gourdin.RefreshLog();
+            }
+        });
+        handler.func_Send_hx();
+    }
+
+    public void OnClick_Store()
+    {
+        store.gameObject.SetActive(true);
     }
 
     /// <summary>

@@ -2,7 +2,8 @@
 // 127.0.0.1 that answers http://HOST:PORT/<subAddress>/ the way the game's handlers read a reply: a
 // 4-digit status (1000 = success) followed by JSON. The reply for a request is read from
 // <subAddress>.json in the first of its replies folders that has it (replies/ by default), an object
-// keyed by the request's "module" ("" for requests without one).
+// keyed by the request's "module" ("" for requests without one); a request that also names an "exc" is
+// answered from the key "module/exc" where the file has one.
 // A reply's "_status" sets its status. A string "$host" in a reply becomes the address the request was
 // sent to, "$now" the server's clock (Unix seconds), and "$a.b" the request's value at that path; a key
 // "$a.b" becomes that value too, and its entry is left out when the request has none. It keeps no game
@@ -81,7 +82,8 @@ namespace GameServerStandIn
                 string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 JObject request = ReadRequest(body, ctx.Request.ContentType);
                 string module = request.Value<string>("module") ?? string.Empty;
-                JToken reply = FindReply(sub, module);
+                string exc = request.Value<string>("exc");
+                JToken reply = FindReply(sub, module, exc);
                 if (reply == null)
                 {
                     httpStatus = 404;
@@ -124,12 +126,12 @@ namespace GameServerStandIn
             return obj;
         }
 
-        JToken FindReply(string sub, string module)
+        JToken FindReply(string sub, string module, string exc)
         {
             string file = repliesDirs.Select(d => Path.Combine(d, sub + ".json")).FirstOrDefault(File.Exists);
             if (file == null) return null;
             var replies = JObject.Parse(File.ReadAllText(file));
-            return replies[module];
+            return (string.IsNullOrEmpty(exc) ? null : replies[module + "/" + exc]) ?? replies[module];
         }
 
         static JToken Fill(JToken token, JObject request, string host)
