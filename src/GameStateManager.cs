@@ -57,6 +57,11 @@ public class GameStateManager : MonoBehaviour
         var union = Add(GameStateEnum.Union, objs.union);
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
+        // The yamen fetches its map first (module enter), from the own server's yamen or the
+        // cross-server one as the yamen screen's mode says.
+        Add(GameStateEnum.Yamen, objs.yamen).request = done => new YamenHandler(YamenHandler.Module.enter,
+            string.Empty, string.Empty, string.Empty, string.Empty, (success, retBody) => done(success));
+        Add(GameStateEnum.YamenActivity, objs.yamenActivity);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

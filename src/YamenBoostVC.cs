@@ -70,4 +70,20 @@ public class YamenBoostVC : M4uContextMonoBehaviour
         IsBought = bought;
         button.interactable = allZero;
     }
+
+    /// <summary>
+    /// Buys this boost (module gain, the boost id as the key); the upgrade view then plays the
+    /// boost's animation and shows the new values.
+    /// </summary>
+    public void OnClick()
+    {
+        YamenHandler handler = new YamenHandler(YamenHandler.Module.gain, string.Empty, string.Empty, boostId, string.Empty, (success, retBody) =>
+        {
+            if (success)
+            {
+                CommonObjects.Inst.yamen.Component.battle.upgrade.PlayUpgradeAnim(ConfigManager.Inst.config_YamenBoostTable.Find(boostId).type);
+            }
+        });
+        handler.func_Send_hx();
+    }
 }

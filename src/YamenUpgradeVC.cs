@@ -209,7 +209,7 @@ public class YamenUpgradeVC : M4uContextMonoBehaviour
 
     /// <summary>
     /// The values refresh halfway through, after one anim duration. The panel closes after a second
-    /// duration plus two seconds.
+    /// duration plus two seconds, as its close button does, so the battle view hears of it.
     /// </summary>
     IEnumerator PlayUpgradeAnimCoroutine(DOTweenAnimation anim)
     {
@@ -218,6 +218,6 @@ public class YamenUpgradeVC : M4uContextMonoBehaviour
         OnChange();
         yield return new WaitForSeconds(anim.duration);
         yield return new WaitForSeconds(2.0f);
-        gameObject.SetActive(false);
+        OnClick_Close();
     }
 }
