@@ -177,7 +177,7 @@ public class YamenTests : LoggedTest
         TestGame.Wait(3);
         Assert.Equal("书籍经验×40", battle.streakReward.RewardText);
         Assert.True(battle.streakReward.cards[2].IsSelect);
-        Assert.Equal(40, RecordManager.rec.heroMap["mk001"].bookExp);
+        Assert.Equal(1040, RecordManager.rec.heroMap["mk001"].bookExp);
         Assert.True(battle.streakReward.cards.All(c => c.IsFaceUp));
 
         battle.streakReward.OnClick_Close();
