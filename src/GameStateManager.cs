@@ -62,6 +62,9 @@ public class GameStateManager : MonoBehaviour
         // The marriage screen opens once the enter request has filled the marriage record.
         Add(GameStateEnum.Marry, objs.marry).request = done => new MarryHandler(MarryHandler.Module.enter,
             string.Empty, string.Empty, 0, string.Empty, string.Empty, (success, retBody) => done(success));
+        // The campaign's chapter map; its stage fights open over it, its chapter boss is a state.
+        Add(GameStateEnum.Campaign, objs.campaignVC);
+        Add(GameStateEnum.Boss, objs.bossVC);
         // The yamen fetches its map first (module enter), from the own server's yamen or the
         // cross-server one as the yamen screen's mode says.
         Add(GameStateEnum.Yamen, objs.yamen).request = done => new YamenHandler(YamenHandler.Module.enter,

@@ -131,6 +131,7 @@ public class YamenTests : LoggedTest
         Assert.Equal("再次出战", CommonObjects.Inst.useItemSingle.Component.ActionName);
         TestGame.Run("call UseItemSingleVC UseItemSingleVC.OnClick_Yes", "wait 0.3");
         Assert.True(Sent("yamen", "restore"));
+        Assert.Equal(0, RecordManager.Inst.func_GetPropsNumber_hx("dj004"));
         Assert.Empty(RecordManager.rec.yamenMap.outMap);
         Assert.True(Yamen.heroList.alloter.GetAvailableItems()[1].GetComponent<BattleHeroListCardVC>().Usable);
 
