@@ -68,6 +68,13 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<FightVC> fightVC;
     public ObjectLoader<FightAnimController> fightStage;
     public ObjectLoader<BossVC> bossVC;
+    public ObjectLoader<MasterVC> master;
+    public ObjectLoader<CollegeVC> college;
+    public ObjectLoader<JailVC> jail;
+    public ObjectLoader<ActivityVC> activity;
+    public ObjectLoader<ActivityTaskVC> activityTask;
+    public ObjectLoader<ActivityExchangeVC> activityExchange;
+    public ObjectLoader<DailyTaskVC> dailyTaskVC;
     public ObjectLoader<YamenActivityVC> yamenActivity;
 
     void Awake()
@@ -114,6 +121,13 @@ public class CommonObjects : MonoBehaviour
         fightVC = new ObjectLoader<FightVC>(uiRoot, "UI/FightVC");
         fightStage = new ObjectLoader<FightAnimController>(uiRoot, "UI/FightStage");
         bossVC = new ObjectLoader<BossVC>(uiRoot, "UI/BossVC");
+        master = new ObjectLoader<MasterVC>(uiRoot, "UI/MasterVC");
+        college = new ObjectLoader<CollegeVC>(uiRoot, "UI/CollegeVC");
+        jail = new ObjectLoader<JailVC>(uiRoot, "UI/JailVC");
+        activity = new ObjectLoader<ActivityVC>(uiRoot, "UI/ActivityVC");
+        activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
+        activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
+        dailyTaskVC = new ObjectLoader<DailyTaskVC>(uiRoot, "UI/DailyTaskVC");
         yamenActivity = new ObjectLoader<YamenActivityVC>(uiRoot, "UI/YamenActivityVC");
     }
 }

@@ -65,6 +65,11 @@ public class GameStateManager : MonoBehaviour
         // The campaign's chapter map; its stage fights open over it, its chapter boss is a state.
         Add(GameStateEnum.Campaign, objs.campaignVC);
         Add(GameStateEnum.Boss, objs.bossVC);
+        Add(GameStateEnum.Affair, objs.master);
+        Add(GameStateEnum.College, objs.college);
+        // The jail fetches its prisoners first.
+        Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
+        Add(GameStateEnum.ActivityExchange, objs.activityExchange);
         // The yamen fetches its map first (module enter), from the own server's yamen or the
         // cross-server one as the yamen screen's mode says.
         Add(GameStateEnum.Yamen, objs.yamen).request = done => new YamenHandler(YamenHandler.Module.enter,
