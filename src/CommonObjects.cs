@@ -75,6 +75,8 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<ActivityTaskVC> activityTask;
     public ObjectLoader<ActivityExchangeVC> activityExchange;
     public ObjectLoader<DailyTaskVC> dailyTaskVC;
+    public ObjectLoader<WifeRootVC> wives;
+    public ObjectLoader<VisitVC> visit;
     public ObjectLoader<YamenActivityVC> yamenActivity;
 
     void Awake()
@@ -128,6 +130,8 @@ public class CommonObjects : MonoBehaviour
         activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
         activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
         dailyTaskVC = new ObjectLoader<DailyTaskVC>(uiRoot, "UI/DailyTaskVC");
+        wives = new ObjectLoader<WifeRootVC>(uiRoot, "UI/WifeRootVC");
+        visit = new ObjectLoader<VisitVC>(uiRoot, "UI/VisitVC");
         yamenActivity = new ObjectLoader<YamenActivityVC>(uiRoot, "UI/YamenActivityVC");
     }
 }

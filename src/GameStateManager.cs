@@ -70,6 +70,8 @@ public class GameStateManager : MonoBehaviour
         // The jail fetches its prisoners first.
         Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
         Add(GameStateEnum.ActivityExchange, objs.activityExchange);
+        Add(GameStateEnum.Wives, objs.wives);
+        Add(GameStateEnum.Visit, objs.visit);
         // The yamen fetches its map first (module enter), from the own server's yamen or the
         // cross-server one as the yamen screen's mode says.
         Add(GameStateEnum.Yamen, objs.yamen).request = done => new YamenHandler(YamenHandler.Module.enter,
