@@ -62,6 +62,7 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
     public ObjectLoader<HeroListVC> heroList;
+    public ObjectLoader<PartyRootVC> partyRoot;
 
     void Awake()
     {
@@ -101,5 +102,6 @@ public class CommonObjects : MonoBehaviour
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
         heroList = new ObjectLoader<HeroListVC>(uiRoot, "UI/HeroListVC");
+        partyRoot = new ObjectLoader<PartyRootVC>(uiRoot, "UI/PartyRootVC");
     }
 }

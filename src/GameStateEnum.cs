@@ -40,4 +40,5 @@ public enum GameStateEnum
     ActivityExchange,
     XGSR,
     Hall,
+    Party,
 }

@@ -58,6 +58,9 @@ public class GameStateManager : MonoBehaviour
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
         Add(GameStateEnum.Heroes, objs.heroes);
+        // The banquets fetch the open banquets and the player's own (enter) before their screen opens.
+        Add(GameStateEnum.Party, objs.partyRoot).request = done =>
+            new PartyHandler(PartyHandler.Module.enter, null, (success, ret) => done(success));
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

@@ -238,6 +238,8 @@ namespace UnityEngine
         static object CopyValue(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) { Object m; return map.TryGetValue(o, out m) ? m : o; }
+            // Listeners added at run time are not serialized: a copy gets an event of its own.
+            if (v is UnityEngine.Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
             if (v is Array a)
             {
                 var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
