@@ -58,6 +58,17 @@ public class GameStateManager : MonoBehaviour
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
         Add(GameStateEnum.Heroes, objs.heroes);
+        Add(GameStateEnum.Child, objs.child);
+        // The marriage screen opens once the enter request has filled the marriage record.
+        Add(GameStateEnum.Marry, objs.marry).request = done => new MarryHandler(MarryHandler.Module.enter,
+            string.Empty, string.Empty, 0, string.Empty, string.Empty, (success, retBody) => done(success));
+        // The campaign's chapter map; its stage fights open over it, its chapter boss is a state.
+        Add(GameStateEnum.Campaign, objs.campaignVC);
+        Add(GameStateEnum.Boss, objs.bossVC);
+        Add(GameStateEnum.Affair, objs.master);
+        Add(GameStateEnum.College, objs.college);
+        // The jail fetches its prisoners first.
+        Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
         // The banquets fetch the open banquets and the player's own (enter) before their screen opens.
         Add(GameStateEnum.Party, objs.partyRoot).request = done =>
             new PartyHandler(PartyHandler.Module.enter, null, (success, ret) => done(success));

@@ -230,15 +230,24 @@ namespace UnityEngine
                     if (IsSerialized(f)) yield return f;
         }
 
+        /// <summary>
+        /// As Unity, a field of a class that is not serializable (an M4uProperty, a view model) is not
+        /// copied: the copy keeps the one its own initializer made.
+        /// </summary>
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            foreach (var f in SerializedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map));
+            foreach (var f in SerializedFields(src.GetType()))
+            {
+                var t = f.FieldType;
+                if (t.IsClass && !t.IsSerializable && !t.IsArray && !typeof(Object).IsAssignableFrom(t)) continue;
+                f.SetValue(dst, CopyValue(f.GetValue(src), map));
+            }
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) { Object m; return map.TryGetValue(o, out m) ? m : o; }
-            // Listeners added at run time are not serialized: a copy gets an event of its own.
+            // Listeners added at run time are not serialized: a copy's events start empty.
             if (v is UnityEngine.Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
             if (v is Array a)
             {
@@ -344,7 +353,9 @@ namespace UnityEngine
         /// <summary>Destroys every object of the scene: a fresh start for the next boot.</summary>
         internal static void Reset()
         {
-            foreach (var r in roots.ToList()) DestroyNow(r);
+            // What the ending scene makes on its way out (a singleton asked for in OnDisable) ends too.
+            for (int pass = 0; pass < 8 && roots.Count > 0; pass++)
+                foreach (var r in roots.ToList()) DestroyNow(r);
             coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); behaviours.Clear();
             Action a;
             while (mainThread.TryDequeue(out a)) { }
