@@ -72,6 +72,12 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<CollegeVC> college;
     public ObjectLoader<JailVC> jail;
     public ObjectLoader<PartyRootVC> partyRoot;
+    public ObjectLoader<ActivityVC> activity;
+    public ObjectLoader<ActivityTaskVC> activityTask;
+    public ObjectLoader<ActivityExchangeVC> activityExchange;
+    public ObjectLoader<DailyTaskVC> dailyTaskVC;
+    public ObjectLoader<WifeRootVC> wives;
+    public ObjectLoader<VisitVC> visit;
 
     void Awake()
     {
@@ -121,5 +127,11 @@ public class CommonObjects : MonoBehaviour
         college = new ObjectLoader<CollegeVC>(uiRoot, "UI/CollegeVC");
         jail = new ObjectLoader<JailVC>(uiRoot, "UI/JailVC");
         partyRoot = new ObjectLoader<PartyRootVC>(uiRoot, "UI/PartyRootVC");
+        activity = new ObjectLoader<ActivityVC>(uiRoot, "UI/ActivityVC");
+        activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
+        activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
+        dailyTaskVC = new ObjectLoader<DailyTaskVC>(uiRoot, "UI/DailyTaskVC");
+        wives = new ObjectLoader<WifeRootVC>(uiRoot, "UI/WifeRootVC");
+        visit = new ObjectLoader<VisitVC>(uiRoot, "UI/VisitVC");
     }
 }

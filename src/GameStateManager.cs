@@ -72,6 +72,9 @@ public class GameStateManager : MonoBehaviour
         // The banquets fetch the open banquets and the player's own (enter) before their screen opens.
         Add(GameStateEnum.Party, objs.partyRoot).request = done =>
             new PartyHandler(PartyHandler.Module.enter, null, (success, ret) => done(success));
+        Add(GameStateEnum.ActivityExchange, objs.activityExchange);
+        Add(GameStateEnum.Wives, objs.wives);
+        Add(GameStateEnum.Visit, objs.visit);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)
