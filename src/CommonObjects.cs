@@ -71,6 +71,7 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<MasterVC> master;
     public ObjectLoader<CollegeVC> college;
     public ObjectLoader<JailVC> jail;
+    public ObjectLoader<PartyRootVC> partyRoot;
     public ObjectLoader<ActivityVC> activity;
     public ObjectLoader<ActivityTaskVC> activityTask;
     public ObjectLoader<ActivityExchangeVC> activityExchange;
@@ -126,6 +127,7 @@ public class CommonObjects : MonoBehaviour
         master = new ObjectLoader<MasterVC>(uiRoot, "UI/MasterVC");
         college = new ObjectLoader<CollegeVC>(uiRoot, "UI/CollegeVC");
         jail = new ObjectLoader<JailVC>(uiRoot, "UI/JailVC");
+        partyRoot = new ObjectLoader<PartyRootVC>(uiRoot, "UI/PartyRootVC");
         activity = new ObjectLoader<ActivityVC>(uiRoot, "UI/ActivityVC");
         activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
         activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
