@@ -40,5 +40,6 @@ public enum GameStateEnum
     ActivityExchange,
     XGSR,
     Hall,
+    Party,
     Plot,
 }

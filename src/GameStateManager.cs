@@ -69,9 +69,17 @@ public class GameStateManager : MonoBehaviour
         Add(GameStateEnum.College, objs.college);
         // The jail fetches its prisoners first.
         Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
+        // The banquets fetch the open banquets and the player's own (enter) before their screen opens.
+        Add(GameStateEnum.Party, objs.partyRoot).request = done =>
+            new PartyHandler(PartyHandler.Module.enter, null, (success, ret) => done(success));
         Add(GameStateEnum.ActivityExchange, objs.activityExchange);
         Add(GameStateEnum.Wives, objs.wives);
         Add(GameStateEnum.Visit, objs.visit);
+        // The yamen fetches its map first (module enter), from the own server's yamen or the
+        // cross-server one as the yamen screen's mode says.
+        Add(GameStateEnum.Yamen, objs.yamen).request = done => new YamenHandler(YamenHandler.Module.enter,
+            string.Empty, string.Empty, string.Empty, string.Empty, (success, retBody) => done(success));
+        Add(GameStateEnum.YamenActivity, objs.yamenActivity);
         // The plot events' screen asks for the current event itself when it shows.
         Add(GameStateEnum.Plot, objs.plot);
     }
