@@ -72,6 +72,10 @@ public class GameStateManager : MonoBehaviour
         Add(GameStateEnum.ActivityExchange, objs.activityExchange);
         Add(GameStateEnum.Wives, objs.wives);
         Add(GameStateEnum.Visit, objs.visit);
+        // The limited event: its screen is the entered event's root, made by XGSRHelper on entering.
+        var xgsr = Add(GameStateEnum.XGSR, null);
+        xgsr.onEnter = () => XGSRHelper.instance.currentXgsrUIRoot.gameObject.SetActive(true);
+        xgsr.onExit = () => XGSRHelper.instance.currentXgsrUIRoot.gameObject.SetActive(false);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

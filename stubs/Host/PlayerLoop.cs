@@ -196,7 +196,10 @@ namespace Host
             var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Count)
                 ?? c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .FirstOrDefault(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= args.Count && x.GetParameters().Length >= args.Count);
+                .FirstOrDefault(x => x.Name == name && x.GetParameters().Count(p => !p.IsOptional) <= args.Count && x.GetParameters().Length >= args.Count)
+                // An animation event names its method, private too.
+                ?? c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
+                .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Count);
             if (m == null) throw new HostError("no public method " + name + " with " + args.Count + " arguments on " + typeName);
             var ps = m.GetParameters();
             var values = ps.Select((p, i) => i < args.Count ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
