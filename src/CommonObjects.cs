@@ -71,12 +71,14 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<MasterVC> master;
     public ObjectLoader<CollegeVC> college;
     public ObjectLoader<JailVC> jail;
+    public ObjectLoader<PartyRootVC> partyRoot;
     public ObjectLoader<ActivityVC> activity;
     public ObjectLoader<ActivityTaskVC> activityTask;
     public ObjectLoader<ActivityExchangeVC> activityExchange;
     public ObjectLoader<DailyTaskVC> dailyTaskVC;
     public ObjectLoader<WifeRootVC> wives;
     public ObjectLoader<VisitVC> visit;
+    public ObjectLoader<YamenActivityVC> yamenActivity;
 
     void Awake()
     {
@@ -125,11 +127,13 @@ public class CommonObjects : MonoBehaviour
         master = new ObjectLoader<MasterVC>(uiRoot, "UI/MasterVC");
         college = new ObjectLoader<CollegeVC>(uiRoot, "UI/CollegeVC");
         jail = new ObjectLoader<JailVC>(uiRoot, "UI/JailVC");
+        partyRoot = new ObjectLoader<PartyRootVC>(uiRoot, "UI/PartyRootVC");
         activity = new ObjectLoader<ActivityVC>(uiRoot, "UI/ActivityVC");
         activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
         activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
         dailyTaskVC = new ObjectLoader<DailyTaskVC>(uiRoot, "UI/DailyTaskVC");
         wives = new ObjectLoader<WifeRootVC>(uiRoot, "UI/WifeRootVC");
         visit = new ObjectLoader<VisitVC>(uiRoot, "UI/VisitVC");
+        yamenActivity = new ObjectLoader<YamenActivityVC>(uiRoot, "UI/YamenActivityVC");
     }
 }
