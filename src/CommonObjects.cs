@@ -61,6 +61,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroVC> heroes;
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
+    public ObjectLoader<PlayerInfoVC> playerInfo;
+    public ObjectLoader<InventoryVC> inventory;
+    public ObjectLoader<RankVC> rank;
+    public ObjectLoader<PalaceVC> palace;
 
     void Awake()
     {
@@ -99,5 +103,9 @@ public class CommonObjects : MonoBehaviour
         heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
+        playerInfo = new ObjectLoader<PlayerInfoVC>(uiRoot, "UI/PlayerInfoVC");
+        inventory = new ObjectLoader<InventoryVC>(uiRoot, "UI/InventoryVC");
+        rank = new ObjectLoader<RankVC>(uiRoot, "UI/RankVC");
+        palace = new ObjectLoader<PalaceVC>(uiRoot, "UI/PalaceVC");
     }
 }

@@ -57,6 +57,24 @@ public class GameStateManager : MonoBehaviour
         var union = Add(GameStateEnum.Union, objs.union);
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
+        // Player info, inventory and ranks; the city fetches the mailbox first, the palace its kings
+        // and whether today's salary is still there.
+        Add(GameStateEnum.PlayerInfo, objs.playerInfo);
+        Add(GameStateEnum.Inventory, objs.inventory);
+        Add(GameStateEnum.Rank, objs.rank);
+        states[GameStateEnum.City].request = done =>
+            new MailHandler(MailHandler.Module.refresh, "userinfo", (success, ret) => done(success));
+        Add(GameStateEnum.Palace, objs.palace).request = done =>
+            new PalaceHandler(PalaceHandler.Module.list, (success, ret) =>
+            {
+                if (success)
+                {
+                    var list = (PalaceHandler.RetBody_List)ret;
+                    objs.palace.Component.kingList = list.record;
+                    objs.palace.Component.SalaryAvailable = list.salaryAvailable;
+                }
+                done(success);
+            });
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

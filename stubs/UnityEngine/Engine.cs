@@ -230,9 +230,18 @@ namespace UnityEngine
                     if (IsSerialized(f)) yield return f;
         }
 
+        /// <summary>
+        /// Copies what Unity serializes: a value of a class that is not [Serializable] (a binding
+        /// property, an event's runtime listeners) stays the copy's own.
+        /// </summary>
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            foreach (var f in SerializedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map));
+            foreach (var f in SerializedFields(src.GetType()))
+            {
+                var t = f.FieldType;
+                if (t.IsValueType || t.IsArray || t.IsSerializable || typeof(Object).IsAssignableFrom(t))
+                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
+            }
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
