@@ -61,6 +61,13 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<HeroVC> heroes;
     public ObjectLoader<UnionRootVC> union;
     public ObjectLoader<OtherPlayerInfoVC> otherPlayer;
+    public ObjectLoader<HeroListVC> heroList;
+    public ObjectLoader<ChildVC> child;
+    public ObjectLoader<MarryVC> marry;
+    public ObjectLoader<CampaignVC> campaignVC;
+    public ObjectLoader<FightVC> fightVC;
+    public ObjectLoader<FightAnimController> fightStage;
+    public ObjectLoader<BossVC> bossVC;
     public ObjectLoader<PlayerInfoVC> playerInfo;
     public ObjectLoader<InventoryVC> inventory;
     public ObjectLoader<RankVC> rank;
@@ -103,6 +110,13 @@ public class CommonObjects : MonoBehaviour
         heroes = new ObjectLoader<HeroVC>(uiRoot, "UI/HeroVC");
         union = new ObjectLoader<UnionRootVC>(uiRoot, "UI/UnionRootVC");
         otherPlayer = new ObjectLoader<OtherPlayerInfoVC>(uiRoot, "UI/OtherPlayerInfoVC");
+        heroList = new ObjectLoader<HeroListVC>(uiRoot, "UI/HeroListVC");
+        child = new ObjectLoader<ChildVC>(uiRoot, "UI/ChildVC");
+        marry = new ObjectLoader<MarryVC>(uiRoot, "UI/MarryVC");
+        campaignVC = new ObjectLoader<CampaignVC>(uiRoot, "UI/CampaignVC");
+        fightVC = new ObjectLoader<FightVC>(uiRoot, "UI/FightVC");
+        fightStage = new ObjectLoader<FightAnimController>(uiRoot, "UI/FightStage");
+        bossVC = new ObjectLoader<BossVC>(uiRoot, "UI/BossVC");
         playerInfo = new ObjectLoader<PlayerInfoVC>(uiRoot, "UI/PlayerInfoVC");
         inventory = new ObjectLoader<InventoryVC>(uiRoot, "UI/InventoryVC");
         rank = new ObjectLoader<RankVC>(uiRoot, "UI/RankVC");

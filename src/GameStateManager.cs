@@ -57,6 +57,14 @@ public class GameStateManager : MonoBehaviour
         var union = Add(GameStateEnum.Union, objs.union);
         union.unlockRule = () => RecordManager.rec != null && RecordManager.rec.guanzhiLevel >= 6;
         union.unlockTip = "官职达到6级";
+        Add(GameStateEnum.Heroes, objs.heroes);
+        Add(GameStateEnum.Child, objs.child);
+        // The marriage screen opens once the enter request has filled the marriage record.
+        Add(GameStateEnum.Marry, objs.marry).request = done => new MarryHandler(MarryHandler.Module.enter,
+            string.Empty, string.Empty, 0, string.Empty, string.Empty, (success, retBody) => done(success));
+        // The campaign's chapter map; its stage fights open over it, its chapter boss is a state.
+        Add(GameStateEnum.Campaign, objs.campaignVC);
+        Add(GameStateEnum.Boss, objs.bossVC);
         // Player info, inventory and ranks; the city fetches the mailbox first, the palace its kings
         // and whether today's salary is still there.
         Add(GameStateEnum.PlayerInfo, objs.playerInfo);

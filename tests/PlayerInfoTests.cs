@@ -29,6 +29,12 @@ public class PlayerInfoTests : LoggedTest
         return alloter.GetAvailableItems()[i].GetComponent<T>();
     }
 
+    /// <summary>The name of the inventory's cell that holds the item.</summary>
+    static string CellOf(string itemId)
+    {
+        return CommonObjects.Inst.inventory.Component.itemList.GetComponentsInChildren<ItemVC>().First(c => c.itemId == itemId).name;
+    }
+
     [Fact]
     public void PlayerInfoShowsTheRecordThePromotionNoticeAndTheRule()
     {
@@ -142,8 +148,9 @@ public class PlayerInfoTests : LoggedTest
     {
         var inventory = Open("inventoryButton", o => o.inventory);
         Assert.Equal(GameStateEnum.Inventory, GameStateManager.Inst.curGameStateType);
-        Assert.Equal("名师手札", TestGame.Get<ItemVC>("cell_1").Item.Name);
-        TestGame.Run("call cell_1 ItemVC.OnClick", "call UseItemMultipleVC UseItemMultipleVC.OnClick_Max",
+        string cell = CellOf("dj101");
+        Assert.Equal("名师手札", TestGame.Get<ItemVC>(cell).Item.Name);
+        TestGame.Run("call " + cell + " ItemVC.OnClick", "call UseItemMultipleVC UseItemMultipleVC.OnClick_Max",
             "call UseItemMultipleVC UseItemMultipleVC.OnClick_Yes", "wait 0.2");
         Assert.Contains("\"props_id\":\"dj101\",\"num\":3", Body("propsuse"));
         var reward = inventory.multiRoleReward;
@@ -159,7 +166,7 @@ public class PlayerInfoTests : LoggedTest
         Assert.Equal(3, inventory.mergeDetail.material.NeedNumber);
         inventory.mergeDetail.OnClick_Merge();
         TestGame.Wait(0.2f);
-        Assert.Contains("\"props_id\":\"dj002\",\"num\":1", Body("propsuse"));
+        Assert.Contains("\"props_id\":\"dj071\",\"num\":1", Body("propsuse"));
         Assert.Contains("\"isMaterial\":true", Body("propsuse"));
         Assert.Single(inventory.mergeDetail.rewardRiser.itemAlloter.GetAvailableItems());
 
@@ -180,7 +187,7 @@ public class PlayerInfoTests : LoggedTest
             ("propsuse.json", "{\"\":{\"add\":{\"hy001\":{\"intimacy\":2}}}}"));
         RecordManager.rec.propsMap["dj102"] = 1;
         TestGame.Run("click homeButton", "wait 0.2", "click inventoryButton", "wait 0.2");
-        TestGame.Run("call cell_2 ItemVC.OnClick", "call UseItemMultipleVC UseItemMultipleVC.OnClick_Yes", "wait 0.2");
+        TestGame.Run("call " + CellOf("dj102") + " ItemVC.OnClick", "call UseItemMultipleVC UseItemMultipleVC.OnClick_Yes", "wait 0.2");
         var card = Cell<MultiRoleReward_CardVC>(inventory.multiRoleReward.alloter, 0);
         Assert.Equal("共使用1个胭脂水粉", inventory.multiRoleReward.SubTitle);
         Assert.Equal("亲密度", card.PropName);
@@ -192,7 +199,8 @@ public class PlayerInfoTests : LoggedTest
     public void TheHeadChangeItemOpensTheHeadPickerAndTheCurrentHeadLeavesWithoutUsingIt()
     {
         Open("inventoryButton", o => o.inventory);
-        TestGame.Run("call cell_2 ItemVC.OnClick", "wait 0.2");
+        string cell = CellOf("dj201");
+        TestGame.Run("call " + cell + " ItemVC.OnClick", "wait 0.2");
         Assert.Equal(GameStateEnum.CreatePlayer, GameStateManager.Inst.curGameStateType);
         var picker = CommonObjects.Inst.createPlayer.Component;
         Assert.Equal(CreatePlayerVC.EStyle.ChangeIcon, picker.Style);
@@ -200,7 +208,7 @@ public class PlayerInfoTests : LoggedTest
         Assert.Equal(GameStateEnum.Inventory, GameStateManager.Inst.curGameStateType);
         Assert.False(Sent("propsuse"));
 
-        TestGame.Run("call cell_2 ItemVC.OnClick", "wait 0.2", "click buttonTab/tab1", "click head_7",
+        TestGame.Run("call " + cell + " ItemVC.OnClick", "wait 0.2", "click buttonTab/tab1", "click head_7",
             "call CreatePlayerVC CreatePlayerVC.OnClick_OK", "wait 0.2");
         Assert.Contains("\"props_id\":\"dj201\"", Body("propsuse"));
         Assert.Equal("head_7", RecordManager.rec.iconId);
