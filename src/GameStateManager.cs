@@ -65,6 +65,11 @@ public class GameStateManager : MonoBehaviour
         // The campaign's chapter map; its stage fights open over it, its chapter boss is a state.
         Add(GameStateEnum.Campaign, objs.campaignVC);
         Add(GameStateEnum.Boss, objs.bossVC);
+        Add(GameStateEnum.Affair, objs.master);
+        Add(GameStateEnum.College, objs.college);
+        // The jail fetches its prisoners first.
+        Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
+        Add(GameStateEnum.ActivityExchange, objs.activityExchange);
         // Player info, inventory and ranks; the city fetches the mailbox first, the palace its kings
         // and whether today's salary is still there.
         Add(GameStateEnum.PlayerInfo, objs.playerInfo);

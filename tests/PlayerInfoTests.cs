@@ -52,7 +52,7 @@ public class PlayerInfoTests : LoggedTest
         Assert.Equal("官职越高，每日俸禄越多", TestGame.Get<PlayerInfoRuleVC>("ruleInfo").RuleText);
 
         RecordManager.rec.guanzhiExp = 100;
-        TestGame.Run("click homeButton", "wait 0.2", "click playerInfoButton", "wait 0.2");
+        TestGame.Run("click backButton", "wait 0.2", "click playerInfoButton", "wait 0.2");
         Assert.True(info.PromotionNotice);
     }
 
@@ -95,7 +95,7 @@ public class PlayerInfoTests : LoggedTest
         Assert.Equal(1, RecordManager.rec.guanzhiLevel);
         Assert.False(promotion.celebrate.activeSelf);
 
-        RecordManager.rec.guanzhiLevel = 3;
+        RecordManager.rec.guanzhiLevel = ConfigManager.Inst.config_PlayerLevelTable.maxPlayerLevel;
         RecordManager.Inst.func_UpdateRecord_hx();
         Assert.True(promotion.IsMaxTitle);
         Assert.Equal(promotion.CurrentLvBonus, promotion.NextLvBonus);
@@ -186,7 +186,7 @@ public class PlayerInfoTests : LoggedTest
         var inventory = Open("inventoryButton", o => o.inventory,
             ("propsuse.json", "{\"\":{\"add\":{\"hy001\":{\"intimacy\":2}}}}"));
         RecordManager.rec.propsMap["dj102"] = 1;
-        TestGame.Run("click homeButton", "wait 0.2", "click inventoryButton", "wait 0.2");
+        TestGame.Run("click backButton", "wait 0.2", "click inventoryButton", "wait 0.2");
         TestGame.Run("call " + CellOf("dj102") + " ItemVC.OnClick", "call UseItemMultipleVC UseItemMultipleVC.OnClick_Yes", "wait 0.2");
         var card = Cell<MultiRoleReward_CardVC>(inventory.multiRoleReward.alloter, 0);
         Assert.Equal("共使用1个胭脂水粉", inventory.multiRoleReward.SubTitle);

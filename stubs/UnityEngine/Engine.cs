@@ -231,16 +231,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies what Unity serializes: a value of a class that is not [Serializable] (a binding
-        /// property) stays the copy's own.
+        /// As Unity, a field of a class that is not serializable (an M4uProperty, a view model) is not
+        /// copied: the copy keeps the one its own initializer made.
         /// </summary>
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             foreach (var f in SerializedFields(src.GetType()))
             {
                 var t = f.FieldType;
-                if (t.IsValueType || t.IsArray || t.IsSerializable || typeof(Object).IsAssignableFrom(t))
-                    f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                if (t.IsClass && !t.IsSerializable && !t.IsArray && !typeof(Object).IsAssignableFrom(t)) continue;
+                f.SetValue(dst, CopyValue(f.GetValue(src), map));
             }
         }
 
