@@ -75,6 +75,8 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<ActivityTaskVC> activityTask;
     public ObjectLoader<ActivityExchangeVC> activityExchange;
     public ObjectLoader<DailyTaskVC> dailyTaskVC;
+    public ObjectLoader<WifeRootVC> wives;
+    public ObjectLoader<VisitVC> visit;
     public ObjectLoader<PlayerInfoVC> playerInfo;
     public ObjectLoader<InventoryVC> inventory;
     public ObjectLoader<RankVC> rank;
@@ -131,6 +133,8 @@ public class CommonObjects : MonoBehaviour
         activityTask = new ObjectLoader<ActivityTaskVC>(uiRoot, "UI/ActivityTaskVC");
         activityExchange = new ObjectLoader<ActivityExchangeVC>(uiRoot, "UI/ActivityExchangeVC");
         dailyTaskVC = new ObjectLoader<DailyTaskVC>(uiRoot, "UI/DailyTaskVC");
+        wives = new ObjectLoader<WifeRootVC>(uiRoot, "UI/WifeRootVC");
+        visit = new ObjectLoader<VisitVC>(uiRoot, "UI/VisitVC");
         playerInfo = new ObjectLoader<PlayerInfoVC>(uiRoot, "UI/PlayerInfoVC");
         inventory = new ObjectLoader<InventoryVC>(uiRoot, "UI/InventoryVC");
         rank = new ObjectLoader<RankVC>(uiRoot, "UI/RankVC");

@@ -70,6 +70,8 @@ public class GameStateManager : MonoBehaviour
         // The jail fetches its prisoners first.
         Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
         Add(GameStateEnum.ActivityExchange, objs.activityExchange);
+        Add(GameStateEnum.Wives, objs.wives);
+        Add(GameStateEnum.Visit, objs.visit);
         // Player info, inventory and ranks; the city fetches the mailbox first, the palace its kings
         // and whether today's salary is still there.
         Add(GameStateEnum.PlayerInfo, objs.playerInfo);
