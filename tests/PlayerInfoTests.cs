@@ -119,14 +119,15 @@ public class PlayerInfoTests : LoggedTest
         Assert.Equal("青云盟", other.Union);
         Assert.Equal("一区 青云", other.ServerName);
 
-        // A row of another server's player, as the yamen rank fills it.
+        // A row of another server's player in the yamen rank.
         other.gameObject.SetActive(false);
-        row.SetData(new YamenHandler.class_RetBody_Rank_hx.class_RankEntry_hx { uid = "u2001", serverid = "2", recordName = "李慕白" });
-        row.OnClick_name();
-        TestGame.Wait(0.2f);
+        TestGame.Run("click backButton", "wait 0.2", "click yamenButton", "wait 0.2",
+            "call YamenVC/main YamenMainVC.OnClick_Rank", "wait 0.2",
+            "call YamenVC/rank/alloter/itemPrefab_2 RankEntryVC.OnClick_name", "wait 0.2");
         Assert.True(Sent("worldrole"));
         Assert.Contains("\"serverid\":2", Body("worldrole"));
         Assert.Equal("李慕白", other.PlayerName);
+        Assert.Equal("二区 紫霄", other.ServerName);
         Assert.Equal("暂缺", other.Union);
         Assert.Equal("无称号", other.Title);
     }
