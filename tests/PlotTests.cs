@@ -50,7 +50,7 @@ public class PlotTests : LoggedTest
         Assert.False(plot.monglia.gameObject.activeSelf);
         var rows = Items<GourdinLogItemVC>(plot.gourdin.logWindow.alloter);
         Assert.Equal(new[] { "王子墨", "张若虚" }, rows.Select(r => r.PlayerName));
-        Assert.Equal("镇北王", rows[0].KingName);
+        Assert.Equal("天下首富", rows[0].KingName);
 
         plot = ToPlot(WaveBoss());
         Assert.False(plot.gourdin.gameObject.activeSelf);
@@ -166,7 +166,7 @@ public class PlotTests : LoggedTest
         Assert.Equal(new[] { "王子墨", "张若虚", "苏明远" }, rows.Select(r => r.PlayerName));
         Assert.Equal(new[] { "光环令", "万年灵乳", "擢升令" }, rows.Select(r => r.ItemName));
         Assert.Equal("蒙古先锋", rows[2].BossName);
-        Assert.Equal("镇北王", rows[0].KingName);
+        Assert.Equal("天下首富", rows[0].KingName);
         Assert.Equal(3, rows[2].Id);
     }
 
