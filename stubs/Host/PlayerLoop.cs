@@ -136,7 +136,7 @@ namespace Host
 
         /// <summary>
         /// The M4u properties of a context: each field that holds an M4uProperty, with its value, then
-        /// each plain context it holds in a property (a view-model), with its own properties in braces.
+        /// each context it holds in a property (a view-model), with its own properties in braces.
         /// </summary>
         public static string Properties(object context) { return Properties(context, true); }
 
@@ -155,7 +155,7 @@ namespace Host
             if (nested)
                 foreach (var p in context.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (!typeof(M4uContext).IsAssignableFrom(p.PropertyType) || p.GetIndexParameters().Length > 0) continue;
+                    if (!typeof(M4uContextInterface).IsAssignableFrom(p.PropertyType) || p.GetIndexParameters().Length > 0) continue;
                     object vm;
                     try { vm = p.GetValue(context); } catch (Exception) { continue; }
                     if (vm != null) sb.Append(' ').Append(p.Name).Append("={").Append(Properties(vm, false).TrimStart()).Append('}');
