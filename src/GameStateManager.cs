@@ -69,6 +69,9 @@ public class GameStateManager : MonoBehaviour
         Add(GameStateEnum.College, objs.college);
         // The jail fetches its prisoners first.
         Add(GameStateEnum.Jail, objs.jail).request = done => new JailHandler(JailHandler.Module.refresh, (success, reward) => done(success));
+        // The banquets fetch the open banquets and the player's own (enter) before their screen opens.
+        Add(GameStateEnum.Party, objs.partyRoot).request = done =>
+            new PartyHandler(PartyHandler.Module.enter, null, (success, ret) => done(success));
         Add(GameStateEnum.ActivityExchange, objs.activityExchange);
         Add(GameStateEnum.Wives, objs.wives);
         Add(GameStateEnum.Visit, objs.visit);
