@@ -80,6 +80,10 @@ public class GameStateManager : MonoBehaviour
         Add(GameStateEnum.Yamen, objs.yamen).request = done => new YamenHandler(YamenHandler.Module.enter,
             string.Empty, string.Empty, string.Empty, string.Empty, (success, retBody) => done(success));
         Add(GameStateEnum.YamenActivity, objs.yamenActivity);
+        // The limited event: its screen is the entered event's root, made by XGSRHelper on entering.
+        var xgsr = Add(GameStateEnum.XGSR, null);
+        xgsr.onEnter = () => XGSRHelper.instance.currentXgsrUIRoot.gameObject.SetActive(true);
+        xgsr.onExit = () => XGSRHelper.instance.currentXgsrUIRoot.gameObject.SetActive(false);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)
