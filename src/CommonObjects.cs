@@ -68,6 +68,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<FightVC> fightVC;
     public ObjectLoader<FightAnimController> fightStage;
     public ObjectLoader<BossVC> bossVC;
+    public ObjectLoader<ShopVC> shop;
+    public ObjectLoader<IAPVC> iap;
+    public ObjectLoader<RectTransform> iapLoading;
+    public ObjectLoader<RectTransform> chargeReward;
 
     void Awake()
     {
@@ -113,5 +117,9 @@ public class CommonObjects : MonoBehaviour
         fightVC = new ObjectLoader<FightVC>(uiRoot, "UI/FightVC");
         fightStage = new ObjectLoader<FightAnimController>(uiRoot, "UI/FightStage");
         bossVC = new ObjectLoader<BossVC>(uiRoot, "UI/BossVC");
+        shop = new ObjectLoader<ShopVC>(uiRoot, "UI/ShopVC");
+        iap = new ObjectLoader<IAPVC>(uiRoot, "UI/IAPVC");
+        iapLoading = new ObjectLoader<RectTransform>(uiRoot, "UI/IAPLoadingUI");
+        chargeReward = new ObjectLoader<RectTransform>(uiRoot, "UI/ChargeReward");
     }
 }

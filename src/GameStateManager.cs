@@ -65,6 +65,11 @@ public class GameStateManager : MonoBehaviour
         // The campaign's chapter map; its stage fights open over it, its chapter boss is a state.
         Add(GameStateEnum.Campaign, objs.campaignVC);
         Add(GameStateEnum.Boss, objs.bossVC);
+        // Welfare, the limited mall, recharge and the charge rewards.
+        Add(GameStateEnum.Fuli, objs.fuli);
+        Add(GameStateEnum.Shop, objs.shop);
+        Add(GameStateEnum.IAP, objs.iap);
+        Add(GameStateEnum.ChargeReward, objs.chargeReward);
     }
 
     GameState Add(GameStateEnum type, ObjectLoaderBase screen)

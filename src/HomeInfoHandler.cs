@@ -99,6 +99,14 @@ public class HomeInfoHandler : HttpRequestHandler
                 {
                     RecordManager.Inst.currentLoopActivityTaskGroup = string.Empty;
                 }
+                if (ACTIVITY.GROUP != null && ACTIVITY.GROUP.ContainsKey("3"))
+                {
+                    RecordManager.Inst.currentShopMallGroup = ACTIVITY.GROUP["3"];
+                }
+                else
+                {
+                    RecordManager.Inst.currentShopMallGroup = string.Empty;
+                }
                 if (ACTIVITY.ENTER != null)
                 {
                     ACTIVITY.ENTER.Set();

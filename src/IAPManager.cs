@@ -2,10 +2,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// In-app purchase manager: holds the payment method the login server names and runs a purchase.
-/// A purchase goes to the billing SDK (SDkManager.Pay); only when the SDK answers "paid" is the
-/// server asked (payCheck) whether it has credited the charge, and the record changes only through
-/// that reply (CheckPayHandler.RetBody.Set). The client itself never grants anything.
+/// In-app purchase manager: buys a product by the payment method the login server names
+/// (eatMethod): the app store, the web pay page (BananaMgr), QuickSDK pay or BT185 pay. The record
+/// changes only through the server's replies: a store receipt is verified by the pay server
+/// (ReceiptVerifier) and an order checked (payCheck) until the server credits it; an SDK payment is
+/// credited by LYpay. The client itself never grants anything.
 /// </summary>
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 public class IAPManager : MonoBehaviour
@@ -15,7 +16,10 @@ public class IAPManager : MonoBehaviour
     /// </summary>
     public enum EatMethod
     {
-        Apple
+        Apple,
+        Banana,
+        QuickSDK,
+        BT185
     }
 
     public EatMethod eatMethod = EatMethod.Apple;
@@ -72,16 +76,20 @@ public class IAPManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Called each time the activity data arrives with the home info. Nothing is prepared here
-    /// yet.
+    /// Called each time the activity data arrives with the home info: the QuickSDK bridge is made
+    /// ready before its first payment.
     /// </summary>
     public void Init()
     {
+        if (eatMethod == EatMethod.QuickSDK)
+        {
+            _ = QuickMsg.Inst;
+        }
     }
 
     /// <summary>
-    /// Buys one product: the billing SDK is asked to pay, and _cb (may be null) gets true only once
-    /// the server has credited the charge, false when the payment or the check fails.
+    /// Buys one product behind the loading mask: _cb (may be null) gets true only once the server
+    /// has credited the charge, false when the payment or the check fails.
     /// </summary>
     public void func_BuyProduct_hx(string _productId, Action<bool> _cb)
     {
@@ -89,36 +97,91 @@ public class IAPManager : MonoBehaviour
         order = string.Empty;
         buyCallback = _cb;
         isSuccess = false;
-        SDkManager.Inst.Pay(_productId, BTsdkPay);
-    }
-
-    /// <summary>
-    /// The SDK's answer to a payment. Only Paid goes on to the server check; any other code ends
-    /// the purchase as failed with nothing changed.
-    /// </summary>
-    public void BTsdkPay(int _code)
-    {
-        if (_code == Paid)
+        CommonObjects.Inst.iapLoading.Inst.SetActive(true);
+        if (eatMethod == EatMethod.Banana)
         {
-            DoPayCheck(order);
+            BananaMgr.instance.func_StartEat_hx(_productId);
+        }
+        else if (eatMethod == EatMethod.QuickSDK)
+        {
+            QuickMsg.Inst.onPay(_productId, BTsdkPay);
+        }
+        else if (eatMethod == EatMethod.BT185)
+        {
+            SDkManager.Inst.Pay(_productId, BTsdkPay);
         }
         else
         {
-            Debug.Log("IAP " + productId + " not paid, code " + _code);
-            MessageVC.Show("支付失败");
-            Finish(false);
+            AppStore.Buy(_productId, (transactionId, receipt) => TransactionStatePurchased(_productId, transactionId, receipt), TransactionStateFailed);
         }
     }
 
     /// <summary>
-    /// A payment page or store reports the transaction of _productId as purchased under _order;
-    /// that order is the one the server is asked about afterwards.
+    /// The SDK's answer to a payment. Only Paid goes on to the server, which credits it (LYpay);
+    /// any other code ends the purchase as failed with nothing changed.
+    /// </summary>
+    public void BTsdkPay(int _code)
+    {
+        if (_code != Paid)
+        {
+            Debug.Log("IAP " + productId + " not paid, code " + _code);
+            TransactionStateFailed(productId);
+            return;
+        }
+        int paySn = RecordManager.rec.chargeMap.paySn;
+        LYpayHandler handler = new LYpayHandler((bool success, object retBody) =>
+        {
+            if (success && RecordManager.rec.chargeMap.paySn > paySn)
+            {
+                MessageVC.Show("您有一笔充值到账");
+                Finish(true);
+            }
+            else
+            {
+                TransactionStateFailed(productId);
+            }
+        });
+        handler.func_Send_hx();
+    }
+
+    /// <summary>
+    /// A payment page or store reports the transaction of _productId as purchased under _order.
+    /// The store's receipt is verified by the pay server before the order is checked; the web pay
+    /// page's order is checked when the page closes (BananaMgr).
     /// </summary>
     public void TransactionStatePurchased(string _productId, string _order, string _receipt)
     {
         productId = _productId;
         order = _order;
         Debug.Log(string.Format("IAP transaction purchased: {0} order {1}", _productId, _order));
+        if (eatMethod != EatMethod.Apple)
+        {
+            return;
+        }
+        ReceiptVerifier.VerifyInfo info = new ReceiptVerifier.VerifyInfo();
+        info.productId = _productId;
+        info.transactionId = _order;
+        info.receipt = _receipt;
+        ReceiptVerifier.Verify(info, (bool verified) =>
+        {
+            if (verified)
+            {
+                DoPayCheck(_order);
+            }
+            else
+            {
+                TransactionStateFailed(_productId);
+            }
+        });
+    }
+
+    /// <summary>
+    /// The store, the SDK or the server refused the payment of _productId.
+    /// </summary>
+    public void TransactionStateFailed(string _productId)
+    {
+        MessageVC.Show("支付失败");
+        Finish(false);
     }
 
     /// <summary>
@@ -173,8 +236,12 @@ public class IAPManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Ends the purchase: the loading mask hides and the buyer hears the outcome.
+    /// </summary>
     void Finish(bool _success)
     {
+        CommonObjects.Inst.iapLoading.HideInst();
         Action<bool> cb = buyCallback;
         buyCallback = null;
         if (cb != null)

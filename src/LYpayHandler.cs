@@ -9,6 +9,12 @@ public class LYpayHandler:HttpRequestHandler
 	public delegate void Delegate(bool success,object retBody);
 
 	private LYpayHandler.Delegate del;
+
+	public LYpayHandler(LYpayHandler.Delegate _del)
+	{
+		del = _del;
+	}
+
 	public override ServerType serverType
 	{
 		get

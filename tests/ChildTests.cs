@@ -301,7 +301,8 @@ public class ChildTests : LoggedTest
         Assert.Equal("仙玉不足，是否充值", CommonObjects.Inst.confirm.Component.Text);
         CommonObjects.Inst.confirm.Component.OnClick_Yes();
         TestGame.Wait(0.1f);
-        Assert.Contains("No game state IAP", log);
+        Assert.Contains("Game state IAP", log);
+        TestGame.Run("click IAPVC/backButton", "wait 0.2", "click marryButton", "wait 0.3");
 
         vc.OnClick_HandleApply();
         Item<HandleApplyCardVC>(vc.handleApplyWindow.cardAlloter, 0).OnClick_Reject();

@@ -1,6 +1,6 @@
 // Stand-in for the BT185 sign-in and pay SDK: sign-in signs in the account named by the setting
 // BT185_ACCOUNT (an environment variable, "guest" when unset), plainly; every payment answers "not
-// paid"; game-data reports are only logged.
+// paid" (only a test's own call sets PayAnswer otherwise); game-data reports are only logged.
 using System;
 using UnityEngine;
 
@@ -8,6 +8,8 @@ public class BT185SDKManager : MonoBehaviour
 {
     /// <summary>The code a payment callback gets: the stand-in never takes money.</summary>
     public const int NotPaid = 0;
+    /// <summary>The code payments answer: NotPaid unless a test sets it.</summary>
+    public static int PayAnswer = NotPaid;
 
     public static Action OnInitSuccCb;
 
@@ -38,8 +40,8 @@ public class BT185SDKManager : MonoBehaviour
 
     public void Pay(string productId, Action<int> cb)
     {
-        Debug.Log("BT185 pay " + productId + ": not paid");
-        if (cb != null) cb(NotPaid);
+        Debug.Log("BT185 pay " + productId + (PayAnswer == NotPaid ? ": not paid" : ": code " + PayAnswer));
+        if (cb != null) cb(PayAnswer);
     }
 
     public void SubmitGameData(int type)

@@ -1,6 +1,6 @@
 // Stand-in for the QuickSDK sign-in and pay SDK (the parts src/quicksdk/QuickSDK.cs lacks): sign-in
-// answers with the account named by the setting BT185_ACCOUNT, every payment fails ("not paid"), and
-// the other calls are only logged.
+// answers with the account named by the setting BT185_ACCOUNT, every payment fails ("not paid"; only a
+// test's own call sets Paid otherwise), and the other calls are only logged.
 using UnityEngine;
 
 namespace quicksdk
@@ -39,6 +39,8 @@ namespace quicksdk
         static readonly QuickSDK inst = new QuickSDK();
         QuickSDKListener listener;
         public static QuickSDK getInstance() { return inst; }
+        /// <summary>Whether payments go through: false unless a test sets it.</summary>
+        public static bool Paid;
 
         public void setListener(QuickSDKListener l) { listener = l; if (l != null) l.onInitSuccess(); }
         public void login()
@@ -49,8 +51,10 @@ namespace quicksdk
         public void logout() { if (listener != null) listener.onLogoutSuccess(); }
         public void pay(OrderInfo order, GameRoleInfo role)
         {
-            Debug.Log("QuickSDK pay " + order.goodsID + ": not paid");
-            if (listener != null) listener.onPayFailed(new PayResult { cpOrderId = order.cpOrderID, extraParam = order.extrasParams });
+            Debug.Log("QuickSDK pay " + order.goodsID + (Paid ? ": paid" : ": not paid"));
+            var result = new PayResult { orderId = Paid ? "quick" + System.DateTime.UtcNow.Ticks : string.Empty, cpOrderId = order.cpOrderID, extraParam = order.extrasParams };
+            if (listener == null) return;
+            if (Paid) listener.onPaySuccess(result); else listener.onPayFailed(result);
         }
         public void createRole(GameRoleInfo role) { Debug.Log("QuickSDK createRole " + role.gameRoleID); }
         public void enterGame(GameRoleInfo role) { Debug.Log("QuickSDK enterGame " + role.gameRoleID); }
@@ -58,8 +62,8 @@ namespace quicksdk
         public bool isChannelHasExitDialog() { return false; }
         public void exit() { if (listener != null) listener.onExitSuccess(); }
         public void exitGame() { Application.Quit(); }
-        public void showToolBar(ToolbarPlace place) { }
-        public void hideToolBar() { }
+        public void showToolBar(ToolbarPlace place) { Debug.Log("QuickSDK toolbar shown " + place); }
+        public void hideToolBar() { Debug.Log("QuickSDK toolbar hidden"); }
         public void callFunction(FuncType type) { Debug.Log("QuickSDK " + type); }
         public string userId() { return BT185SDKManager.Account; }
         public int channelType() { return 0; }

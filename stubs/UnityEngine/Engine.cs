@@ -238,8 +238,13 @@ namespace UnityEngine
         static object CopyValue(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) { Object m; return map.TryGetValue(o, out m) ? m : o; }
-            // Listeners added at run time are not serialized: a copy's events start empty.
-            if (v is UnityEngine.Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
+            // Listeners added at run time are not serialized: a copy's events keep only the prefab's calls.
+            if (v is UnityEngine.Events.UnityEventBase e)
+            {
+                var ne = (UnityEngine.Events.UnityEventBase)Activator.CreateInstance(v.GetType());
+                foreach (var c in e.persistentCalls) ne.persistentCalls.Add(new KeyValuePair<Object, MethodInfo>((Object)CopyValue(c.Key, map), c.Value));
+                return ne;
+            }
             if (v is Array a)
             {
                 var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);

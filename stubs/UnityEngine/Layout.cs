@@ -2,7 +2,8 @@
 // prefab's path (Assets/Resources/<path>.layout, DESIGN.md "Prefab layouts"), applied to the blank
 // placeholder when it is made. Not Unity's prefab format. One object a line, a path under the
 // prefab's root ("." is the root), then the components it holds and field=value or field+=value
-// settings; "active=false" leaves the object inactive, as a prefab's hidden popup is.
+// settings ("event+=OBJECT:Class.Method" adds a call the event makes); "active=false" leaves the
+// object inactive, as a prefab's hidden popup is.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,6 +51,7 @@ namespace UnityEngine
                 var ft = target.f.FieldType;
                 if (!append) { target.f.SetValue(target.c, Value(root, value, ft)); continue; }
                 var list = target.f.GetValue(target.c);
+                if (list is Events.UnityEventBase ev) { ev.persistentCalls.Add(Call(root, value)); continue; }
                 if (ft.IsArray)
                 {
                     var old = (Array)list ?? Array.CreateInstance(ft.GetElementType(), 0);
@@ -72,6 +74,17 @@ namespace UnityEngine
             var t = root.transform.Find(path);
             if (t == null) throw new Exception("no object " + path);
             return t.gameObject;
+        }
+
+        /// <summary>"OBJECT:Class.Method": a call an event of the prefab makes.</summary>
+        static KeyValuePair<Object, System.Reflection.MethodInfo> Call(GameObject root, string text)
+        {
+            int colon = text.LastIndexOf(':'), dot = text.LastIndexOf('.');
+            var type = Resources.ComponentType(text.Substring(colon + 1, dot - colon - 1));
+            var c = Find(root, text.Substring(0, colon)).GetComponent(type);
+            var m = type.GetMethod(text.Substring(dot + 1));
+            if (c == null || m == null) throw new Exception("no call " + text);
+            return new KeyValuePair<Object, System.Reflection.MethodInfo>(c, m);
         }
 
         static object Value(GameObject root, string text, Type type)

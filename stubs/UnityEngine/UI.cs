@@ -15,6 +15,16 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal abstract int ListenerCount { get; }
+        /// <summary>
+        /// The calls a prefab holds (a layout's "event+=OBJECT:Class.Method"): a copy keeps them, pointed
+        /// at its own objects; they run before the listeners added at run time.
+        /// </summary>
+        internal readonly List<KeyValuePair<Object, System.Reflection.MethodInfo>> persistentCalls = new List<KeyValuePair<Object, System.Reflection.MethodInfo>>();
+        protected void InvokePersistent(object[] args)
+        {
+            foreach (var c in persistentCalls.ToList())
+                Engine.Call(c.Key, c.Value, c.Value.GetParameters().Length == 0 ? null : args);
+        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -23,7 +33,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (var l in listeners.ToList()) l(); }
+        public void Invoke() { InvokePersistent(null); foreach (var l in listeners.ToList()) l(); }
         internal override int ListenerCount { get { return listeners.Count; } }
     }
 
@@ -33,7 +43,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg0) { foreach (var l in listeners.ToList()) l(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(new object[] { arg0 }); foreach (var l in listeners.ToList()) l(arg0); }
         internal override int ListenerCount { get { return listeners.Count; } }
     }
 }

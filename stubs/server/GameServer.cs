@@ -3,7 +3,7 @@
 // 4-digit status (1000 = success) followed by JSON. The reply for a request is read from
 // <subAddress>.json in the first of its replies folders that has it (replies/ by default), an object
 // keyed by the request's "module" ("" for requests without one).
-// A reply's "_status" sets its status. A string "$host" in a reply becomes the address the request was
+// A reply's "_status" sets its status. "$host" in a reply's string becomes the address the request was
 // sent to, "$now" the server's clock (Unix seconds), and "$a.b" the request's value at that path; a key
 // "$a.b" becomes that value too, and its entry is left out when the request has none. It keeps no game
 // rules and decides nothing.
@@ -137,7 +137,7 @@ namespace GameServerStandIn
             if (token.Type == JTokenType.String)
             {
                 string s = token.Value<string>();
-                if (s == "$host") return host;
+                if (s.Contains("$host")) return s.Replace("$host", host);
                 if (s == "$now") return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 if (s.StartsWith("$") && s.Length > 1) return request.SelectToken(s.Substring(1))?.DeepClone() ?? JValue.CreateNull();
                 return token;
