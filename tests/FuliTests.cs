@@ -10,7 +10,7 @@ using Xunit;
 
 public class FuliTests : LoggedTest
 {
-    const string Credited = "{\"record\":{\"fistPayReward\":1,\"vipLevel\":1,\"chargeMap\":{\"Product\":{\"monthcard\":1},"
+    const string Credited = "{\"record\":{\"fistPayReward\":1,\"vipLevel\":3,\"chargeMap\":{\"Product\":{\"monthcard\":1},"
         + "\"ProductYear\":{\"gold\":0,\"time\":0},\"ProductMonth\":{\"gold\":100,\"time\":1900000000},\"ProductMiShu\":0,"
         + "\"paySn\":30,\"AcDayGet\":[],\"AcSumGet\":[]}},\"resource\":{\"gold\":800}}";
 
@@ -73,8 +73,8 @@ public class FuliTests : LoggedTest
         TestGame.Run("click Toggle_YearCard");
         Assert.Equal(98, fuli.yearCard.Price);
         TestGame.Run("click Toggle_Miracle");
-        Assert.Equal("文昌签", Item<MiracleItemVC>(fuli.miracle.alloter, 1).Title);
-        Assert.Equal(1, Item<MiracleItemVC>(fuli.miracle.alloter, 1).Times);
+        Assert.Equal("文昌签", Item<MiracleItemVC>(fuli.miracle.alloter, 2).Title);
+        Assert.Equal(4, Item<MiracleItemVC>(fuli.miracle.alloter, 2).Times);
         // More than five tabs hide the group tab; its page still opens from its toggle's call.
         Assert.False(TestGame.Find("FuliVC/tgx").transform.Find("Toggle_QQGroup").gameObject.activeSelf);
         fuli.OnValueChanged_QQGroup(true);
@@ -92,20 +92,14 @@ public class FuliTests : LoggedTest
     public void FirstPayAndVipGiftsAreClaimableOnlyWhenTheRecordAllows()
     {
         var fuli = ToFuli();
-        var vip = Assert.Single(fuli.vipNavButtonAlloter.GetAvailableItems()).GetComponent<FuliVIPNavButtonVC>();
-        Assert.Equal("VIP1", vip.VipName);
-        Assert.False(vip.RewardNotice);
+        var vips = fuli.vipNavButtonAlloter.GetAvailableItems().Select(i => i.GetComponent<FuliVIPNavButtonVC>()).ToList();
+        Assert.Equal(new[] { "VIP1", "VIP2" }, vips.Select(v => v.VipName));
+        // VIP 3 reached VIP1's gift; VIP2's wife is unlocked already.
+        Assert.Equal(new[] { true, false }, vips.Select(v => v.RewardNotice));
         TestGame.Run("click Toggle_FirstPay");
         Assert.Equal(TaskStatus.InProgress, fuli.roleBonus.Status);
         Assert.Equal("柳三变", fuli.roleBonus.Hero.Name);
 
-        // A credited first charge: VIP 1, the first-pay gift ready.
-        RecordManager.rec.vipLevel = 1;
-        RecordManager.rec.fuliMap.fistPayReward = 1;
-        RecordManager.Inst.func_UpdateRecord_hx();
-        Assert.True(fuli.FirstPayNotice);
-        TestGame.Run("click FuliVC/backButton", "wait 0.2", "click fuliButton", "wait 0.2");
-        Assert.Equal(2, fuli.vipNavButtonAlloter.GetAvailableItems().Count);
         TestGame.Run("click vipNavButtonAlloter/itemPrefab_0");
         Assert.Equal(RoleBonusVC.PayStyleEnum.VIP, fuli.roleBonus.PayStyle);
         Assert.Equal(TaskStatus.Complete, fuli.roleBonus.Status);
@@ -115,7 +109,12 @@ public class FuliTests : LoggedTest
         Assert.Contains(1, RecordManager.rec.fuliMap.vipReward);
         Assert.True(RecordManager.rec.heroMap.ContainsKey("mk003"));
         Assert.Equal(TaskStatus.RewardReceived, fuli.roleBonus.Status);
+        Assert.False(vips[0].RewardNotice);
 
+        // A credited first charge makes the first-pay gift ready.
+        RecordManager.rec.fuliMap.fistPayReward = 1;
+        RecordManager.Inst.func_UpdateRecord_hx();
+        Assert.True(fuli.FirstPayNotice);
         TestGame.Run("click Toggle_FirstPay");
         Assert.Equal(TaskStatus.Complete, fuli.roleBonus.Status);
         fuli.roleBonus.OnClick_GetReward();
@@ -156,7 +155,7 @@ public class FuliTests : LoggedTest
         Assert.Equal(2, package.itemAlloter.GetAvailableItems().Count);
         package.OnClick_Buy();
         Assert.Equal("元宝不足，是否前往充值", CommonObjects.Inst.confirm.Component.Text);
-        RecordManager.Inst.activityRunLog.list["ra1"].end = NetConfigManager.Inst.SimServerTime - 1;
+        RecordManager.Inst.activityRunLog.list["hd001"].end = NetConfigManager.Inst.SimServerTime - 1;
         packages.Refresh();
         Assert.False(packages.Open);
         CommonObjects.Inst.confirm.Component.OnClick_Yes();
@@ -194,7 +193,7 @@ public class FuliTests : LoggedTest
         Assert.Equal(5, iap.alloter.GetAvailableItems().Count);
         Assert.Equal("60元宝", card.Name);
         Assert.True(card.IsFirstPay);
-        Assert.Equal(new[] { 0, 60, 1, 60 }, new[] { iap.Progress, iap.Target, iap.NextVipLevel, iap.NeedCharge });
+        Assert.Equal(new[] { 0, 2000, 4, 2000 }, new[] { iap.Progress, iap.Target, iap.NextVipLevel, iap.NeedCharge });
 
         card.OnClick();
         Assert.Contains("App store purchase gold60: not paid", log);
@@ -242,7 +241,7 @@ public class FuliTests : LoggedTest
         Assert.Contains("\"orderNo\":\"store", sent);
         Assert.Equal("您有一笔充值到账", TestGame.Message());
         Assert.True(fuli.monthCard.AlreadyHave);
-        Assert.Equal(1, RecordManager.rec.vipLevel);
+        Assert.Equal(30, RecordManager.rec.chargeMap.paySn);
         Assert.Equal(800, RecordManager.rec.gold);
         Assert.True(fuli.FirstPayNotice);
         Assert.False(Loading());
@@ -289,7 +288,7 @@ public class FuliTests : LoggedTest
         TestGame.Wait(0.1f);
         Assert.Equal("您有一笔充值到账", TestGame.Message());
         Assert.Equal(30, iap.Progress);
-        Assert.Equal(2, iap.NextVipLevel);
+        Assert.Equal(1970, iap.NeedCharge);
         Assert.False(Item<GoodsCardVC>(iap.alloter, 2).IsFirstPay);
 
         RecordManager.rec.chargeMap.paySn = 0;
@@ -324,7 +323,7 @@ public class FuliTests : LoggedTest
         Assert.Contains(log, l => l.StartsWith("Quick,extrasParams:#guest#1#127.0.0.1:") && l.EndsWith("#gold60#1"));
         Assert.Contains("TalkingData event ChargeRequest", log);
         Assert.Equal("您有一笔充值到账", TestGame.Message());
-        Assert.Equal(1, RecordManager.rec.vipLevel);
+        Assert.Equal(30, RecordManager.rec.chargeMap.paySn);
 
         quick.onLogout();
         TestGame.Wait(0.1f);
