@@ -79,6 +79,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<WifeRootVC> wives;
     public ObjectLoader<VisitVC> visit;
     public ObjectLoader<YamenActivityVC> yamenActivity;
+    public ObjectLoader<PlayerInfoVC> playerInfo;
+    public ObjectLoader<InventoryVC> inventory;
+    public ObjectLoader<RankVC> rank;
+    public ObjectLoader<PalaceVC> palace;
     public ObjectLoader<ShopVC> shop;
     public ObjectLoader<IAPVC> iap;
     public ObjectLoader<RectTransform> iapLoading;
@@ -139,6 +143,10 @@ public class CommonObjects : MonoBehaviour
         wives = new ObjectLoader<WifeRootVC>(uiRoot, "UI/WifeRootVC");
         visit = new ObjectLoader<VisitVC>(uiRoot, "UI/VisitVC");
         yamenActivity = new ObjectLoader<YamenActivityVC>(uiRoot, "UI/YamenActivityVC");
+        playerInfo = new ObjectLoader<PlayerInfoVC>(uiRoot, "UI/PlayerInfoVC");
+        inventory = new ObjectLoader<InventoryVC>(uiRoot, "UI/InventoryVC");
+        rank = new ObjectLoader<RankVC>(uiRoot, "UI/RankVC");
+        palace = new ObjectLoader<PalaceVC>(uiRoot, "UI/PalaceVC");
         shop = new ObjectLoader<ShopVC>(uiRoot, "UI/ShopVC");
         iap = new ObjectLoader<IAPVC>(uiRoot, "UI/IAPVC");
         iapLoading = new ObjectLoader<RectTransform>(uiRoot, "UI/IAPLoadingUI");

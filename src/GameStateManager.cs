@@ -80,6 +80,28 @@ public class GameStateManager : MonoBehaviour
         Add(GameStateEnum.Yamen, objs.yamen).request = done => new YamenHandler(YamenHandler.Module.enter,
             string.Empty, string.Empty, string.Empty, string.Empty, (success, retBody) => done(success));
         Add(GameStateEnum.YamenActivity, objs.yamenActivity);
+        // The limited event: its screen is the entered event's root, made by XGSRHelper on entering.
+        var xgsr = Add(GameStateEnum.XGSR, null);
+        xgsr.onEnter = () => XGSRHelper.instance.currentXgsrUIRoot.gameObject.SetActive(true);
+        xgsr.onExit = () => XGSRHelper.instance.currentXgsrUIRoot.gameObject.SetActive(false);
+        // Player info, inventory and ranks; the city fetches the mailbox first, the palace its kings
+        // and whether today's salary is still there.
+        Add(GameStateEnum.PlayerInfo, objs.playerInfo);
+        Add(GameStateEnum.Inventory, objs.inventory);
+        Add(GameStateEnum.Rank, objs.rank);
+        states[GameStateEnum.City].request = done =>
+            new MailHandler(MailHandler.Module.refresh, "userinfo", (success, ret) => done(success));
+        Add(GameStateEnum.Palace, objs.palace).request = done =>
+            new PalaceHandler(PalaceHandler.Module.list, (success, ret) =>
+            {
+                if (success)
+                {
+                    var list = (PalaceHandler.RetBody_List)ret;
+                    objs.palace.Component.kingList = list.record;
+                    objs.palace.Component.SalaryAvailable = list.salaryAvailable;
+                }
+                done(success);
+            });
         // Welfare, the limited mall, recharge and the charge rewards.
         Add(GameStateEnum.Fuli, objs.fuli);
         Add(GameStateEnum.Shop, objs.shop);
