@@ -147,6 +147,33 @@ public class ActivityHandler : HttpRequestHandler
         }
     }
 
+    /// <summary>
+    /// Reply of a mall purchase: the mall's bought counts (keyed by mall id), the resources and items
+    /// after it.
+    /// </summary>
+    [Serializable]
+    [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
+    public class RetBody_BuyStore
+    {
+        public Dictionary<string, int> store;
+        public Dictionary<string, long> resource;
+        public Dictionary<string, int> props;
+
+        public void Set()
+        {
+            if (store != null)
+            {
+                foreach (var item in store)
+                {
+                    RecordManager.rec.activityMap.store[item.Key] = item.Value;
+                }
+            }
+            RecordManager.Inst.func_SetRes_hx(resource);
+            RecordManager.Inst.func_SetProps_hx(props);
+            RecordManager.Inst.func_UpdateRecord_hx();
+        }
+    }
+
     Delegate del;
     PostBody postBody;
 
@@ -194,6 +221,12 @@ public class ActivityHandler : HttpRequestHandler
         {
             var retBody = JsonConvert.DeserializeObject<RetBody_TaskReward>(jsonStr);
             retBody.Set(postBody);
+            ret = retBody;
+        }
+        else if (postBody.module == Module.buystore.ToString())
+        {
+            var retBody = JsonConvert.DeserializeObject<RetBody_BuyStore>(jsonStr);
+            retBody.Set();
             ret = retBody;
         }
         del(true, ret);

@@ -83,6 +83,10 @@ public class CommonObjects : MonoBehaviour
     public ObjectLoader<InventoryVC> inventory;
     public ObjectLoader<RankVC> rank;
     public ObjectLoader<PalaceVC> palace;
+    public ObjectLoader<ShopVC> shop;
+    public ObjectLoader<IAPVC> iap;
+    public ObjectLoader<RectTransform> iapLoading;
+    public ObjectLoader<RectTransform> chargeReward;
 
     void Awake()
     {
@@ -143,5 +147,9 @@ public class CommonObjects : MonoBehaviour
         inventory = new ObjectLoader<InventoryVC>(uiRoot, "UI/InventoryVC");
         rank = new ObjectLoader<RankVC>(uiRoot, "UI/RankVC");
         palace = new ObjectLoader<PalaceVC>(uiRoot, "UI/PalaceVC");
+        shop = new ObjectLoader<ShopVC>(uiRoot, "UI/ShopVC");
+        iap = new ObjectLoader<IAPVC>(uiRoot, "UI/IAPVC");
+        iapLoading = new ObjectLoader<RectTransform>(uiRoot, "UI/IAPLoadingUI");
+        chargeReward = new ObjectLoader<RectTransform>(uiRoot, "UI/ChargeReward");
     }
 }

@@ -102,6 +102,11 @@ public class GameStateManager : MonoBehaviour
                 }
                 done(success);
             });
+        // Welfare, the limited mall, recharge and the charge rewards.
+        Add(GameStateEnum.Fuli, objs.fuli);
+        Add(GameStateEnum.Shop, objs.shop);
+        Add(GameStateEnum.IAP, objs.iap);
+        Add(GameStateEnum.ChargeReward, objs.chargeReward);
         // The plot events' screen asks for the current event itself when it shows.
         Add(GameStateEnum.Plot, objs.plot);
     }

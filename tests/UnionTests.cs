@@ -290,7 +290,9 @@ public class UnionTests : LoggedTest
         builds[1].OnClick_Build();
         Assert.Equal("元宝不足，是否前往充值", Confirm());
         CommonObjects.Inst.confirm.Component.OnClick_Yes();
-        Assert.Contains(log, l => l == "No game state IAP");
+        TestGame.Wait(0.2f);
+        Assert.Equal(GameStateEnum.IAP, GameStateManager.Inst.curGameStateType);
+        TestGame.Run("click IAPVC/backButton", "wait 0.5", "click cityButton", "wait 0.5", "click unionButton", "wait 0.5", "click tab2");
         Assert.False(Sent("build"));
         builds[0].OnClick_Build();
         TestGame.Wait(0.3f);
