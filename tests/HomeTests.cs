@@ -192,6 +192,8 @@ public class HomeTests : LoggedTest
         int exceptions = Host.PlayerLoop.Exceptions;
         TestGame.Run("click ruleButton");
         Assert.Equal("官职越高，每日俸禄越多", CommonObjects.Inst.rule.Component.RuleText);
+        TestGame.Run("click RuleVC/closeButton");
+        Assert.False(CommonObjects.Inst.rule.Inst.activeSelf);
         RecordManager.Inst.func_UpdateRecord_hx();
         Assert.Equal(exceptions, Host.PlayerLoop.Exceptions);
 
