@@ -14,7 +14,7 @@ public class ActivityTests : LoggedTest
 
     static ActivityDetailVC OpenDetail(int card)
     {
-        TestGame.Run("call HomeVC/activityBar ActivityBarVC.OnClick_Activity");
+        TestGame.Run("click activityButton");
         TestGame.Get<ActivityCardVC>("ActivityVC/alloter/itemPrefab_" + card).OnClick_GoDetail();
         TestGame.Wait(0.2f);
         return CommonObjects.Inst.activity.Component.detail;
@@ -38,12 +38,25 @@ public class ActivityTests : LoggedTest
         Assert.True(bar.ShowExchange1);
         Assert.False(bar.ShowExchange2);
 
-        bar.OnClick_Activity();
+        TestGame.Run("click activityButton");
         Assert.True(CommonObjects.Inst.activity.Inst.activeSelf);
-        bar.OnClick_ActivityTask();
+        TestGame.Run("click activityTaskButton");
         Assert.True(CommonObjects.Inst.activityTask.Inst.activeSelf);
-        TestGame.Run("call exchange1 ActivityExchangeButtonVC.OnClick", "wait 0.1");
+        TestGame.Run("click exchange1", "wait 0.1");
         Assert.Equal(GameStateEnum.ActivityExchange, GameStateManager.Inst.curGameStateType);
+    }
+
+    [Fact]
+    public void ThePayEntriesOpenTheWelfareScreenOnTheirTab()
+    {
+        Bar();
+        TestGame.Run("click firstPayButton", "wait 0.3");
+        Assert.Equal(GameStateEnum.Fuli, GameStateManager.Inst.curGameStateType);
+        Assert.True(TestGame.Get<UnityEngine.UI.Toggle>("Toggle_FirstPay").isOn);
+        TestGame.Run("click FuliVC/backButton", "wait 0.3", "click monthCardButton", "wait 0.3");
+        Assert.True(TestGame.Get<UnityEngine.UI.Toggle>("Toggle_MonthCard").isOn);
+        TestGame.Run("click FuliVC/backButton", "wait 0.3", "click vipButton", "wait 0.3");
+        Assert.True(TestGame.Get<UnityEngine.UI.Toggle>("vipNavButtonAlloter/itemPrefab_0").isOn);
     }
 
     [Fact]
@@ -132,7 +145,7 @@ public class ActivityTests : LoggedTest
     public void ActivityTasksListTheRunningGroupsAndClaimAStepWithItsRiser()
     {
         var bar = Bar();
-        bar.OnClick_ActivityTask();
+        TestGame.Run("click activityTaskButton");
         TestGame.Wait(0.1f);
         var tasks = CommonObjects.Inst.activityTask.Component;
         var groups = tasks.alloter.GetAvailableItems().Select(i => i.GetComponent<ActivityTaskItemVC>()).ToList();
@@ -160,7 +173,7 @@ public class ActivityTests : LoggedTest
     public void AFailedClaimLeavesTheStepAndTheRecordAsTheyWere()
     {
         Bar(("activity.json", "{\"taskreward\":{\"_status\":1010}}"));
-        TestGame.Run("call HomeVC/activityBar ActivityBarVC.OnClick_ActivityTask");
+        TestGame.Run("click activityTaskButton");
         CommonObjects.Inst.activityTask.Component.alloter.GetAvailableItems()[0].GetComponent<ActivityTaskItemVC>().OnClick_GoDetail();
         var step = CommonObjects.Inst.activityTask.Component.detail.alloter.GetAvailableItems()[0].GetComponent<ActivityTaskDetailItemVC>();
         step.OnClick_GetReward();
@@ -175,7 +188,7 @@ public class ActivityTests : LoggedTest
     public void TheHeroExchangeListsTheHaloHeroesAndExchangesOneForItems()
     {
         Bar();
-        TestGame.Run("call exchange1 ActivityExchangeButtonVC.OnClick", "wait 0.1");
+        TestGame.Run("click exchange1", "wait 0.1");
         var exchange = CommonObjects.Inst.activityExchange.Component;
         Assert.Equal("纳贤", exchange.Title);
         var card = exchange.alloter.GetAvailableItems()[0].GetComponent<ActivityExchangeItemVC>();
@@ -205,7 +218,7 @@ public class ActivityTests : LoggedTest
     public void DailyTasksAreSortedClaimedAndLeadToTheirScreenOrItsUnlockCondition()
     {
         Bar();
-        TestGame.Run("call HomeVC HomeVC.OnClick_DailyTask");
+        TestGame.Run("click dailyTaskButton");
         var daily = CommonObjects.Inst.dailyTaskVC.Component;
         var rows = daily.taskAlloter.GetAvailableItems().Select(i => i.GetComponent<DailyTaskListItemVC>()).ToList();
         Assert.Equal(new[] { "经营1次", "联盟建设3次" }, rows.Select(r => r.TaskName));
@@ -235,7 +248,7 @@ public class ActivityTests : LoggedTest
     public void TheLivenessBarShowsThePointsAndItsChestsArePreviewedAndClaimed()
     {
         Bar();
-        TestGame.Run("call HomeVC HomeVC.OnClick_DailyTask");
+        TestGame.Run("click dailyTaskButton");
         var liveness = CommonObjects.Inst.dailyTaskVC.Component.liveness;
         Assert.Equal(30, liveness.Liveness);
         Assert.Equal(0.625f, liveness.SliderRatio, 3);

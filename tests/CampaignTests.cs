@@ -11,7 +11,7 @@ public class CampaignTests : LoggedTest
     static CampaignVC ToCampaign(params (string file, string json)[] replies)
     {
         TestGame.EnterGame(replies);
-        TestGame.Run("click cityButton", "wait 0.5", "click campaignButton", "wait 0.5");
+        TestGame.Run("click cityButton", "wait 0.5", "click campaignButton", "wait 3");
         return TestGame.Get<CampaignVC>("CampaignVC");
     }
 
@@ -20,7 +20,7 @@ public class CampaignTests : LoggedTest
     {
         var campaign = ToCampaign(replies);
         RecordManager.rec.battleMap.atk_read = 1;
-        campaign.OnClick_Fight(null);
+        TestGame.Run("click point5");
         return CommonObjects.Inst.fightVC.Component;
     }
 
@@ -32,7 +32,7 @@ public class CampaignTests : LoggedTest
         map.stage = 5;
         map.boss_blood = 60000;
         campaign.UpdateUI();
-        campaign.OnClick_FightBoss();
+        TestGame.Run("click fightPointParent/boss");
         Assert.Equal("哪来的小官，也敢闯我黑风寨！", campaign.dialogue.Content);
         campaign.dialogue.OnClick_Skip();
         TestGame.Wait(0.2f);
@@ -62,8 +62,7 @@ public class CampaignTests : LoggedTest
         campaign.ShowChapterStory();
         Assert.Equal("平定山寇", campaign.chapterStory.chapterTitle.text);
 
-        campaign.OnClick_Fight(null);
-        TestGame.Wait(0.2f);
+        TestGame.Run("click point5", "wait 0.2");
         Assert.Contains(log, l => l.StartsWith("RawData") && l.Contains("battle_atk_read"));
         Assert.Equal(1, RecordManager.rec.battleMap.atk_read);
         Assert.Equal("寨门紧闭，墙头满是弓手。", campaign.dialogue.Content);
@@ -120,7 +119,7 @@ public class CampaignTests : LoggedTest
         Assert.Equal("铜钱", reward.Item.Name);
         Assert.Equal(21500, RecordManager.rec.copper);
 
-        fight.OnClick_BattleEnd();
+        TestGame.Run("click winNode/button");
         Assert.False(fight.gameObject.activeSelf);
         var campaign = CommonObjects.Inst.campaignVC.Component;
         Assert.Equal(new[] { true, true, true, true, true, true }, PointsShown(campaign));
@@ -144,7 +143,7 @@ public class CampaignTests : LoggedTest
         Assert.True(fight.loseNode.activeSelf);
         Assert.False(fight.winNode.activeSelf);
         Assert.Equal(1200, fight.enemySoldier.Value);
-        fight.onClick_Losr();
+        TestGame.Run("click loseNode/button");
         Assert.False(fight.gameObject.activeSelf);
 
         fight = ToFight(("battle.json", Battle("battle_stage", "{\"_status\":1001}")));
@@ -182,6 +181,8 @@ public class CampaignTests : LoggedTest
         Assert.Contains(log, l => l.StartsWith("RawData") && l.Contains("battle_stage"));
         Assert.True(fight.gameObject.activeSelf);
         Assert.False(fight.winNode.activeSelf);
+        TestGame.Run("click fightToggle");
+        Assert.False(fight.isFight);
     }
 
     [Fact]
@@ -206,7 +207,7 @@ public class CampaignTests : LoggedTest
         Assert.Equal("元宝", boss.rewardAlloter.GetAvailableItems().Single().GetComponent<ItemVC>().Item.Name);
         Assert.Equal(600, RecordManager.rec.gold);
 
-        boss.OnClick_Reward();
+        TestGame.Run("click rewardButton");
         Assert.Equal("黑风寨主", boss.unlockPrisoner.PrisonerName);
         Assert.Equal("pr005", LocalSaveManager.Inst.GetString(LocalSaveManager.LAST_UNLOCK_PRISONER_ID));
         boss.unlockPrisoner.OnClick_Close();

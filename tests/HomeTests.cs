@@ -214,9 +214,12 @@ public class HomeTests : LoggedTest
         nameWindow.OnClick_Yes();
         Assert.Equal("王青云", named);
 
-        var throne = TestGame.Get<ThroneInfoVC>("HomeVC/throne");
+        // The throne input stays hidden until a caller opens it.
+        var throne = TestGame.Find("HomeVC").transform.Find("throne").GetComponent<ThroneInfoVC>();
+        Assert.False(throne.gameObject.activeSelf);
         string said = null;
         throne.Show(text => said = text);
+        Assert.True(throne.gameObject.activeSelf);
         throne.textInputField.text = "  ";
         throne.OnClick_Yes();
         Assert.Equal("发言不能为空", TestGame.Message());

@@ -81,7 +81,7 @@ public class PartyTests : LoggedTest
         Assert.Equal("元宝不足，是否前往充值", CommonObjects.Inst.confirm.Component.Text);
         Assert.Empty(Sent("create"));
 
-        family.publicToggle.isOn = false;
+        TestGame.Run("click familyCard/publicToggle");
         family.OnClick_Create();
         TestGame.Wait(0.2f);
         Assert.Contains("\"up\":10,\"show\":0", Sent("create").Single());

@@ -321,6 +321,8 @@ public class PlayerInfoTests : LoggedTest
         Assert.Equal("VIP1", palace.kingDetail.Vip);
         Assert.Equal("正九品", palace.kingDetail.GuanzhiName);
         Assert.Equal(9000, palace.kingDetail.Power);
+        TestGame.Run("click kingDetail/closeButton");
+        Assert.False(palace.kingDetail.gameObject.activeSelf);
 
         palace.OnClick_Next();
         Assert.Equal("武林盟主", palace.KingTitle);

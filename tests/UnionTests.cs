@@ -226,10 +226,12 @@ public class UnionTests : LoggedTest
         manage.OnClick_Apply();
         TestGame.Wait(0.3f);
         apply.OnClick_RejectAll();
-        apply.OnValueChanged_RandomJoin(true);
-        TestGame.Wait(0.3f);
+        TestGame.Run("click apply/randomJoinToggle", "wait 0.3");
         Assert.True(Sent("onekey") && Sent("off", "\"show\":1"));
         Assert.Equal(1, RecordManager.Inst.unionBaseData.mode);
+        TestGame.Run("click apply/randomJoinToggle", "wait 0.3");
+        Assert.True(Sent("off", "\"show\":0"));
+        Assert.Equal(0, RecordManager.Inst.unionBaseData.mode);
 
         manage.OnClick_ChangeAdmin();
         TestGame.Wait(0.3f);

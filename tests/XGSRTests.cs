@@ -10,7 +10,7 @@ public class XGSRTests : LoggedTest
     static XGSRRootVC Enter(int button, params (string file, string json)[] replies)
     {
         TestGame.EnterGame(replies);
-        TestGame.Run("call HomeVC/activityBar/xgsrButtonAlloter/itemPrefab_" + button + " XGSREventEntryButtonVC.OnClick", "wait 0.2");
+        TestGame.Run("click xgsrButtonAlloter/itemPrefab_" + button, "wait 0.2");
         return XGSRHelper.instance.currentXgsrUIRoot;
     }
 
@@ -32,8 +32,7 @@ public class XGSRTests : LoggedTest
             .Select(b => b.GetComponent<XGSREventEntryButtonVC>()).ToList();
         Assert.Equal(new[] { "边关守城", "边关守城" }, buttons.Select(b => b.EventName));
 
-        buttons[0].OnClick();
-        TestGame.Wait(0.2f);
+        TestGame.Run("click xgsrButtonAlloter/itemPrefab_0", "wait 0.2");
         Assert.Contains(log, l => l.Contains("\"module\":\"enter\"") && l.Contains("\"key\":\"xe001\""));
         Assert.Equal(GameStateEnum.XGSR, GameStateManager.Inst.curGameStateType);
         Assert.Equal("xe001", RecordManager.Inst.currentEventId);
@@ -48,7 +47,7 @@ public class XGSRTests : LoggedTest
         TestGame.Run("click XGSRRootVC/backButton", "wait 0.3");
         Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
         Assert.False(root.gameObject.activeSelf);
-        TestGame.Run("call HomeVC/activityBar/xgsrButtonAlloter/itemPrefab_1 XGSREventEntryButtonVC.OnClick", "wait 0.2");
+        TestGame.Run("click xgsrButtonAlloter/itemPrefab_1", "wait 0.2");
         Assert.Same(root, XGSRHelper.instance.currentXgsrUIRoot);
         Assert.False(root.main.IsOpen);
         Assert.Equal("2023年11月14日", root.main.CloseDate);
@@ -66,7 +65,7 @@ public class XGSRTests : LoggedTest
     public void TheBossIsAttackedWithMyWeaponAndTheReportHPAndRanksFollow()
     {
         var battle = Enter(0).battle;
-        TestGame.Run("call main XGSRMainVC.OnClick_Battle");
+        TestGame.Run("click battleButton");
         Assert.True(battle.gameObject.activeSelf);
         Assert.Equal(800000f, battle.slider.Value);
         Assert.Equal(1000000f, battle.slider.maxValue);
@@ -96,7 +95,7 @@ public class XGSRTests : LoggedTest
     {
         var root = Enter(1);
         log.Clear();
-        root.main.OnClick_Battle();
+        TestGame.Run("click battleButton");
         Assert.Equal("活动已经结束了", TestGame.Message());
         Assert.True(root.battle.gameObject.activeSelf);
         root.battle.OnClick_Attack();
@@ -115,7 +114,7 @@ public class XGSRTests : LoggedTest
     public void WeaponsAreBoughtListedInTheStorageAndEquippedForTheBattle()
     {
         var root = Enter(0);
-        root.main.OnClick_Weapon();
+        TestGame.Run("click weaponButton");
         var shop = root.weapon.shopView.alloter.GetAvailableItems().Select(i => i.GetComponent<XGSRWeapon_ShopItemVC>()).ToList();
         Assert.Equal(new[] { ResourceType.copper, ResourceType.gold, ResourceType.gold, ResourceType.none }, shop.Select(s => s.ResType));
         Assert.Equal(new[] { 4, 3, 0, 1 }, shop.Select(s => s.Stock));
@@ -146,7 +145,7 @@ public class XGSRTests : LoggedTest
     public void TheWeaponShopRefusesWithoutStockMoneyOrAnOpenEvent()
     {
         var root = Enter(0);
-        root.main.OnClick_Weapon();
+        TestGame.Run("click weaponButton");
         var shop = root.weapon.shopView.alloter.GetAvailableItems().Select(i => i.GetComponent<XGSRWeapon_ShopItemVC>()).ToList();
         log.Clear();
         shop[1].OnClick_Buy();
@@ -172,7 +171,7 @@ public class XGSRTests : LoggedTest
     public void TheTokenStoreRedeemsTokensUntilTheTimesOrTokensRunOut()
     {
         var root = Enter(0);
-        root.main.OnClick_Exchange();
+        TestGame.Run("click exchangeButton");
         var store = root.store;
         Assert.Equal(120, store.Token);
         var item = Item<XGSRStore_ItemVC>(store.alloter, 0);
@@ -202,7 +201,7 @@ public class XGSRTests : LoggedTest
     public void TheRankRewardsShowTheTiersMyRankAndTheFullRanking()
     {
         var root = Enter(0);
-        root.main.OnClick_Rank();
+        TestGame.Run("click rankButton");
         var personal = TestGame.Get<XGSRRankRewardViewVC>("rank/personal");
         Assert.Equal(XGSRRankRewardStatus.TooEarly, personal.RewardStatus);
         Assert.Equal("1", personal.MyRank);
@@ -232,7 +231,7 @@ public class XGSRTests : LoggedTest
     public void AnEndedEventsRankRewardsAreClaimedOnceAndRefusedBelowTheRewardedRanks()
     {
         var root = Enter(1);
-        root.main.OnClick_Rank();
+        TestGame.Run("click rankButton");
         var personal = TestGame.Get<XGSRRankRewardViewVC>("rank/personal");
         Assert.Equal(XGSRRankRewardStatus.Enable, personal.RewardStatus);
         log.Clear();
@@ -252,7 +251,8 @@ public class XGSRTests : LoggedTest
         Assert.Equal(70000, RecordManager.rec.copper);
         Assert.Equal(XGSRRankRewardStatus.RewardReceived, union.RewardStatus);
 
-        Enter(1, EnterRank(10, -1)).main.OnClick_Rank();
+        Enter(1, EnterRank(10, -1));
+        TestGame.Run("click rankButton");
         personal = TestGame.Get<XGSRRankRewardViewVC>("rank/personal");
         Assert.Equal(XGSRRankRewardStatus.RankTooLow, personal.RewardStatus);
         Assert.Equal("11", personal.MyRank);

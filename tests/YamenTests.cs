@@ -170,19 +170,21 @@ public class YamenTests : LoggedTest
         Assert.True(battle.streakReward.gameObject.activeSelf);
         Assert.True(Sent("yamen", "card"));
         Assert.Equal("攻击+10%", battle.upgrade.boostButtons[2].Text);
+        TestGame.Run("click skipUpgrade");
+        Assert.True(battle.upgrade.skipUpgrade.isOn);
+        TestGame.Run("click skipUpgrade");
+        Assert.False(battle.upgrade.skipUpgrade.isOn);
 
-        TestGame.Run("call YamenVC/battle/upgrade/boost2 YamenBoostVC.OnClick", "wait 0.3");
+        TestGame.Run("click upgrade/boost2/button", "wait 0.3");
         Assert.Contains(log, l => l.StartsWith("RawData {\"module\":\"gain\",\"extension\":{\"hero_id\":\"\",\"user_id\":\"\",\"key\":\"3\""));
         Assert.Equal(25, RecordManager.rec.yamenMap.green);
-        battle.streakReward.PickCard(2);
-        TestGame.Wait(3);
+        TestGame.Run("click card2/button", "wait 3");
         Assert.Equal("书籍经验×40", battle.streakReward.RewardText);
         Assert.True(battle.streakReward.cards[2].IsSelect);
         Assert.Equal(1040, RecordManager.rec.heroMap["mk001"].bookExp);
         Assert.True(battle.streakReward.cards.All(c => c.IsFaceUp));
 
-        battle.streakReward.OnClick_Close();
-        TestGame.Wait(2);
+        TestGame.Run("click streakReward/closeButton", "wait 2");
         Assert.False(battle.upgrade.gameObject.activeSelf);
         Assert.Equal(10, battle.DmgBonus);
         Assert.Equal(2, battle.enemyHero.Count(e => e.gameObject.activeSelf));
@@ -218,9 +220,9 @@ public class YamenTests : LoggedTest
     public void TheCrossServerEventSwitchesTheArenaToGvgWhereATrainingBattleEndsWithTheEndPopup()
     {
         TestGame.EnterGame();
-        TestGame.Run("call activityBar ActivityBarVC.On_ClickKF", "wait 0.3");
+        TestGame.Run("click kfButton", "wait 0.3");
         Assert.Equal(GameStateEnum.YamenActivity, GameStateManager.Inst.curGameStateType);
-        TestGame.Run("call YamenActivityVC/alloter/itemPrefab_0 YamenActivityCardVC.OnClick_GoDetail", "wait 0.3");
+        TestGame.Run("click YamenActivityVC/alloter/itemPrefab_0", "wait 0.3");
         Assert.Equal(GameStateEnum.Yamen, GameStateManager.Inst.curGameStateType);
         Assert.Equal(YamenKF.KF, Yamen.kf);
         Assert.True(Sent("gvg", "enter"));
@@ -257,7 +259,7 @@ public class YamenTests : LoggedTest
     public void TheChargeListViewShowsTheAccumulatedChargeRows()
     {
         TestGame.EnterGame();
-        TestGame.Run("call activityBar ActivityBarVC.On_ClickKF", "wait 0.3", "click tabs/urank");
+        TestGame.Run("click kfButton", "wait 0.3", "click tabs/urank");
         var rows = TestGame.Get<YamenURankViewVC>("urankView").alloter.GetAvailableItems()
             .Select(i => i.GetComponent<ChargeReward_AccumulatedChargeItemVC>()).ToList();
         Assert.Equal(new[] { 60, 300 }, rows.Select(r => r.Pay));

@@ -251,7 +251,8 @@ namespace UnityEngine
             if (v is UnityEngine.Events.UnityEventBase e)
             {
                 var ne = (UnityEngine.Events.UnityEventBase)Activator.CreateInstance(v.GetType());
-                foreach (var c in e.persistentCalls) ne.persistentCalls.Add(new KeyValuePair<Object, MethodInfo>((Object)CopyValue(c.Key, map), c.Value));
+                foreach (var c in e.persistentCalls)
+                    ne.persistentCalls.Add(new UnityEngine.Events.PersistentCall { target = (Object)CopyValue(c.target, map), method = c.method, fixedArgument = c.fixedArgument, argument = CopyValue(c.argument, map) });
                 return ne;
             }
             if (v is Array a)

@@ -2,7 +2,9 @@
 // prefab's path (Assets/Resources/<path>.layout, DESIGN.md "Prefab layouts"), applied to the blank
 // placeholder when it is made. Not Unity's prefab format. One object a line, a path under the
 // prefab's root ("." is the root), then the components it holds and field=value or field+=value
-// settings ("event+=OBJECT:Class.Method" adds a call the event makes); "active=false" leaves the
+// settings ("event+=OBJECT:Class.Method" adds a call the event makes, "...Method(ARG)" with its one fixed
+// argument: a string, a number or an object path of the prefab; a widget's event is named as its property,
+// onClick for the field m_OnClick); "active=false" leaves the
 // object inactive, as a prefab's hidden popup is. An asset field (a sprite) takes the asset's path
 // under Resources.
 using System;
@@ -46,7 +48,7 @@ namespace UnityEngine
                 string field = word.Substring(0, append ? eq - 1 : eq), value = word.Substring(eq + 1);
                 if (field == "active") { go.SetActive(bool.Parse(value)); continue; }
                 var target = named.AsEnumerable().Reverse().Concat(go.components)
-                    .Select(c => new { c, f = Engine.SerializedFields(c.GetType()).FirstOrDefault(f => f.Name == field) })
+                    .Select(c => new { c, f = Engine.SerializedFields(c.GetType()).FirstOrDefault(f => f.Name == field || f.Name == "m_" + char.ToUpper(field[0]) + field.Substring(1)) })
                     .FirstOrDefault(x => x.f != null);
                 if (target == null) throw new Exception("no serialized field " + field + " on " + go.name);
                 var ft = target.f.FieldType;
@@ -77,15 +79,19 @@ namespace UnityEngine
             return t.gameObject;
         }
 
-        /// <summary>"OBJECT:Class.Method": a call an event of the prefab makes.</summary>
-        static KeyValuePair<Object, System.Reflection.MethodInfo> Call(GameObject root, string text)
+        /// <summary>"OBJECT:Class.Method" or "OBJECT:Class.Method(ARG)": a call an event of the prefab makes.</summary>
+        static Events.PersistentCall Call(GameObject root, string text)
         {
-            int colon = text.LastIndexOf(':'), dot = text.LastIndexOf('.');
-            var type = Resources.ComponentType(text.Substring(colon + 1, dot - colon - 1));
-            var c = Find(root, text.Substring(0, colon)).GetComponent(type);
-            var m = type.GetMethod(text.Substring(dot + 1));
+            int open = text.IndexOf('(');
+            string call = open < 0 ? text : text.Substring(0, open);
+            int colon = call.LastIndexOf(':'), dot = call.LastIndexOf('.');
+            var type = Resources.ComponentType(call.Substring(colon + 1, dot - colon - 1));
+            var c = Find(root, call.Substring(0, colon)).GetComponent(type);
+            var m = type.GetMethod(call.Substring(dot + 1));
             if (c == null || m == null) throw new Exception("no call " + text);
-            return new KeyValuePair<Object, System.Reflection.MethodInfo>(c, m);
+            var pc = new Events.PersistentCall { target = c, method = m, fixedArgument = open >= 0 };
+            if (open >= 0) pc.argument = Value(root, text.Substring(open + 1, text.Length - open - 2), m.GetParameters()[0].ParameterType);
+            return pc;
         }
 
         static object Value(GameObject root, string text, Type type)

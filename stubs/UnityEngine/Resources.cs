@@ -123,7 +123,8 @@ namespace UnityEngine
             foreach (var f in Engine.SerializedFields(c.GetType()))
             {
                 var ft = f.FieldType;
-                if (f.GetCustomAttributes(typeof(HideInInspector), false).Length > 0) continue;
+                // A toggle's group is the prefab's own: a layout names it where the prefab has one.
+                if (f.GetCustomAttributes(typeof(HideInInspector), false).Length > 0 || ft == typeof(UI.ToggleGroup)) continue;
                 if (ft == typeof(GameObject))
                 {
                     if (depth > 0) f.SetValue(c, Placeholder(f.Name, null, 0, c.transform));

@@ -16,15 +16,24 @@ namespace UnityEngine.Events
     {
         internal abstract int ListenerCount { get; }
         /// <summary>
-        /// The calls a prefab holds (a layout's "event+=OBJECT:Class.Method"): a copy keeps them, pointed
-        /// at its own objects; they run before the listeners added at run time.
+        /// The calls a prefab holds (a layout's "event+=OBJECT:Class.Method", or "...Method(ARG)" with the
+        /// one fixed argument a persistent call may carry): a copy keeps them, pointed at its own objects;
+        /// they run before the listeners added at run time.
         /// </summary>
-        internal readonly List<KeyValuePair<Object, System.Reflection.MethodInfo>> persistentCalls = new List<KeyValuePair<Object, System.Reflection.MethodInfo>>();
+        internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
         protected void InvokePersistent(object[] args)
         {
             foreach (var c in persistentCalls.ToList())
-                Engine.Call(c.Key, c.Value, c.Value.GetParameters().Length == 0 ? null : args);
+                Engine.Call(c.target, c.method, c.method.GetParameters().Length == 0 ? null : c.fixedArgument ? new[] { c.argument } : args);
         }
+    }
+
+    internal class PersistentCall
+    {
+        public Object target;
+        public System.Reflection.MethodInfo method;
+        public bool fixedArgument;
+        public object argument;
     }
 
     public class UnityEvent : UnityEventBase
