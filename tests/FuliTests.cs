@@ -13,6 +13,11 @@ public class FuliTests : LoggedTest
     const string Credited = "{\"record\":{\"fistPayReward\":1,\"vipLevel\":3,\"chargeMap\":{\"Product\":{\"monthcard\":1},"
         + "\"ProductYear\":{\"gold\":0,\"time\":0},\"ProductMonth\":{\"gold\":100,\"time\":1900000000},\"ProductMiShu\":0,"
         + "\"paySn\":30,\"AcDayGet\":[],\"AcSumGet\":[]}},\"resource\":{\"gold\":800}}";
+    // What the server grants for the paid gifts; the stand-in's own replies refuse both claims.
+    const string Hero = "{\"level\":1,\"levelLimit\":50,\"skillMap\":{\"debate\":{},\"learn\":{}},\"auraMap\":{},\"talentMap\":[],"
+        + "\"propertyMAP\":{\"force\":{},\"intelligence\":{},\"political\":{},\"charm\":{}}}";
+    const string Gifts = "{\"fistChargeReward\":{\"property\":{\"power\":1300},\"unlock_hero\":\"mk003\",\"heroMap\":" + Hero
+        + ",\"props\":{\"dj001\":7}},\"vipReward\":{\"unlock_hero\":{\"mk003\":" + Hero + "}}}";
 
     public override void Dispose()
     {
@@ -74,7 +79,7 @@ public class FuliTests : LoggedTest
         Assert.Equal(98, fuli.yearCard.Price);
         TestGame.Run("click Toggle_Miracle");
         Assert.Equal("文昌签", Item<MiracleItemVC>(fuli.miracle.alloter, 2).Title);
-        Assert.Equal(4, Item<MiracleItemVC>(fuli.miracle.alloter, 2).Times);
+        Assert.Equal(1, Item<MiracleItemVC>(fuli.miracle.alloter, 2).Times);
         // More than five tabs hide the group tab; its page still opens from its toggle's call.
         Assert.False(TestGame.Find("FuliVC/tgx").transform.Find("Toggle_QQGroup").gameObject.activeSelf);
         fuli.OnValueChanged_QQGroup(true);
@@ -89,37 +94,57 @@ public class FuliTests : LoggedTest
     }
 
     [Fact]
-    public void FirstPayAndVipGiftsAreClaimableOnlyWhenTheRecordAllows()
+    public void WithoutAChargeTheFirstPayAndVipGiftsAreNotReadyAndTheirClaimsAreRefused()
     {
         var fuli = ToFuli();
+        var vips = fuli.vipNavButtonAlloter.GetAvailableItems().Select(i => i.GetComponent<FuliVIPNavButtonVC>()).ToList();
+        Assert.Equal(new[] { "VIP1" }, vips.Select(v => v.VipName));
+        Assert.False(vips[0].RewardNotice);
+        TestGame.Run("click Toggle_FirstPay");
+        Assert.Equal(TaskStatus.InProgress, fuli.roleBonus.Status);
+        Assert.Equal("柳三变", fuli.roleBonus.Hero.Name);
+        fuli.roleBonus.OnClick_GetReward();
+        TestGame.Wait(0.2f);
+        Assert.Equal("未知错误(1010)", TestGame.Message());
+        Assert.Equal(-1, RecordManager.rec.fuliMap.fistPayReward);
+        Assert.Equal(TaskStatus.InProgress, fuli.roleBonus.Status);
+
+        TestGame.Run("click vipNavButtonAlloter/itemPrefab_0");
+        Assert.Equal(TaskStatus.InProgress, fuli.roleBonus.Status);
+        fuli.roleBonus.OnClick_GetReward();
+        TestGame.Wait(0.2f);
+        Assert.Contains("\"module\":\"vipReward\",\"extension\":{\"up\":1", string.Join("\n", log));
+        Assert.Equal("未知错误(1010)", TestGame.Message());
+        Assert.Empty(RecordManager.rec.fuliMap.vipReward);
+        Assert.False(RecordManager.rec.heroMap.ContainsKey("mk003"));
+    }
+
+    [Fact]
+    public void ACreditedChargeAndItsVipLevelMakeTheGiftsClaimable()
+    {
+        var fuli = ToFuli(TestGame.Record(("\"vipLevel\": 0", "\"vipLevel\": 3"), ("\"fistPayReward\": -1", "\"fistPayReward\": 1"),
+            ("\"paySn\": 0", "\"paySn\": 1000")), ("fuli.json", Gifts));
         var vips = fuli.vipNavButtonAlloter.GetAvailableItems().Select(i => i.GetComponent<FuliVIPNavButtonVC>()).ToList();
         Assert.Equal(new[] { "VIP1", "VIP2" }, vips.Select(v => v.VipName));
         // VIP 3 reached VIP1's gift; VIP2's wife is unlocked already.
         Assert.Equal(new[] { true, false }, vips.Select(v => v.RewardNotice));
-        TestGame.Run("click Toggle_FirstPay");
-        Assert.Equal(TaskStatus.InProgress, fuli.roleBonus.Status);
-        Assert.Equal("柳三变", fuli.roleBonus.Hero.Name);
-
         TestGame.Run("click vipNavButtonAlloter/itemPrefab_0");
         Assert.Equal(RoleBonusVC.PayStyleEnum.VIP, fuli.roleBonus.PayStyle);
         Assert.Equal(TaskStatus.Complete, fuli.roleBonus.Status);
         fuli.roleBonus.OnClick_GetReward();
         TestGame.Wait(0.2f);
-        Assert.Contains("\"module\":\"vipReward\",\"extension\":{\"up\":1", string.Join("\n", log));
         Assert.Contains(1, RecordManager.rec.fuliMap.vipReward);
         Assert.True(RecordManager.rec.heroMap.ContainsKey("mk003"));
         Assert.Equal(TaskStatus.RewardReceived, fuli.roleBonus.Status);
         Assert.False(vips[0].RewardNotice);
 
-        // A credited first charge makes the first-pay gift ready.
-        RecordManager.rec.fuliMap.fistPayReward = 1;
-        RecordManager.Inst.func_UpdateRecord_hx();
         Assert.True(fuli.FirstPayNotice);
         TestGame.Run("click Toggle_FirstPay");
         Assert.Equal(TaskStatus.Complete, fuli.roleBonus.Status);
         fuli.roleBonus.OnClick_GetReward();
         TestGame.Wait(0.2f);
         Assert.Equal(0, RecordManager.rec.fuliMap.fistPayReward);
+        Assert.Equal(7, RecordManager.Inst.func_GetPropsNumber_hx("dj001"));
         Assert.Equal(TaskStatus.RewardReceived, fuli.roleBonus.Status);
         Assert.False(fuli.FirstPayNotice);
     }
@@ -193,7 +218,7 @@ public class FuliTests : LoggedTest
         Assert.Equal(5, iap.alloter.GetAvailableItems().Count);
         Assert.Equal("60元宝", card.Name);
         Assert.True(card.IsFirstPay);
-        Assert.Equal(new[] { 0, 2000, 4, 2000 }, new[] { iap.Progress, iap.Target, iap.NextVipLevel, iap.NeedCharge });
+        Assert.Equal(new[] { 0, 60, 1, 60 }, new[] { iap.Progress, iap.Target, iap.NextVipLevel, iap.NeedCharge });
 
         card.OnClick();
         Assert.Contains("App store purchase gold60: not paid", log);

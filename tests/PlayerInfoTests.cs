@@ -41,7 +41,7 @@ public class PlayerInfoTests : LoggedTest
         var info = Open("playerInfoButton", o => o.playerInfo);
         Assert.Equal(GameStateEnum.PlayerInfo, GameStateManager.Inst.curGameStateType);
         Assert.Equal("从九品", info.Player.GuanzhiString);
-        Assert.Equal(3, info.Player.VipLevel);
+        Assert.Equal(0, info.Player.VipLevel);
         Assert.Equal(500, info.Player.Gold);
         Assert.Equal(300, info.Player.Force);
         Assert.Equal(100, info.Player.NextExp);

@@ -78,6 +78,18 @@ public static class TestGame
         return ("login_server.json", File.ReadAllText(Path.Combine(dir, "login_server.json")));
     }
 
+    /// <summary>The player record of the server stand-in with texts replaced (a VIP level, a credited charge).</summary>
+    public static (string, string) Record(params (string from, string to)[] changes)
+    {
+        string text = File.ReadAllText(Path.Combine(GameServer.DefaultRepliesDir(), "login_server.json"));
+        foreach (var c in changes)
+        {
+            Assert.Contains(c.from, text);
+            text = text.Replace(c.from, c.to);
+        }
+        return ("login_server.json", text);
+    }
+
     /// <summary>The text the message toast shows now.</summary>
     public static string Message()
     {

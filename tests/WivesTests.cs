@@ -2,10 +2,8 @@
 // (patronize, reward items, skills) and the visit screen (visits, one-key visits, luck, restore,
 // building info), each reached from its mode button as a user does.
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
-using GameServerStandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -26,12 +24,10 @@ public class WivesTests : LoggedTest
         return CommonObjects.Inst.visit.Component;
     }
 
-    /// <summary>The player record of the server stand-in with one text replaced.</summary>
-    static (string, string) Record(string from, string to)
+    /// <summary>The record at a VIP level; the shipped one holds VIP 0 (no charge).</summary>
+    static (string, string) Vip(int level)
     {
-        string text = File.ReadAllText(Path.Combine(GameServer.DefaultRepliesDir(), "login_server.json"));
-        Assert.Contains(from, text);
-        return ("login_server.json", text.Replace(from, to));
+        return TestGame.Record(("\"vipLevel\": 0", "\"vipLevel\": " + level));
     }
 
     static string[] Risen(RewardRiser riser)
@@ -50,7 +46,7 @@ public class WivesTests : LoggedTest
         Assert.Equal(new[] { "林婉儿" }, cards.Select(w => w.Name));
         Assert.Equal(new[] { "官职达到正九品解锁", "寻访解锁" }, locked.Select(w => w.UnlockDesc));
         Assert.Equal(3, list.Energy);
-        Assert.True(list.ShowOneKey);
+        Assert.False(list.ShowOneKey);
 
         list.OnClick_RandomCall();
         TestGame.Wait(2.5f);
@@ -75,8 +71,9 @@ public class WivesTests : LoggedTest
     [Fact]
     public void EnergyIsRestoredWithAnItemAndTheOneKeyCallShowsItsReport()
     {
-        var root = ToWives();
+        var root = ToWives(Vip(3));
         var list = root.wifeList;
+        Assert.True(list.ShowOneKey);
         list.OnClick_RestoreEnergy();
         CommonObjects.Inst.useItemSingle.Component.OnClick_Yes();
         TestGame.Wait(0.1f);
@@ -98,7 +95,7 @@ public class WivesTests : LoggedTest
     {
         var root = ToWives(("wife.json", @"{
             ""random"": { ""add"": { ""hy001"": { ""exp"": 10 } } },
-            ""onekey"": { ""add"": { ""hy001"": { ""exp"": 10, ""LuckReward"": 20 } } } }"));
+            ""onekey"": { ""add"": { ""hy001"": { ""exp"": 10, ""LuckReward"": 20 } } } }"), Vip(3));
         root.wifeList.OnClick_RandomCall();
         TestGame.Wait(2.5f);
         Assert.False(CommonObjects.Inst.miracleNotice.Inst.activeSelf);
@@ -115,7 +112,7 @@ public class WivesTests : LoggedTest
     [Fact]
     public void OneKeyIsOfferedFromVip3ForWivesAndFromVip2ForVisits()
     {
-        var root = ToWives(Record("\"vipLevel\": 3", "\"vipLevel\": 2"));
+        var root = ToWives(Vip(2));
         Assert.False(root.wifeList.ShowOneKey);
         TestGame.Run("click WifeRootVC/backButton", "wait 0.2", "click cityButton", "wait 0.2", "click visitButton", "wait 0.2");
         Assert.Equal(GameStateEnum.Visit, GameStateManager.Inst.curGameStateType);
@@ -205,6 +202,7 @@ public class WivesTests : LoggedTest
         Assert.Equal(GameStateEnum.Visit, GameStateManager.Inst.curGameStateType);
         Assert.Equal(3, visit.Times);
         Assert.Equal(5, visit.LuckIconNumber);
+        Assert.False(visit.ShowOneKey);
 
         visit.OnClick_Visit();
         TestGame.Wait(0.8f);
@@ -251,7 +249,7 @@ public class WivesTests : LoggedTest
     [Fact]
     public void OneKeyVisitsShowTheReportThenEachWifeMetInTurn()
     {
-        var visit = ToVisit();
+        var visit = ToVisit(Vip(2));
         TestGame.Run("click VisitVC/onekeyToggle");
         visit.OnClick_Visit();
         TestGame.Wait(0.1f);
@@ -274,7 +272,7 @@ public class WivesTests : LoggedTest
     {
         var visit = ToVisit(("visit.json", @"{
             ""meet"": { ""add"": { ""wife"": { ""hy001"": { ""intimacy"": 3, ""meet"": 1 } } } },
-            ""onekey"": { ""_status"": 1008 } }"));
+            ""onekey"": { ""_status"": 1008 } }"), Vip(2));
         visit.OnClick_Visit();
         TestGame.Wait(2);
         Assert.Equal("亲密度+3", visit.meetingWindow.RewardDesc);
