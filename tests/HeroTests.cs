@@ -135,7 +135,7 @@ public class HeroTests : LoggedTest
         var card = debate.GetComponent<SkillCardVC>();
         Assert.Equal("Lv2", card.levelText.text);
         Assert.Equal(string.Format("{0:P2}", 0.12f), card.currentValueText.text);
-        Assert.Equal("--", card.nextValueText.text);
+        Assert.Equal(string.Format("{0:P2}", 0.14f), card.nextValueText.text);
         var learnCard = learn.GetComponent<SkillCardVC>();
         Assert.Equal("Lv1", learnCard.levelText.text);
         Assert.Equal(string.Format("{0:P0}", 1.6f), learnCard.nextValueText.text);
@@ -145,6 +145,14 @@ public class HeroTests : LoggedTest
         Assert.Equal("升级成功!", TestGame.Message());
         Assert.Equal(3, debate.Level);
         Assert.Equal(300, Record("mk001").skillExp);
+        detail.OnClick_Close();
+        TestGame.Run("call HeroCard_mk001 HeroCardVC.OnClick");
+        Assert.Equal("Lv3", card.levelText.text);
+        Assert.Equal(string.Format("{0:P2}", 0.16f), card.nextValueText.text);
+        Assert.Equal(0.4f, detail.expSlider.value, 3);
+        Record("mk001").skillMap.debate.level = 4;
+        TestGame.Run("call heroDetail HeroDetailVC.OnClick_Close", "call HeroCard_mk001 HeroCardVC.OnClick");
+        Assert.Equal("--", card.nextValueText.text);
         learn.OnClick_Upgrade();
         TestGame.Wait(0.2f);
         Assert.Equal(1, Sent("mk_xx"));
