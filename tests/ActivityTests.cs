@@ -196,6 +196,7 @@ public class ActivityTests : LoggedTest
         Assert.True(card.AlreadyHave);
         Assert.False(card.CanExchange);
         Assert.Equal("mk003", CommonObjects.Inst.unlockNewHero.Component.HeroId);
+        Assert.Equal("六韬", ((BookVM)CommonObjects.Inst.unlockNewHero.Component.unlockHero.bookCardAlloter.GetAvailableItems()[0].GetComponent<M4u.M4uContextRoot>().Context).Name);
 
         card.OnClick_Exchange();
         Assert.False(use.IsEnough);

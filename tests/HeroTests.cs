@@ -292,6 +292,8 @@ public class HeroTests : LoggedTest
             "call MainMissionWindowVC MainMissionWindowVC.OnClick_GetReward", "wait 0.2");
         var popup = CommonObjects.Inst.unlockNewHero.Component;
         Assert.Equal("柳三变", popup.unlockHero.Hero.Name);
+        Assert.True(RecordManager.rec.heroMap.ContainsKey("mk003"));
+        Assert.Equal("六韬", ((BookVM)popup.unlockHero.bookCardAlloter.GetAvailableItems()[0].GetComponent<M4u.M4uContextRoot>().Context).Name);
 
         RecordManager.Inst.newUnlockHero.AddRange(new[] { "mk001", "mk002" });
         popup.TryShow();
