@@ -5,7 +5,8 @@ using UnityEngine;
 /// The inventory (state Inventory): the items held, the items merged from their materials (the
 /// merge view's cards open mergeDetail) and the skins of the king table. A held item that raises
 /// random heroes or wives is used here and its reply shown in multiRoleReward; the head-change item
-/// opens the head picker; any other item shows its detail.
+/// opens the head picker, an item that raises one hero's attribute the hero picker; any other item
+/// shows its detail.
 /// </summary>
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 public class InventoryVC : MonoBehaviour
@@ -66,6 +67,39 @@ public class InventoryVC : MonoBehaviour
                 {
                     Use(itemId, useNumber);
                 }
+            });
+        }
+        else if (cfg.mk_type > 0)
+        {
+            // The hero picker lists the heroes with the attribute the item raises; the hero chosen
+            // gets one item, and the gains of the reply rise on its card.
+            HeroListVC picker = CommonObjects.Inst.heroList.Component;
+            picker.gameObject.SetActive(true);
+            HeroListCardVC.HeroPropItem[] props = { new HeroListCardVC.HeroPropItem(cfg.heroPropName, cfg.heroPropPath) };
+            picker.SetDataWithItemId(itemId, cfg.describe, props, heroId =>
+            {
+                PropsUseHandler handler = new PropsUseHandler(itemId, 1, (success, ret) =>
+                {
+                    if (!success)
+                    {
+                        return;
+                    }
+                    RefreshItems();
+                    PropsUseHandler.RetBody_HeroAdd add;
+                    if (((PropsUseHandler.RetBody_Hero)ret).add.TryGetValue(heroId, out add))
+                    {
+                        Dictionary<HeroPropertyType, int> reward = new Dictionary<HeroPropertyType, int>();
+                        foreach (HeroPropertyType type in System.Enum.GetValues(typeof(HeroPropertyType)))
+                        {
+                            if (add.GetPropAdd(type) > 0)
+                            {
+                                reward.Add(type, add.GetPropAdd(type));
+                            }
+                        }
+                        picker.RisePropReward(heroId, reward);
+                    }
+                }, heroId);
+                handler.func_Send_hx();
             });
         }
         else

@@ -259,29 +259,26 @@ public class HeroTests : LoggedTest
     }
 
     [Fact]
-    public void TheHeroPickerListsHeroesWithTheChosenAttributesAndRisesTheirGains()
+    public void AnItemThatRaisesOneHeroOpensThePickerFromTheInventoryAndIsUsedOnTheHeroChosen()
     {
         TestGame.EnterGame();
+        TestGame.Run("click inventoryButton", "wait 0.2", "call cell_15 ItemVC.OnClick");
         var picker = CommonObjects.Inst.heroList.Component;
-        picker.gameObject.SetActive(true);
-        string chosen = null;
-        var props = new[] { new HeroListCardVC.HeroPropItem("武力", "Hero.Force") };
-        picker.SetData("选择门客", "提升武力", props, id => chosen = id, (a, b) => string.CompareOrdinal(b, a));
+        Assert.Equal("培元丹x1", picker.String1);
         var cards = picker.alloter.GetAvailableItems().Select(i => i.GetComponent<HeroListCardVC>()).ToList();
-        Assert.Equal(new[] { "秦武", "苏文" }, cards.Select(c => c.Hero.Name));
-        var prop = cards[0].propAlloter.GetAvailableItems().Single().GetComponent<M4u.M4uTextBinding>();
-        Assert.Equal("Hero.Force", prop.Path);
-        Assert.Equal("武力{0}", prop.Format);
-        cards[1].OnClick_Select();
-        Assert.Equal("mk001", chosen);
+        Assert.Equal(new[] { "苏文", "秦武" }, cards.Select(c => c.Hero.Name));
+        var prop = cards[1].propAlloter.GetAvailableItems().Single().GetComponent<M4u.M4uTextBinding>();
+        Assert.Equal("Power", prop.Path);
+        Assert.Equal("属性{0}", prop.Format);
 
-        picker.SetDataWithItemId("dj048", "提升武力", props, id => chosen = id);
-        Assert.Equal("兵书残页x2", picker.String1);
-
-        picker.RisePropReward("mk001", new Dictionary<HeroPropertyType, int> { { HeroPropertyType.force, 5 }, { HeroPropertyType.charm, 3 } });
-        TestGame.Wait(0.3f);
-        var riser = cards.Single(c => c.heroId == "mk001").GetComponentInChildren<HeroPropRewardRiser>();
-        Assert.Equal(new[] { "武力 +5", "魅力 +3" }, riser.itemAlloter.GetAvailableItems().Select(g => g.GetComponentInChildren<Text>().text));
+        TestGame.Run("click HeroListVC/alloter/itemPrefab_1", "wait 0.3");
+        Assert.Contains(log, l => l.Contains("\"props_id\":\"dj202\",\"num\":1,\"hero_id\":\"mk002\""));
+        Assert.Equal("培元丹x0", picker.String1);
+        Assert.DoesNotContain(CommonObjects.Inst.inventory.Component.itemList.GetComponentsInChildren<ItemVC>(), c => c.itemId == "dj202");
+        var risen = cards.Select(c => c.GetComponentInChildren<HeroPropRewardRiser>().itemAlloter.GetAvailableItems().Select(g => g.GetComponentInChildren<Text>().text));
+        Assert.Equal(new[] { "", "智力 +3" }, risen.Select(t => string.Join(",", t)));
+        TestGame.Run("click HeroListVC/closeButton");
+        Assert.False(picker.gameObject.activeSelf);
     }
 
     [Fact]

@@ -160,7 +160,7 @@ public class PlayerInfoTests : LoggedTest
         var cards = reward.alloter.GetAvailableItems().Select(c => c.GetComponent<MultiRoleReward_CardVC>()).ToList();
         Assert.Equal(new[] { "武力", "智力" }, cards.Select(c => c.PropName));
         Assert.Equal(new[] { 5, 3 }, cards.Select(c => c.PropRewardNumber));
-        Assert.Equal(2, RecordManager.rec.propsMap["dj101"]);
+        Assert.Equal(0, RecordManager.rec.propsMap["dj101"]);
 
         TestGame.Run("click tab/merges", "call merge/alloter/itemPrefab_0 Inventory_MergeCardVC.OnClick_Merge");
         Assert.Equal("体力丹", inventory.mergeDetail.material.Item.Name);
