@@ -135,7 +135,7 @@ public class HeroTests : LoggedTest
         var card = debate.GetComponent<SkillCardVC>();
         Assert.Equal("Lv2", card.levelText.text);
         Assert.Equal(string.Format("{0:P2}", 0.12f), card.currentValueText.text);
-        Assert.Equal("--", card.nextValueText.text);
+        Assert.Equal(string.Format("{0:P2}", 0.14f), card.nextValueText.text);
         var learnCard = learn.GetComponent<SkillCardVC>();
         Assert.Equal("Lv1", learnCard.levelText.text);
         Assert.Equal(string.Format("{0:P0}", 1.6f), learnCard.nextValueText.text);
@@ -145,6 +145,14 @@ public class HeroTests : LoggedTest
         Assert.Equal("升级成功!", TestGame.Message());
         Assert.Equal(3, debate.Level);
         Assert.Equal(300, Record("mk001").skillExp);
+        detail.OnClick_Close();
+        TestGame.Run("call HeroCard_mk001 HeroCardVC.OnClick");
+        Assert.Equal("Lv3", card.levelText.text);
+        Assert.Equal(string.Format("{0:P2}", 0.16f), card.nextValueText.text);
+        Assert.Equal(0.4f, detail.expSlider.value, 3);
+        Record("mk001").skillMap.debate.level = 4;
+        TestGame.Run("call heroDetail HeroDetailVC.OnClick_Close", "call HeroCard_mk001 HeroCardVC.OnClick");
+        Assert.Equal("--", card.nextValueText.text);
         learn.OnClick_Upgrade();
         TestGame.Wait(0.2f);
         Assert.Equal(1, Sent("mk_xx"));
@@ -251,29 +259,26 @@ public class HeroTests : LoggedTest
     }
 
     [Fact]
-    public void TheHeroPickerListsHeroesWithTheChosenAttributesAndRisesTheirGains()
+    public void AnItemThatRaisesOneHeroOpensThePickerFromTheInventoryAndIsUsedOnTheHeroChosen()
     {
         TestGame.EnterGame();
+        TestGame.Run("click inventoryButton", "wait 0.2", "call cell_15 ItemVC.OnClick");
         var picker = CommonObjects.Inst.heroList.Component;
-        picker.gameObject.SetActive(true);
-        string chosen = null;
-        var props = new[] { new HeroListCardVC.HeroPropItem("武力", "Hero.Force") };
-        picker.SetData("选择门客", "提升武力", props, id => chosen = id, (a, b) => string.CompareOrdinal(b, a));
+        Assert.Equal("培元丹x1", picker.String1);
         var cards = picker.alloter.GetAvailableItems().Select(i => i.GetComponent<HeroListCardVC>()).ToList();
-        Assert.Equal(new[] { "秦武", "苏文" }, cards.Select(c => c.Hero.Name));
-        var prop = cards[0].propAlloter.GetAvailableItems().Single().GetComponent<M4u.M4uTextBinding>();
-        Assert.Equal("Hero.Force", prop.Path);
-        Assert.Equal("武力{0}", prop.Format);
-        cards[1].OnClick_Select();
-        Assert.Equal("mk001", chosen);
+        Assert.Equal(new[] { "苏文", "秦武" }, cards.Select(c => c.Hero.Name));
+        var prop = cards[1].propAlloter.GetAvailableItems().Single().GetComponent<M4u.M4uTextBinding>();
+        Assert.Equal("Power", prop.Path);
+        Assert.Equal("属性{0}", prop.Format);
 
-        picker.SetDataWithItemId("dj048", "提升武力", props, id => chosen = id);
-        Assert.Equal("兵书残页x2", picker.String1);
-
-        picker.RisePropReward("mk001", new Dictionary<HeroPropertyType, int> { { HeroPropertyType.force, 5 }, { HeroPropertyType.charm, 3 } });
-        TestGame.Wait(0.3f);
-        var riser = cards.Single(c => c.heroId == "mk001").GetComponentInChildren<HeroPropRewardRiser>();
-        Assert.Equal(new[] { "武力 +5", "魅力 +3" }, riser.itemAlloter.GetAvailableItems().Select(g => g.GetComponentInChildren<Text>().text));
+        TestGame.Run("click HeroListVC/alloter/itemPrefab_1", "wait 0.3");
+        Assert.Contains(log, l => l.Contains("\"props_id\":\"dj202\",\"num\":1,\"hero_id\":\"mk002\""));
+        Assert.Equal("培元丹x0", picker.String1);
+        Assert.DoesNotContain(CommonObjects.Inst.inventory.Component.itemList.GetComponentsInChildren<ItemVC>(), c => c.itemId == "dj202");
+        var risen = cards.Select(c => c.GetComponentInChildren<HeroPropRewardRiser>().itemAlloter.GetAvailableItems().Select(g => g.GetComponentInChildren<Text>().text));
+        Assert.Equal(new[] { "", "智力 +3" }, risen.Select(t => string.Join(",", t)));
+        TestGame.Run("click HeroListVC/closeButton");
+        Assert.False(picker.gameObject.activeSelf);
     }
 
     [Fact]
@@ -284,6 +289,8 @@ public class HeroTests : LoggedTest
             "call MainMissionWindowVC MainMissionWindowVC.OnClick_GetReward", "wait 0.2");
         var popup = CommonObjects.Inst.unlockNewHero.Component;
         Assert.Equal("柳三变", popup.unlockHero.Hero.Name);
+        Assert.True(RecordManager.rec.heroMap.ContainsKey("mk003"));
+        Assert.Equal("六韬", ((BookVM)popup.unlockHero.bookCardAlloter.GetAvailableItems()[0].GetComponent<M4u.M4uContextRoot>().Context).Name);
 
         RecordManager.Inst.newUnlockHero.AddRange(new[] { "mk001", "mk002" });
         popup.TryShow();
