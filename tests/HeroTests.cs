@@ -262,7 +262,7 @@ public class HeroTests : LoggedTest
     public void AnItemThatRaisesOneHeroOpensThePickerFromTheInventoryAndIsUsedOnTheHeroChosen()
     {
         TestGame.EnterGame();
-        TestGame.Run("click inventoryButton", "wait 0.2", "call cell_15 ItemVC.OnClick");
+        TestGame.Run("click inventoryButton", "wait 0.2", "click cell_15");
         var picker = CommonObjects.Inst.heroList.Component;
         Assert.Equal("培元丹x1", picker.String1);
         var cards = picker.alloter.GetAvailableItems().Select(i => i.GetComponent<HeroListCardVC>()).ToList();

@@ -151,7 +151,7 @@ public class PlayerInfoTests : LoggedTest
         Assert.Equal(GameStateEnum.Inventory, GameStateManager.Inst.curGameStateType);
         string cell = CellOf("dj101");
         Assert.Equal("名师手札", TestGame.Get<ItemVC>(cell).Item.Name);
-        TestGame.Run("call " + cell + " ItemVC.OnClick", "call UseItemMultipleVC UseItemMultipleVC.OnClick_Max",
+        TestGame.Run("click " + cell, "call UseItemMultipleVC UseItemMultipleVC.OnClick_Max",
             "call UseItemMultipleVC UseItemMultipleVC.OnClick_Yes", "wait 0.2");
         Assert.Contains("\"props_id\":\"dj101\",\"num\":3", Body("propsuse"));
         var reward = inventory.multiRoleReward;
@@ -201,7 +201,7 @@ public class PlayerInfoTests : LoggedTest
     {
         Open("inventoryButton", o => o.inventory);
         string cell = CellOf("dj201");
-        TestGame.Run("call " + cell + " ItemVC.OnClick", "wait 0.2");
+        TestGame.Run("click " + cell, "wait 0.2");
         Assert.Equal(GameStateEnum.CreatePlayer, GameStateManager.Inst.curGameStateType);
         var picker = CommonObjects.Inst.createPlayer.Component;
         Assert.Equal(CreatePlayerVC.EStyle.ChangeIcon, picker.Style);
@@ -209,7 +209,7 @@ public class PlayerInfoTests : LoggedTest
         Assert.Equal(GameStateEnum.Inventory, GameStateManager.Inst.curGameStateType);
         Assert.False(Sent("propsuse"));
 
-        TestGame.Run("call " + cell + " ItemVC.OnClick", "wait 0.2", "click buttonTab/tab1", "click head_7",
+        TestGame.Run("click " + cell, "wait 0.2", "click buttonTab/tab1", "click head_7",
             "call CreatePlayerVC CreatePlayerVC.OnClick_OK", "wait 0.2");
         Assert.Contains("\"props_id\":\"dj201\"", Body("propsuse"));
         Assert.Equal("head_7", RecordManager.rec.iconId);
