@@ -51,6 +51,7 @@ public class InUnionMainVC : M4uContextMonoBehaviour
             {
                 RecordManager.Inst.unionBaseData = (class_Record_UnionBase_hx)retBody;
                 RecordManager.Inst.func_UpdateUnionRecord_hx();
+                memberList.SendRequest();
             }
         });
         handler.func_Send_hx();

@@ -367,13 +367,13 @@ public class MarryVC : M4uContextMonoBehaviour
     }
 
     /// <summary>
-    /// Clears the selection when the child is no longer in the record.
+    /// Clears the selection when the child no longer has a seat in the record.
     /// </summary>
     private void CheckCurrentChildId()
     {
         if (currentChildId != string.Empty)
         {
-            var rc_child = RecordManager.Inst.func_FindChild_hx(currentChildId);
+            var rc_child = RecordManager.Inst.func_FindChildSeat_hx(currentChildId);
             if (rc_child == null)
             {
                 currentChildId = string.Empty;

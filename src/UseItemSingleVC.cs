@@ -82,9 +82,13 @@ public class UseItemSingleVC : M4uContextMonoBehaviour
         IsEnough = Item.InventoryNumber >= _number;
     }
 
-    /// <summary>Confirms: the callback gets true and the number to use, then the window hides.</summary>
+    /// <summary>Confirms: the callback gets true and the number to use, then the window hides. Does nothing while too few are held.</summary>
     public void OnClick_Yes()
     {
+        if (!IsEnough)
+        {
+            return;
+        }
         Delegate d = del;
         del = null;
         gameObject.SetActive(false);

@@ -379,10 +379,12 @@ public class YamenBattleVC : M4uContextMonoBehaviour
             // The battle record is snapshotted before the request, because the response may
             // replace it, and the result handlers need the old streak, name and HP.
             gvgbattleBak = RecordManager.rec.gvgMap.battle;
+            battleBak = null;
         }
         else
         {
             battleBak = RecordManager.rec.yamenMap.battle;
+            gvgbattleBak = null;
         }
         YamenHandler handler = new YamenHandler(YamenHandler.Module.battle, enemyHero[id].YamenHero.heroId, string.Empty, string.Empty, string.Empty,
             delegate (bool success, object retBody)
@@ -422,8 +424,7 @@ public class YamenBattleVC : M4uContextMonoBehaviour
     {
         int newStreak;
         string battleName;
-        // battleBak is checked first and is never cleared. Once a normal battle has run, its
-        // snapshot is used even for later cross-server battles.
+        // Only the snapshot of the current mode is kept, so battleBak is set in the normal mode alone.
         if (battleBak != null)
         {
             newStreak = battleBak.successive + 1;

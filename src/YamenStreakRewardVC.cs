@@ -68,7 +68,7 @@ public class YamenStreakRewardVC : M4uContextMonoBehaviour
 
         // The reply stores the real reward id in rewardId. PickCard reads it, so the request has
         // to finish before a card is picked.
-        YamenHandler msg = new YamenHandler(YamenHandler.Module.card, RecordManager.rec.yamenMap.battle.heroid, string.Empty, string.Empty, string.Empty, (retType, retObj) =>
+        YamenHandler msg = new YamenHandler(YamenHandler.Module.card, CommonObjects.Inst.yamen.Component.kf == YamenKF.KF ? RecordManager.rec.gvgMap.battle.heroid : RecordManager.rec.yamenMap.battle.heroid, string.Empty, string.Empty, string.Empty, (retType, retObj) =>
         {
             if (retType == true)
             {

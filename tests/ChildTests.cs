@@ -182,7 +182,6 @@ public class ChildTests : LoggedTest
         Assert.Equal("终止成功，已返还 元宝+100", CommonObjects.Inst.confirm.Component.Text);
         Assert.Equal(MatchTypeDef.idle, Rec("child_5").matchType);
         Assert.Equal(600, RecordManager.rec.gold);
-        Assert.Equal("苏安", vc.Child.Name);
     }
 
     [Fact]
@@ -270,6 +269,10 @@ public class ChildTests : LoggedTest
         Assert.False(vc.handleApplyWindow.gameObject.activeSelf);
         Assert.Equal("李公子", vc.celebrateWindow.OChild.Name);
         Assert.Empty(RecordManager.rec.marryMap.marryReq);
+        Assert.Equal("苏安", vc.Child.Name);
+        Assert.True(Item<ChildListItemVC>(vc.childListAlloter, 0).Selected);
+        TestGame.Run("call MarryVC/celebrateWindow/riser RewardRiser.Rise");
+        Assert.Equal(new[] { "+1" }, Risen(vc.celebrateWindow.riser));
         vc.celebrateWindow.OnClick();
         Assert.True(vc.celebrateWindow.gameObject.activeSelf);
         TestGame.Wait(1f);

@@ -119,8 +119,6 @@ public class UnionTests : LoggedTest
     {
         var inUnion = InUnion(Union(("detailed", "{\"code\":\"1480\"}"), ("storeup", "{\"code\":\"1481\",\"record\":{\"id\":0}}"),
             ("bossInfo", "{\"code\":\"1482\"}"), ("build", "{\"_status\":1001}")));
-        inUnion.memberList.SendRequest();
-        TestGame.Wait(0.3f);
         Assert.Equal("你已经被踢出联盟", Confirm());
         Assert.Empty(inUnion.memberList.alloter.GetAvailableItems());
         TestGame.Run("click tab4", "wait 0.3");
@@ -143,8 +141,8 @@ public class UnionTests : LoggedTest
     public void TheMemberListShowsTitlesAndContributionAndTheLeaderRegroupsKicksOrQuits()
     {
         var inUnion = InUnion();
-        inUnion.memberList.SendRequest();
-        TestGame.Wait(0.3f);
+        int fetched = log.FindIndex(l => l.StartsWith("RawData {\"module\":\"base\""));
+        Assert.InRange(fetched, 0, log.FindIndex(l => l.StartsWith("RawData {\"module\":\"detailed\"")));
         var rows = inUnion.memberList.alloter.GetAvailableItems().Select(i => i.GetComponent<UnionMemberListItemVC>()).ToList();
         Assert.Equal(new[] { "苏明远 盟主 300/3000", "林婉儿 副盟主 200/2500", "赵铁柱 成员 50/1200" },
             rows.Select(r => r.UnionMember.Name + " " + r.UnionMember.GroupName + " " + r.UnionMember.GxNow + "/" + r.UnionMember.GxTotal));
@@ -240,12 +238,12 @@ public class UnionTests : LoggedTest
         verify.OnClick_Yes();
         Assert.Equal("密码不能为空", TestGame.Message());
         verify.input.text = "888";
+        log.Clear();
         verify.OnClick_Yes();
         TestGame.Wait(0.3f);
         Assert.True(Sent("changeAdmin", "\"user_id\":\"u1002\",\"pw\":\"888\""));
         Assert.Equal("转让成功", TestGame.Message());
-        Assert.Equal(1, RecordManager.Inst.func_FindUnionMemberDetailData_hx("u1002").group);
-        Assert.Equal(2, RecordManager.Inst.func_FindUnionMemberDetailData_hx("u1001").group);
+        Assert.True(Sent("enter") && Sent("detailed"));
 
         manage.OnClick_Dissolve();
         Assert.Equal("是否解散联盟\n解散联盟将会扣除50%个人贡献", Confirm());

@@ -178,6 +178,13 @@ public class WivesTests : LoggedTest
         Assert.Equal(new[] { "亲密度 +2", "经验 +10" }, Risen(root.doLove.rewardRiser));
         Assert.Equal(100, RecordManager.rec.gold);
         Assert.True(detail.SkillNotice);
+        detail.OnClick_DoLove();
+        Assert.False(pay.IsEnough);
+        pay.OnClick_Yes();
+        TestGame.Wait(0.3f);
+        Assert.True(pay.gameObject.activeSelf);
+        Assert.Single(log, l => l.Contains("\"module\":\"patronize\""));
+        pay.OnClick_No();
 
         skills[0].OnClick_Upgrade();
         TestGame.Wait(0.1f);

@@ -253,6 +253,40 @@ public class YamenTests : LoggedTest
         Assert.True(Sent("yamen", "enter"));
     }
 
+    /// <summary>From home into the cross-server arena, where the first hero (苏文) goes into battle and wins.</summary>
+    static void CrossServerAttack()
+    {
+        TestGame.Run("click homeButton", "wait 0.3", "call activityBar ActivityBarVC.On_ClickKF", "wait 0.3",
+            "call YamenActivityVC/alloter/itemPrefab_0 YamenActivityCardVC.OnClick_GoDetail", "wait 0.3", "call YamenVC/main YamenMainVC.OnClick_Join");
+        PickFirstHero();
+        TestGame.Run("call YamenVC/battle YamenBattleVC.OnClick_EanemyHero 1", "call ConfirmWindowVC ConfirmWindowVC.OnClick_Yes", "wait 3",
+            "call YamenVC/battle/battleResult YamenBattleResultVC.OnClick", "wait 0.3");
+    }
+
+    [Fact]
+    public void ACrossServerBattleAfterAnOwnServerOneEndsWithItsOwnHero()
+    {
+        ToYamen();
+        TestGame.Run("call YamenVC/main YamenMainVC.OnClick_Join", "call YamenVC/heroList/alloter/itemPrefab_1 BattleHeroListCardVC.OnClick_Restore",
+            "call UseItemSingleVC UseItemSingleVC.OnClick_Yes", "wait 0.3", "call YamenVC/heroList/alloter/itemPrefab_1 BattleHeroListCardVC.OnClick_Fight",
+            "wait 0.3", "call YamenVC/battle YamenBattleVC.OnClick_EanemyHero 0", "call ConfirmWindowVC ConfirmWindowVC.OnClick_Yes", "wait 3",
+            "call YamenVC/battle YamenBattleVC.OnClick_Close", "call YamenVC/main YamenMainVC.OnClick_Out", "wait 0.3");
+        Assert.Contains(log, l => l.StartsWith("RawData {\"module\":\"join\",\"extension\":{\"hero_id\":\"mk002\""));
+        CrossServerAttack();
+        Assert.Equal("苏文", Yamen.battleEnd.Hero.Name);
+    }
+
+    [Fact]
+    public void OutsideTrainingACrossServerStreakDrawsTheCardsOfTheCrossServerHero()
+    {
+        var replies = JObject.Parse(File.ReadAllText(Path.Combine(GameServer.DefaultRepliesDir(), "gvg.json")));
+        replies["battle"]["record"]["mode"] = 0;
+        TestGame.EnterGame(("gvg.json", replies.ToString()));
+        CrossServerAttack();
+        Assert.True(Yamen.battle.streakReward.gameObject.activeSelf);
+        Assert.Contains(log, l => l.StartsWith("RawData {\"module\":\"card\",\"extension\":{\"hero_id\":\"mk001\""));
+    }
+
     [Fact]
     public void TheChargeListViewShowsTheAccumulatedChargeRows()
     {
