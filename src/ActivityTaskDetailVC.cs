@@ -56,6 +56,10 @@ public class ActivityTaskDetailVC : M4uContextMonoBehaviour
             }
         }
 
+        if (task.Count < 5)
+        {
+            task = ConfigManager.Inst.config_ActivityTaskRewardList.FindTasks(taskId, taskType);
+        }
         for (int i = 0; i < task.Count; i++)
         {
             if (task.Count < 5)
