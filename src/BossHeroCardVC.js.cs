@@ -60,8 +60,8 @@ public class BossHeroCardVC : M4uContextMonoBehaviour
         if (boss_heroMap.ContainsKey(heroId))
         {
             HeroStat = boss_heroMap[heroId];
-            // State 0 allows fighting. Any other value allows only recovering.
-            if (HeroStat == 0)
+            // States 0 and 2 allow fighting. Any other value allows only recovering.
+            if (HeroStat == 0 || HeroStat == 2)
             {
                 isFightActive = true;
                 isRecoverActive = false;
