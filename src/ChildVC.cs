@@ -236,6 +236,7 @@ public class ChildVC : M4uContextMonoBehaviour
         RecordManager.Inst.newChild = false;
         UpdateOneKey();
         levelUpSFX.SetActive(false);
+        upgradeButton.interactable = true;
     }
 
     /// <summary>

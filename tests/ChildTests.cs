@@ -76,6 +76,12 @@ public class ChildTests : LoggedTest
         Assert.Equal("恢复成功！", TestGame.Message());
         Assert.Equal(3, vc.Child.Energy);
         Assert.Equal(2, RecordManager.rec.propsMap["dj002"]);
+
+        // Leaving while the bar still moves and coming back leaves the button usable.
+        vc.OnClick_BringUp();
+        TestGame.Wait(0.1f);
+        TestGame.Run("click ChildVC/backButton", "wait 0.2", "click childButton", "wait 0.3");
+        Assert.True(vc.upgradeButton.interactable);
     }
 
     [Fact]
