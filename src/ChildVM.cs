@@ -365,20 +365,24 @@ public class ChildVM : M4uContext
 
     public string childId { get; private set; }
 
+    WeakRecordHandler<ChildVM> recordHandler;
+
     #region 构造
     public ChildVM()
     {
         TryInit();
-        RecordManager.Inst.onRecordChange += OnChange;
+        recordHandler = new WeakRecordHandler<ChildVM>(this, vm => vm.OnChange());
+        RecordManager.Inst.onRecordChange += recordHandler.Invoke;
     }
 
     /// <summary>
-    /// The unsubscribe runs only when the garbage collector finalizes this object. Until then, the
-    /// record manager keeps the instance alive through its event.
+    /// The unsubscribe runs when the garbage collector finalizes this object. The record manager
+    /// holds only a weak handler, so it does not keep the instance alive.
     /// </summary>
     ~ChildVM()
     {
-        RecordManager.Inst.onRecordChange -= OnChange;
+        if (recordHandler != null)
+            RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
     }
 
     void TryInit()
