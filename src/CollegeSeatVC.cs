@@ -128,6 +128,7 @@ public class CollegeSeatVC : M4uContextMonoBehaviour
             if (span <= 0)
             {           
                 seatRec.seatStatus = class_Record_CollegeSeat_hx.CollegeSeatStatus.Completed;
+                Status = seatRec.seatStatus;
                 RecordManager.Inst.func_UpdateRecord_hx();//由于本地陪马上发送完成请求，强制刷新
             }
         }

@@ -180,6 +180,7 @@ public class ManageTests : LoggedTest
         Assert.True(RecordManager.Inst.IsHeroInCollege("mk001"));
 
         PassServerTime(3 * 3600 + 5);
+        Assert.Equal("Completed", seats[0].Status.ToString());
         TestGame.Run("click CollegeVC/backButton", "wait 0.2", "click collegeButton", "wait 0.2");
         Assert.Equal("Completed", seats[0].Status.ToString());
         college.OnClick_OneKey();
