@@ -81,7 +81,7 @@ public class DailyLivenessVC : M4uContextMonoBehaviour
 	{
 		// With no chests there are no segments, so the bar stays empty.
 		if (_keys.Count <= 1) { return 0; }
-		float rs = 0;
+		float rs = 1;
 		float unit = 1.0f / (_keys.Count - 1);
 		// Each chest gets an equal share of the bar whatever its point gap. With keys [0,20,50]
 		// and 35 points: unit 0.5, segment 2, (35-20)/30 = 0.5, so the ratio is 0.5*(1+0.5) =

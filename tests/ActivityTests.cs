@@ -268,5 +268,10 @@ public class ActivityTests : LoggedTest
         Assert.Equal(TaskStatus.RewardReceived, chests[0].Status);
         Assert.Equal(TaskStatus.InProgress, chests[1].Status);
         Assert.Equal("领取成功", TestGame.Message());
+
+        // Points past the last chest fill the bar.
+        RecordManager.rec.taskMap.DayCountMap.point = 100;
+        TestGame.Run("click DailyTaskVC/closeButton", "click dailyTaskButton");
+        Assert.Equal(1f, liveness.SliderRatio);
     }
 }
