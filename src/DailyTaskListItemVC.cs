@@ -47,11 +47,15 @@ public class DailyTaskListItemVC : M4uContextMonoBehaviour
 		Liveness = taskCfg.Liveness;
 		rewardItem.SetData(taskCfg.reward);
 		task = taskCfg.task;
-		// An empty gamestate leaves type at its default, so a task without a shortcut has no jump.
+		// An empty gamestate sets type to GSInvalid, so a task without a shortcut has no jump.
 		// A name that is not in GameStateEnum throws in Enum.Parse.
 		if (!string.IsNullOrEmpty(_taskCfg.gamestate))
 		{
 			type = (GameStateEnum)System.Enum.Parse(typeof(GameStateEnum), taskCfg.gamestate);
+		}
+		else
+		{
+			type = GameStateEnum.GSInvalid;
 		}
 		Refresh();
 	}
