@@ -56,6 +56,6 @@ public class DailyTaskVC : M4u.M4uContextMonoBehaviour
 			return sa == TaskStatus.RewardReceived ? 1 : -1;
 		}
 
-		return a.task.complete > b.task.complete ? -1 : 1;
+		return a.task.complete > b.task.complete ? -1 : (a.task.complete < b.task.complete ? 1 : 0);
 	}
 }
