@@ -61,12 +61,17 @@ public class HeroPromotionVC : M4uContextMonoBehaviour
     }
 
     /// <summary>
-    /// Subscribes on each enable but unsubscribes only on destroy, so every re-enable adds one more
-    /// handler.
+    /// Subscribes on each enable and unsubscribes on disable, so only one handler is registered at a
+    /// time.
     /// </summary>
     private void OnEnable()
     {
         RecordManager.Inst.onRecordChange += OnChange;
+    }
+
+    private void OnDisable()
+    {
+        RecordManager.Inst.onRecordChange -= OnChange;
     }
 
     void OnDestroy(){
