@@ -108,7 +108,7 @@ public abstract class HttpRequestHandler
                 return;
             case HTTPRequestStates.Aborted:
                 Debug.LogWarning("Request Aborted!");
-                break;
+                return;
             case HTTPRequestStates.ConnectionTimedOut:
                 Debug.LogError("Connection Timed Out!");
                 TimeOut();
@@ -118,7 +118,7 @@ public abstract class HttpRequestHandler
                 TimeOut();
                 return;
             default:
-                break;
+                return;
         }
         if (resp.Cookies != null)
         {
