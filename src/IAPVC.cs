@@ -61,10 +61,14 @@ public class IAPVC : M4uContextMonoBehaviour
 
                 MessageVC.Show("网络波动");
 
-                // Not reset when the loading object is hidden elsewhere, so a later wait can time
-                // out early.
+                // Also reset whenever the loading object is hidden elsewhere, so each wait starts
+                // from zero.
                 elapse = 0f;
             }
+        }
+        else
+        {
+            elapse = 0f;
         }
     }
 
