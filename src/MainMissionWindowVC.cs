@@ -76,6 +76,7 @@ public class MainMissionWindowVC : M4uContextMonoBehaviour
             Progress = missionCfg.task.progress;
             ConditionValue = missionCfg.task.ConditionValue;
             IsCurMissionDone = missionCfg.task.IsDone();
+            GetRewardButton.SetActive(true);
 
             alloter.ResetAllItems();
             for (int i = 0; i < missionCfg.rewards.Count; i++)

@@ -112,6 +112,7 @@ public class HomeTests : LoggedTest
         Assert.Equal("结交盟友", window.MissionName);
         Assert.Equal("结交盟友", home.mainMissionNotice.MissionName);
         Assert.False(window.IsCurMissionDone);
+        Assert.True(window.GetRewardButton.activeSelf);
 
         window.OnClick_Goto();
         Assert.Equal("解锁条件：官职达到6级", TestGame.Message());
