@@ -113,6 +113,8 @@ public class MeetingWindowVC:M4uContextMonoBehaviour
 		RoleTexture = wifeCfg.iconTexture; 
 
 		UISoundHelper.Inst.PlaySE(findWifeAC);
+
+		rewardRiser.ClearItems();
 	}
 
 	public RewardRiser rewardRiser;
