@@ -61,12 +61,16 @@ public class MongoliaLogVC : M4uContextMonoBehaviour {
             }
             var config = ConfigManager.Inst.config_PlotNoonTable.FindWave(waveName);
 
-            // The king name is set only when kingIdc is present. Pooled rows may keep an earlier
-            // value.
+            // The king name is set only when kingIdc is present; otherwise it is cleared so
+            // pooled rows do not keep an earlier value.
             if (!string.IsNullOrEmpty(entry.kingIdc))
             {
                 var config_king = ConfigManager.Inst.config_KingTable.FindEntry(entry.kingIdc);
                 itemVC.KingName = config_king.name;
+            }
+            else
+            {
+                itemVC.KingName = string.Empty;
             }
 
             itemVC.BossName = config.name;
