@@ -82,9 +82,11 @@ public class NotifyVC : MonoBehaviour
 
     public UIItemAlloter alloter;
 
+    private bool appendBulletins;
+
     /// <summary>
-    /// Notifies are laid out first, then bulletins. Both share one alloter and each SetData resets
-    /// it, so when bulletins exist they replace the notify items.
+    /// Notifies are laid out first, then bulletins. Both share one alloter; the bulletin pass keeps
+    /// the notify items when they were laid out just before it.
     /// </summary>
     void OnEnable()
     {
@@ -94,7 +96,9 @@ public class NotifyVC : MonoBehaviour
         }
         if(RecordManager.Inst.bulletin != null)
         {
+            appendBulletins = RecordManager.Inst.notifyData != null;
             SetData(RecordManager.Inst.bulletin);
+            appendBulletins = false;
         }
 
     }
@@ -130,7 +134,10 @@ public class NotifyVC : MonoBehaviour
         }
         List<class_Bulletin_hx> _list2 = new List<class_Bulletin_hx>(_data.Values);
         _list2.Sort(SortBulletin);
-        alloter.ResetAllItems();
+        if (!appendBulletins)
+        {
+            alloter.ResetAllItems();
+        }
         for (int i = 0; i < _list2.Count; i++)
         {
             GameObject _itemObj = alloter.MakeNewItem();

@@ -123,7 +123,7 @@ public class LoginTests : LoggedTest
         Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
         Assert.Equal("苏明远", RecordManager.rec.recordName);
         var notices = TestGame.Get<NotifyVC>("NotifyVC").alloter.GetAvailableItems().Select(i => i.GetComponent<NotifyItemVC>().Title);
-        Assert.Equal(new[] { "开服公告" }, notices);
+        Assert.Equal(new[] { "维护补偿", "开服公告" }, notices);
     }
 
     [Fact]
