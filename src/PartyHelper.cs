@@ -19,7 +19,7 @@ public static class PartyHelper
         }
         else if(50 == _size)
         {
-            result = TextRes.Get("Party_PartyName_Family", "官宴");
+            result = TextRes.Get("Party_PartyName_Goverment", "官宴");
         }
 
         return result;
