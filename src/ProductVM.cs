@@ -177,7 +177,7 @@ public class ProductVM : M4uContext
     {
         // 计算补偿生产
         long nowTime = NetConfigManager.Inst.SimServerTime;
-        long nextUpTime = Time + Refresh;
+        long nextUpTime = Time + ((nowTime - Time) / Refresh + 1) * Refresh;
         long countDownTime = nextUpTime - nowTime;
         // Integer division counts how many whole refresh periods have passed; any partial period
         // is dropped.
