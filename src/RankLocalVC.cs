@@ -66,6 +66,10 @@ public class RankLocalVC : M4uContextMonoBehaviour
     {
         RankHandler rankHandler = new RankHandler(_module,RankHandler.EXC_GET, (success, retBody) =>
         {
+            if (!success)
+            {
+                return;
+            }
             currentRankInfo = (RankHandler.RetBody_Get)retBody;
 
             // A msg of 0 is treated as tribute still available for today.
