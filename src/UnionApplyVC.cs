@@ -29,7 +29,8 @@ public class UnionApplyVC : M4uContextMonoBehaviour
 
         // Setting isOn raises OnValueChanged_RandomJoin, which returns early because the value
         // already equals mode, so nothing is sent.
-        randomJoinToggle.isOn = RecordManager.Inst.unionBaseData.mode != 0;
+        if (RecordManager.Inst.unionBaseData != null)
+            randomJoinToggle.isOn = RecordManager.Inst.unionBaseData.mode != 0;
     }
 
     void SendRequest()
