@@ -595,7 +595,7 @@ public class VisitVC : M4uContextMonoBehaviour {
 
 		float duration = 0.5f;
 		float t = 0.0f;
-		float startX = scroll.content.position.x;
+		float startX = scroll.content.localPosition.x;
 		// The content is moved to the negative of the card's local x, so the card lands at the
 		// content origin.
 		float targetX = -card.transform.localPosition.x;
