@@ -349,7 +349,7 @@ public class WifeListVC : M4uContextMonoBehaviour {
         GameObject card = FindWifeCard(wifeId);
         ScrollRect scroll = availableScroll;
         // With no card found, nothing is scrolled or shown.
-        if(card == null) yield break;
+        if(card == null) { fanpaiziMask.SetActive(false); yield break; }
 
         // Unrestricted lets the content be placed past its bounds to centre a card near either
         // end. It is set back to Elastic afterwards.
