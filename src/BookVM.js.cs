@@ -8,6 +8,8 @@ using XLua;
 [Hotfix(HotfixFlag.Stateless)]
 public class BookVM : M4uContext
 {
+    WeakRecordHandler<BookVM> recordHandler;
+
     M4uProperty<string> name = new M4uProperty<string>();
     M4uProperty<int> level = new M4uProperty<int>();
     M4uProperty<Sprite> icon = new M4uProperty<Sprite>();
@@ -50,9 +52,10 @@ public class BookVM : M4uContext
 
     public BookVM()
     {
-        // Subscribes to record changes for as long as the object lives. BookVM is a plain context,
-        // so OnDestroy is not called by Unity and the handler is not removed here.
-        RecordManager.Inst.onRecordChange += OnChange;
+        // Subscribes through a weak handler, which removes itself once the object is collected.
+        // BookVM is a plain context, so OnDestroy is not called by Unity.
+        recordHandler = new WeakRecordHandler<BookVM>(this, vm => vm.OnChange());
+        RecordManager.Inst.onRecordChange += recordHandler.Invoke;
         UpgradeItem = new ItemVM();
     }
 
@@ -183,7 +186,7 @@ public class BookVM : M4uContext
     /// </summary>
     void OnDestroy()
     {
-        RecordManager.Inst.onRecordChange -= OnChange;
+        RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
     }
 
     void OnChange()

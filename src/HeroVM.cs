@@ -7,6 +7,8 @@ using UnityEngine;
 [XLua.Hotfix]
 public class HeroVM : M4uContext
 {
+    WeakRecordHandler<HeroVM> recordHandler;
+
     public string heroId;
     public class_Config_HeroEntry_hx cfg;
     public class_Record_Hero_hx rec;
@@ -428,17 +430,17 @@ public class HeroVM : M4uContext
         this.PoliticalDetail = new HeroPropVM();
         this.CharmDetail = new HeroPropVM();
 
-        RecordManager.Inst.onRecordChange += this.OnChange;
+        recordHandler = new WeakRecordHandler<HeroVM>(this, vm => vm.OnChange());
+        RecordManager.Inst.onRecordChange += recordHandler.Invoke;
         UpdateWithHeroId(_heroId);
     }
 
     /// <summary>
-    /// Unsubscribing in the finalizer cannot run while the event still holds this instance, so it
-    /// stays subscribed.
+    /// The event holds only a weak handler, so the finalizer runs and unsubscribes it.
     /// </summary>
     ~HeroVM()
     {
-        RecordManager.Inst.onRecordChange -= this.OnChange;
+        RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
     }
 
 	/// <summary>

@@ -8,16 +8,19 @@ using UnityEngine.UI;
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 public class ItemVM : M4uContext
 {
+    WeakRecordHandler<ItemVM> recordHandler;
+
     public ItemVM()
     {
-        // The constructor subscribes to a long-lived event, so the event keeps this model
-        // reachable and the finalizer's unsubscribe does not run while the subscription holds it.
-        RecordManager.Inst.onRecordChange += OnChange;
+        // The long-lived event holds only a weak handler, so this model can be collected and the
+        // finalizer unsubscribes it.
+        recordHandler = new WeakRecordHandler<ItemVM>(this, vm => vm.OnChange());
+        RecordManager.Inst.onRecordChange += recordHandler.Invoke;
     }
 
     ~ItemVM()
     {
-        RecordManager.Inst.onRecordChange -= OnChange;
+        RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
     }
 
     M4uProperty<string> name = new M4uProperty<string>();

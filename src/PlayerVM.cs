@@ -10,6 +10,8 @@ using XLua;
 [Hotfix]
 public class PlayerVM : M4uContext
 {
+    WeakRecordHandler<PlayerVM> recordHandler;
+
     // default -----------------------------
     public M4uProperty<string> recordId = new M4uProperty<string>();
     public M4uProperty<string> recordName = new M4uProperty<string>();
@@ -45,7 +47,8 @@ public class PlayerVM : M4uContext
     {
         // Subscribe before the first OnChange so that later record changes keep the bound values
         // current.
-        RecordManager.Inst.onRecordChange += OnChange;
+        recordHandler = new WeakRecordHandler<PlayerVM>(this, vm => vm.OnChange());
+        RecordManager.Inst.onRecordChange += recordHandler.Invoke;
 
         // Fills the properties at once, so a newly built VM shows data before any record change
         // arrives.
@@ -333,7 +336,7 @@ public class PlayerVM : M4uContext
     /// </summary>
     ~PlayerVM()
     {
-        RecordManager.Inst.onRecordChange -= OnChange;
+        RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
     }
 
     public void OnChange()

@@ -8,6 +8,8 @@ using XLua;
 [Hotfix]
 public class ProductVM : M4uContext
 {
+    WeakRecordHandler<ProductVM> recordHandler;
+
     // 生产类型,因为产量已由RecordManager进行统一自动处理,故为生产次数和生产收益计算
     private ProduceType produceType;
 
@@ -29,7 +31,8 @@ public class ProductVM : M4uContext
     /// </summary>
     public ProductVM(ProduceType type)
     {
-        RecordManager.Inst.onRecordChange += OnChange;
+        recordHandler = new WeakRecordHandler<ProductVM>(this, vm => vm.OnChange());
+        RecordManager.Inst.onRecordChange += recordHandler.Invoke;
         produceType = type;
         OnChange();
     }
@@ -132,7 +135,7 @@ public class ProductVM : M4uContext
 
     private void OnDestroy()
     {
-        RecordManager.Inst.onRecordChange -= OnChange;
+        RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
     }
 
     public void OnChange()

@@ -5,6 +5,8 @@ using XLua;
 [Hotfix(HotfixFlag.Stateless)]
 public class WifeVM : M4uContext
 {
+	WeakRecordHandler<WifeVM> recordHandler;
+
 	public Config_WifeTable.Entry cfg;
 	public Record_Wife rec;
 	public string wifeId = string.Empty;
@@ -12,7 +14,8 @@ public class WifeVM : M4uContext
 	public WifeVM()
 	{
 		// Subscribes on construction, so every instance refreshes on each record change.
-		RecordManager.Inst.onRecordChange += OnChange;
+		recordHandler = new WeakRecordHandler<WifeVM>(this, vm => vm.OnChange());
+		RecordManager.Inst.onRecordChange += recordHandler.Invoke;
 	}
 
 	// from cfg
@@ -110,7 +113,7 @@ public class WifeVM : M4uContext
 
 	void OnDestroy()
 	{
-		RecordManager.Inst.onRecordChange -= OnChange;
+		RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
 	}
 
 
