@@ -436,7 +436,7 @@ public class MasterVC : M4uContextMonoBehaviour
     {
         long tick = NetConfigManager.Inst.SimServerTime;
         long lastUpdate = startRecoverTime;
-        long nextUpdate = lastUpdate + Refresh;
+        long nextUpdate = lastUpdate + ((tick - lastUpdate) / Refresh + 1) * Refresh;
 
         long left = nextUpdate - tick;
 
@@ -458,8 +458,8 @@ public class MasterVC : M4uContextMonoBehaviour
 
         lastUpdateTime = tick;
 
-        // The countdown is worked out from one period after the record's start time, not from the
-        // last step Update counted. Example: left 3725 shows 01:02:05.
+        // The countdown runs to the next whole period after the record's start time. Example:
+        // left 3725 shows 01:02:05.
         if (Times <= 0)
         {
             int hour = (int)(left / 3600);

@@ -315,7 +315,7 @@ public class VisitVC : M4uContextMonoBehaviour {
 		var now = NetConfigManager.Inst.SimServerTime;
 
 		var start = startRecoverTime;
-		var countTime = start + refreshTime - now;
+		var countTime = start + ((now - start) / refreshTime + 1) * refreshTime - now;
 		// Whole refresh intervals since startRecoverTime at the previous frame and at this frame.
 		// A higher count means a boundary was crossed, for example refreshTime 600 with 590 s
 		// before and 605 s now gives 0 then 1. At most one visit is added per frame, and never
@@ -328,7 +328,7 @@ public class VisitVC : M4uContextMonoBehaviour {
 
 		lastUpdateTime = now;
 		// The countdown text changes only while no visits are left. countTime counts down to the
-		// first interval after startRecoverTime, so 3725 s shows as 01:02:05.
+		// next interval after startRecoverTime, so 3725 s shows as 01:02:05.
 		if (Times <= 0){
 			var h = (int)countTime / 3600;
 			var m = (int)(countTime % 3600) / 60;
