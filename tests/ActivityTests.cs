@@ -1,4 +1,4 @@
-// Activities (issue "Activities, activity tasks, hero exchange, daily tasks and liveness"): the home
+// Activities: the home
 // activity bar, the ranked activities and their rank rewards, the activity tasks, the hero exchange and
 // the daily tasks with their liveness chests, reached from the home screen as a player does.
 using System.Linq;

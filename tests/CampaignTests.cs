@@ -1,4 +1,4 @@
-// Campaign (issue "Campaign: the chapter map, stage fights, the chapter boss"): the chapter map and its
+// Campaign: the chapter map and its
 // stories, a stage fight played to its end, and the chapter boss through the shared boss-fight widget,
 // with the refusals and branches they rest on.
 using System.Linq;

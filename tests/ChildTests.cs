@@ -1,4 +1,4 @@
-// Children and marriage (issue "Children and marriage"): the children's seats (name, train, restore,
+// Children and marriage: the children's seats (name, train, restore,
 // one-key, a new seat, the exam), the marriage screen (tabs, match status, stopping a match) and the
 // proposals (sent, the server-wide board, the incoming ones), from the home screen's buttons.
 using System.Linq;

@@ -1,7 +1,6 @@
-// Welfare, the limited mall, recharge and payment (issue "Welfare, the limited mall, recharge and
-// payment"): the welfare tabs, the mall and the recharge screen from their home buttons; purchases by
-// each pay method, which the billing stand-ins answer "not paid" unless a test sets them paid; the
-// QuickSDK bridge and its demo screen.
+// Welfare, the limited mall, recharge and payment: the welfare tabs, the mall and the recharge screen
+// from their home buttons; purchases by each pay method, which the billing stand-ins answer "not paid"
+// unless a test sets them paid; the QuickSDK bridge and its demo screen.
 using System.Linq;
 using quicksdk;
 using UnityEngine;

@@ -1,5 +1,4 @@
-// Heroes (issue "Heroes: roster, detail and level-up, skills, promotion, halos, books, hero picker,
-// unlock popup"): the heroes screen from its home button, the detail and its upgrades through the
+// Heroes: the heroes screen from its home button, the detail and its upgrades through the
 // "hero" replies of the server stand-in, the hero picker and the new-hero popup.
 using System.Collections.Generic;
 using System.IO;

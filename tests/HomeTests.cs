@@ -1,4 +1,4 @@
-// Home and city (issue "Home and city screens"): the home screen, the opening story, the city, main
+// Home and city: the home screen, the opening story, the city, main
 // missions, settings and the shared popups. Widgets that only a screen's prefab holds (a mode button,
 // the chat ticker, the top bar, a rule button) come from the screens' layouts.
 using System;

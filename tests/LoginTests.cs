@@ -1,4 +1,4 @@
-// Login (issue "Login"): SDK sign-in, account login and registration, the server list, entering the
+// Login: SDK sign-in, account login and registration, the server list, entering the
 // game, creating the player and the developer login screen, with the refusals and failures they rest on.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Manage, affairs, college and jail (issue "Manage, affairs, college and jail"): each mode opened from
+// Manage, affairs, college and jail: each mode opened from
 // its button on the home or city screen, its requests answered by the server stand-in, and the rules,
 // refusals and failures they rest on. Time passing is the server time moving on (serverTimeOffset).
 using System.Linq;

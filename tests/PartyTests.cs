@@ -1,4 +1,4 @@
-// Banquets (issue "Banquets (party)"): the banquet hall from the city's button, creating, finding and
+// Banquets: the banquet hall from the city's button, creating, finding and
 // joining a banquet, the store and the visitors' messages, through the "party" replies of the server
 // stand-in.
 using System.IO;

@@ -1,6 +1,5 @@
-// Player info and promotion, other players, inventory, leaderboards, mail and palace (issue "Player info
-// and promotion ..."): each screen is opened from the start through its mode button, the server
-// stand-in answering.
+// Player info and promotion, other players, inventory, leaderboards, mail and palace: each screen is
+// opened from the start through its mode button, the server stand-in answering.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Plot events (issue "Plot events: the world boss, the wave boss, the plot store"): the plot screen opened
+// Plot events: the plot screen opened
 // from the city's plot button, the world boss through the shared boss-fight widget with its log and
 // reports, the Mongolian army's waves and loot log, and the plot store, with the branches they rest on.
 using System.IO;

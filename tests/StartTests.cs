@@ -1,4 +1,4 @@
-// The start (issue "The start"): boot to the login screen with the settings, design tables and Lua
+// The start: boot to the login screen with the settings, design tables and Lua
 // constants loaded, and the table-loading rules the boot rests on.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Guild (issue "Guild (union)"): entering with and without a guild, the members, the management, the
+// Guild: entering with and without a guild, the members, the management, the
 // donations and store, and the guild boss through the shared boss-fight widget. The player is the guild
 // leader at rank 6 of stubs/server/union-leader (the union state opens at that rank).
 using System.IO;

@@ -1,4 +1,4 @@
-// Wives and visiting (issue "Wives and visiting"): the wives list and its calls, a wife's detail
+// Wives and visiting: the wives list and its calls, a wife's detail
 // (patronize, reward items, skills) and the visit screen (visits, one-key visits, luck, restore,
 // building info), each reached from its mode button as a user does.
 using System;

@@ -1,6 +1,5 @@
-// The limited event (issue "The limited event (XGSR): entry, boss attack, weapons, token store, rank
-// rewards"): its entry buttons on the home activity bar, the boss attack, the weapon shop and storage,
-// the token store and the rank rewards, reached from the home screen as a player does.
+// The limited event: its entry buttons on the home activity bar, the boss attack, the weapon shop and
+// storage, the token store and the rank rewards, reached from the home screen as a player does.
 using System.Linq;
 using Xunit;
 

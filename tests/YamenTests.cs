@@ -1,4 +1,4 @@
-// Yamen arena and its cross-server mode (issue "Yamen arena and its cross-server mode"): the arena's
+// Yamen arena and its cross-server mode: the arena's
 // main menu and its parts, the battle with its popups, the cross-server event and the charge list view,
 // reached through the city's yamen button and the home screen's activity bar.
 using System.IO;
