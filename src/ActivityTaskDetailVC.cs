@@ -82,7 +82,7 @@ public class ActivityTaskDetailVC : M4uContextMonoBehaviour
         // task is a field, so it is cleared to keep matches from piling up across calls.
         task.Clear();
         // scrollRect refresh
-        RectTransform rt = (RectTransform)layout.GetComponent<RectTransform>();
+        RectTransform rt = layout.GetComponent<RectTransform>();
         // The layout is rebuilt now so item positions are correct before AutoScroll reads them.
         LayoutRebuilder.ForceRebuildLayoutImmediate(rt);
     }

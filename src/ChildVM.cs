@@ -434,7 +434,7 @@ public class ChildVM : M4uContext
         {
             IdcName = idcCfg.identity;
             MarryItem = idcCfg.marry_item;
-            MarryGold = (int)idcCfg.marry_cost;
+            MarryGold = idcCfg.marry_cost;
         }
 
         // Seat fields are only filled while the child has a seat. A child without one keeps its
@@ -550,7 +550,7 @@ public class ChildVM : M4uContext
             // Adults use the texture number from their IDC entry, and fall back to 1 when there is
             // none.
             if (cfg != null)
-                textureNumber = (int)cfg.tex;
+                textureNumber = cfg.tex;
         }
 
         var sp = ResourceManager.Inst.LoadSprite(PathDef.MakePath(texturePath,

@@ -59,7 +59,7 @@ public class ConstantConfigManager : MonoBehaviour
 	/// </summary>
 	public T GetValue<T>(string name)
 	{
-		return (T)LuaMgr.Inst.env.Global.GetInPath<T>(name);
+		return LuaMgr.Inst.env.Global.GetInPath<T>(name);
 	}
 
 	/// <summary>

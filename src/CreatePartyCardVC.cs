@@ -69,7 +69,7 @@ public class CreatePartyCardVC : M4uContextMonoBehaviour {
         PartySizeNumber = (int) PartySize;
 
         //-设置钱
-        GoldPrice = ConstantConfigManager.Inst.GetValue<List<int>> ("DF_PARTY_CREATE_GOLD") [(int)(_partySize == EPartySize.Family ? 0 : 1)];
+        GoldPrice = ConstantConfigManager.Inst.GetValue<List<int>> ("DF_PARTY_CREATE_GOLD") [_partySize == EPartySize.Family ? 0 : 1];
 
         //-设置需要的道具
         List<string> itemList = ConstantConfigManager.Inst.GetValue<List<List<string>>> ("DF_PARTY_CREATE_PROPS") [(_partySize == EPartySize.Family ? 0 : 1)];

@@ -35,7 +35,7 @@ public class FightVC : M4uContextMonoBehaviour {
 
     public string StageName {
         get { return this.stageName.Value; }
-        set { this.stageName.Value = (string)value; }
+        set { this.stageName.Value = value; }
     }
 
     private bool inited;

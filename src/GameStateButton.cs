@@ -10,7 +10,7 @@ public class GameStateButton : M4uContextMonoBehaviour {
     private M4uProperty<bool> unlocked = new M4uProperty<bool>();
     public bool Unlocked {
         get { return this.unlocked.Value; }
-        set { this.unlocked.Value = (bool)value; }
+        set { this.unlocked.Value = value; }
     }
 
     void Awake() {

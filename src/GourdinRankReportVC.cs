@@ -66,7 +66,7 @@ public class GourdinRankReportVC : M4uContextMonoBehaviour {
             AddScore = enter.score;
             AddIntegral = enter.integral;
 
-            reward.resource["guanzhiExp"] = (long)enter.guanzhiExp;
+            reward.resource["guanzhiExp"] = enter.guanzhiExp;
         }
 
         MakeRewardList(reward);

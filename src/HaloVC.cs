@@ -71,7 +71,7 @@ public class HaloVC : M4uContextMonoBehaviour {
 
     public bool IsMaxLevel {
         get { return this.isMaxLevel.Value; }
-        set { this.isMaxLevel.Value = (bool)value; }
+        set { this.isMaxLevel.Value = value; }
     }
 
     string[] typeTexts = new string[] {

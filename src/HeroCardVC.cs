@@ -7,7 +7,7 @@ public class HeroCardVC : M4uContextMonoBehaviour {
     private M4uProperty<bool> isUpgradeAvailable = new M4uProperty<bool>();
     public bool IsUpgradeAvailable {
         get { return this.isUpgradeAvailable.Value; }
-        set { this.isUpgradeAvailable.Value = (bool)value; }
+        set { this.isUpgradeAvailable.Value = value; }
     }
 
     private bool inited;

@@ -99,7 +99,7 @@ public class HeroDetailVC : M4uContextMonoBehaviour
 		haloList.SetData(heroId);
 		// The bar shows copper already paid toward this level as a fraction of the price; e.g. 300
 		// paid of a 1200 price gives 0.25.
-		this.expSlider.value =(float) RecordManager.Inst.currentHeroRecord.levelUpCost/(float)Hero.UpgradePrice;
+		this.expSlider.value =(float) RecordManager.Inst.currentHeroRecord.levelUpCost/Hero.UpgradePrice;
 		this.Refresh();
     }
 
@@ -322,7 +322,7 @@ public class HeroDetailVC : M4uContextMonoBehaviour
                     CommonObjects.Inst.miracleNotice.Component.Show(class_Config_GodSign_hx.GodSignType.Hero);
                 }
                 if (body.heroMap == null){
-                    float value = (float)body.levelUpCost/(float)this.Hero.UpgradePrice;
+                    float value = (float)body.levelUpCost/this.Hero.UpgradePrice;
                     StartCoroutine(LevelUpSFX(value));
                 }
                 else {

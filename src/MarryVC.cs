@@ -414,7 +414,7 @@ public class MarryVC : M4uContextMonoBehaviour
                     {
                         rewardRiser.ClearItems();
                         // The gold entry must exist in the resource map, since it is read by key.
-                        rewardRiser.items.Add(new RiseItemDef(new ThingGroup("gold", (long)body.add.resource["gold"])));
+                        rewardRiser.items.Add(new RiseItemDef(new ThingGroup("gold", body.add.resource["gold"])));
                         rewardRiser.Rise();
                         ConfirmWindowVC.Show(string.Format("终止成功，已返还 {0}+{1}", TextRes.Get("ResName_Gold", null), body.add.resource["gold"]), null, ConfirmWindowVC.Style.Yes);
                     }

@@ -75,7 +75,7 @@ public class ObjectLoader<T> : ObjectLoaderBase where T : Component
 		{
 			return;
 		}
-		instance = GameObject.Instantiate(prefab,mountParrent,false) as GameObject;
+		instance = GameObject.Instantiate(prefab,mountParrent,false);
 		instance.name = prefab.name;
 		// The scale is copied from the prefab.
 		instance.transform.localScale = prefab.transform.localScale;

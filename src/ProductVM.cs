@@ -204,7 +204,7 @@ public class ProductVM : M4uContext
         {
             int hour = (int)(countDownTime / 3600);
             int remainder = (int)(countDownTime % 3600);
-            int min = (int)remainder / 60;
+            int min = remainder / 60;
             int second = (int)(countDownTime % 60);
             CountDown = string.Format("{0:00}:{1:00}:{2:00}", hour, min, second);
         }

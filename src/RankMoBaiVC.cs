@@ -49,7 +49,7 @@ public class RankMoBaiVC : M4uContextMonoBehaviour
         // A bonus reward adds a second gold item and shows the miracle notice.
         if (retReward.LuckReward > 0)
         {
-            riser.items.Add(new RiseItemDef(new ThingGroup("gold", (long)retReward.LuckReward)));
+            riser.items.Add(new RiseItemDef(new ThingGroup("gold", retReward.LuckReward)));
             CommonObjects.Inst.miracleNotice.Component.Show(class_Config_GodSign_hx.GodSignType.Mobai);
         }
     }

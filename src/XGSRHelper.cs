@@ -52,7 +52,7 @@ public class XGSRHelper : MonoSingleton<XGSRHelper>
 
         // Loaded and mounted as ObjectLoader does; the prefab path ends in the class name.
         GameObject prefab = LoadEventAsset<GameObject>(typeof(XGSRRootVC).Name, EEventAssetType.UI, templateId);
-        GameObject go = Instantiate(prefab, CommonObjects.Inst.uiRoot, false) as GameObject;
+        GameObject go = Instantiate(prefab, CommonObjects.Inst.uiRoot, false);
         go.name = prefab.name;
         go.transform.localScale = prefab.transform.localScale;
         CommonFunctions.CheckActivateBinding(go);

@@ -88,7 +88,7 @@ public class YamenURankViewVC : M4uContextMonoBehaviour
         {
             // Remaining time is delay minus the simulated server time. It can go negative after
             // the end, and that value is passed on as is.
-            long remainingTime = (long)currentActivity.delay - NetConfigManager.Inst.SimServerTime;
+            long remainingTime = currentActivity.delay - NetConfigManager.Inst.SimServerTime;
             CountDown = CommonFunctions.MakeCountDownString(remainingTime);
         }
     }
