@@ -65,10 +65,6 @@ public class ActivityBarVC : M4u.M4uContextMonoBehaviour
         // The bar shows whenever the run log holds any entry, whatever its status.
         IsActivityEnable = RecordManager.Inst.activityRunLog.list.Count > 0;
         string activityId = RecordManager.rec.activityMap.activityId;
-        // Collected in the loop but never assigned to a property, so task visibility depends only
-        // on the loop below.
-        bool enableTask = false;
-
         // 开关消息提示所需
         IsChargeRewardEnable = false;
         // These flags are reset here and only ever set to true in the loop, so an empty run log
@@ -78,9 +74,6 @@ public class ActivityBarVC : M4u.M4uContextMonoBehaviour
         ShowExchange2 = false;
         foreach (var kvp in RecordManager.Inst.activityRunLog.list)
         {
-            if (kvp.Value.statusEnum == ActivityStatus.Running)
-                enableTask = true;
-
             // 是否开启兑换
             class_Config_RAList_hx.class_Entry_hx RAListEntry = ConfigManager.Inst.config_RAList.Find(kvp.Value.id);
             if (RAListEntry != null)
