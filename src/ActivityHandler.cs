@@ -194,7 +194,7 @@ public class ActivityHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode != 1000)
+        if (statusCode != (int)ReturnCode.EnumSuccess)
         {
             del(false, null);
             return;

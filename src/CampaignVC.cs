@@ -86,7 +86,7 @@ public class CampaignVC : M4uContextMonoBehaviour
 
 	void AtkReadCallback(int statusCode)
 	{
-		if(statusCode == 1000)
+		if(statusCode == (int)ReturnCode.EnumSuccess)
 		{
 			// Dialogue plays only after the record chapter passes 3, i.e. from the fifth chapter
 			// onward.

@@ -84,7 +84,7 @@ public class ChatHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             RetBody retBody = null;
             if (!string.IsNullOrEmpty(jsonStr))

@@ -40,7 +40,7 @@ public class CheckBananaHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             del(true, JsonConvert.DeserializeObject<class_RetBody_hx>(jsonStr));
         }

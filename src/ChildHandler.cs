@@ -121,7 +121,7 @@ public class ChildHandler : HttpRequestHandler
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         RetBody retBody = null;
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             if (module == Module.bringup)
             {
@@ -143,7 +143,7 @@ public class ChildHandler : HttpRequestHandler
         }
         if (del != null)
         {
-            del(statusCode == 1000, retBody);
+            del(statusCode == (int)ReturnCode.EnumSuccess, retBody);
         }
     }
 

@@ -33,7 +33,7 @@ public class ClientDownloadHandler : HttpRequestHandler
         // The caller only needs an address to show, so a failed request still calls back, with an
         // empty address.
         string address = string.Empty;
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             var retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             if (retBody != null && retBody.address != null)

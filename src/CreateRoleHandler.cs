@@ -60,7 +60,7 @@ public class CreateRoleHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             var retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             if (retBody != null)

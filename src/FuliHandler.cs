@@ -227,7 +227,7 @@ public class FuliHandler : HttpRequestHandler
     {
         // 1000 is the only status treated as success; any other code calls back with false and
         // null.
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             if (postBody.module == Module.signday.ToString())
             {

@@ -12,7 +12,7 @@ public class GvGJoinHandler : HttpRequestHandler
     }
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             var retBody = JsonConvert.DeserializeObject<class_Record_gvgYamenMap_hx>(jsonStr);
             // Id is taken from the reply's isget field, the same as the enter and out paths in

@@ -311,7 +311,7 @@ public class GvGYamenHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             // Enter and both exits return the full gvg record. Its isget becomes the player id and
             // a non-null gvg replaces the cached one.

@@ -98,7 +98,7 @@ public class HeroHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             // An empty body counts as failure even when the status is 1000.
             if (jsonStr == string.Empty)

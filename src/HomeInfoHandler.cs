@@ -141,7 +141,7 @@ public class HomeInfoHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             var retBody = Newtonsoft.Json.JsonConvert.DeserializeObject<RetBody>(jsonStr);
             retBody.Set();

@@ -158,11 +158,11 @@ public abstract class HttpRequestHandler
             }
             catch(Exception)
             {
-                statusCode = 1000;
+                statusCode = (int)ReturnCode.EnumSuccess;
                 jsonStr = text;
             }
         }
-        if (statusCode != 1000 && IsPrintErrCode())
+        if (statusCode != (int)ReturnCode.EnumSuccess && IsPrintErrCode())
         {
             CommonFunctions.PrintErrorCode(statusCode);
             if(statusCode == 1007)

@@ -86,7 +86,7 @@ public class LoginHandler : HttpRequestHandler
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         Debug.Log("statusCode：" + statusCode);
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             LoginResponse retBody = Newtonsoft.Json.JsonConvert.DeserializeObject<LoginResponse>(jsonStr);
             RecordManager.Inst.bulletin = retBody.bulletin;

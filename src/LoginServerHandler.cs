@@ -33,7 +33,7 @@ public class LoginServerHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             UnityEngine.Debug.Log("start DeserializeObject");
             LoginServerRet retBody = Newtonsoft.Json.JsonConvert.DeserializeObject<LoginServerRet>(jsonStr);

@@ -130,7 +130,7 @@ public class LoginVC : M4uContextMonoBehaviour
 	{
 		LoginHandler loginHandler = new LoginHandler(ac, pw, (success, statusCode, obj) =>
 		 {
-			 if (statusCode == 1000)
+			 if (statusCode == (int)ReturnCode.EnumSuccess)
 			 {
 				 LocalSaveManager.Inst.accountName = ac;
 				 LocalSaveManager.Inst.password = pw;

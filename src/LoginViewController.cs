@@ -176,7 +176,7 @@ public class LoginViewController : M4uContextMonoBehaviour
 		}
 		MessageVC.Show(message);
 
-		if (statusCode == 1000)
+		if (statusCode == (int)ReturnCode.EnumSuccess)
 		{
 			InitServerListDropDown(NetConfigManager.Inst.serverList);
 			SetState(LoginState.ChooseServer);
@@ -195,7 +195,7 @@ public class LoginViewController : M4uContextMonoBehaviour
 
 	void OnRequestFinished_ChooseServer(int statusCode)
 	{
-		if (statusCode == 1000)
+		if (statusCode == (int)ReturnCode.EnumSuccess)
 		{
 			if (RecordManager.Inst.playerRecord.recordName == string.Empty || RecordManager.Inst.playerRecord.iconId == string.Empty)
 			{

@@ -115,7 +115,7 @@ public class Login_ChooseServerVC : M4uContextMonoBehaviour
 
     void OnRequestFinished_ChooseServer(int statusCode)
 	{
-		if (statusCode == 1000)
+		if (statusCode == (int)ReturnCode.EnumSuccess)
 		{
             GetNotice();
             

@@ -157,7 +157,7 @@ public class MailHandler : HttpRequestHandler
     {
         // Only status 1000 counts as success. Every other status reaches del(false, null) and
         // changes no local record.
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             // The module string saved in the constructor decides which reply shape to parse.
             // Refresh replies are a map keyed by mail id, and only the values are kept.

@@ -259,7 +259,7 @@ public class ManageVC : M4uContextMonoBehaviour
     private void Del(int statusCode, ExcProduceHandler.class_RetBody_hx retBody)
     {
         // 1000 is the status code this handler treats as success; every other code is only logged.
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             Debug.Log("Excute produce success!");
             CheckResource(retBody, ResourceType.copper);

@@ -379,7 +379,7 @@ public class MarryHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             // The field module, not the postBody string, picks the reply shape here. Modules not
             // matched below use the empty RetBody.

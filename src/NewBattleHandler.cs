@@ -128,7 +128,7 @@ public class NewBattleHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             // Only restore_boss_hero applies reply data. The other battle modules just refresh the
             // record and report success.

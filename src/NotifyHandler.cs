@@ -35,7 +35,7 @@ public class NotifyHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             // notifyData is overwritten even with null. The show flag is only ever set to true
             // here and is never cleared.

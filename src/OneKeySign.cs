@@ -53,7 +53,7 @@ public class OneKeySign : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             var retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             if (retBody != null)

@@ -147,7 +147,7 @@ public class RankHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode != 1000)
+        if (statusCode != (int)ReturnCode.EnumSuccess)
         {
             if (del != null) del(false, null);
             return;

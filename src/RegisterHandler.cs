@@ -26,7 +26,7 @@ public class RegisterHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        del(statusCode == 1000);
+        del(statusCode == (int)ReturnCode.EnumSuccess);
     }
 
     public override void FakeHandle()

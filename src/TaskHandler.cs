@@ -213,7 +213,7 @@ public class TaskHandler : HttpRequestHandler
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             // The task kind sent decides the reply shape.
             if (postBody.extension.type == TYPE_MAIN)

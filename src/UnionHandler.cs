@@ -138,7 +138,7 @@ public class UnionHandler : HttpRequestHandler
 
 		// 1000 is the only status treated as success; any other status reports failure with a null
 		// body.
-		if (statusCode == 1000)
+		if (statusCode == (int)ReturnCode.EnumSuccess)
 		{
 			if (module == Module.enter)
 			{

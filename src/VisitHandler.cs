@@ -130,7 +130,7 @@ public class VisitHandler : HttpRequestHandler
     /// </summary>
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode != 1000)
+        if (statusCode != (int)ReturnCode.EnumSuccess)
         {
             del(false, null);
             return;

@@ -185,7 +185,7 @@ public class WifeHandler : HttpRequestHandler
     /// </summary>
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode != 1000)
+        if (statusCode != (int)ReturnCode.EnumSuccess)
         {
             del(false, null);
             return;

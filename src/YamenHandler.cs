@@ -459,7 +459,7 @@ public class YamenHandler : HttpRequestHandler
     public override void func_Handle_hx( int statusCode , string jsonStr )
     {
         // 1000 is the only status treated as success. Any other status skips all record updates.
-        if (statusCode == 1000)
+        if (statusCode == (int)ReturnCode.EnumSuccess)
         {
             // These four modules all return a full map record rather than a wrapped body.
             if( module == YamenHandler.Module.enter ||  module == YamenHandler.Module._out ||  module == YamenHandler.Module.KF_out || module == Module.join )
