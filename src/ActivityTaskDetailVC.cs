@@ -56,19 +56,14 @@ public class ActivityTaskDetailVC : M4uContextMonoBehaviour
             }
         }
 
+        // With fewer than 5 matching steps, the list is replaced by every step of this type, so
+        // short lists show all steps.
         if (task.Count < 5)
         {
             task = ConfigManager.Inst.config_ActivityTaskRewardList.FindTasks(taskId, taskType);
         }
         for (int i = 0; i < task.Count; i++)
         {
-            if (task.Count < 5)
-            {
-                // With fewer than 5 matching steps, the list is replaced by every step of this
-                // type, so short lists show all steps.
-                task = ConfigManager.Inst.config_ActivityTaskRewardList.FindTasks(taskId, taskType);
-
-            }
             GameObject go = alloter.MakeNewItem();
             ActivityTaskDetailItemVC vc = go.GetComponent<ActivityTaskDetailItemVC>();
             vc.SetData(task[i]);
