@@ -375,16 +375,6 @@ public class ChildVM : M4uContext
         RecordManager.Inst.onRecordChange += recordHandler.Invoke;
     }
 
-    /// <summary>
-    /// The unsubscribe runs when the garbage collector finalizes this object. The record manager
-    /// holds only a weak handler, so it does not keep the instance alive.
-    /// </summary>
-    ~ChildVM()
-    {
-        if (recordHandler != null)
-            RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
-    }
-
     void TryInit()
     {
         if(!inited)

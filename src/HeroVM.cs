@@ -435,14 +435,6 @@ public class HeroVM : M4uContext
         UpdateWithHeroId(_heroId);
     }
 
-    /// <summary>
-    /// The event holds only a weak handler, so the finalizer runs and unsubscribes it.
-    /// </summary>
-    ~HeroVM()
-    {
-        RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
-    }
-
 	/// <summary>
 	/// With no config only Name is cleared; other fields keep their earlier values. With config but
 	/// no record, only config data and the initial total talent are shown.

@@ -12,15 +12,10 @@ public class ItemVM : M4uContext
 
     public ItemVM()
     {
-        // The long-lived event holds only a weak handler, so this model can be collected and the
-        // finalizer unsubscribes it.
+        // The long-lived event holds only a weak handler, so this model can be collected; the
+        // handler then removes itself.
         recordHandler = new WeakRecordHandler<ItemVM>(this, vm => vm.OnChange());
         RecordManager.Inst.onRecordChange += recordHandler.Invoke;
-    }
-
-    ~ItemVM()
-    {
-        RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
     }
 
     M4uProperty<string> name = new M4uProperty<string>();

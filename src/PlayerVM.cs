@@ -330,15 +330,6 @@ public class PlayerVM : M4uContext
             shortUID.Value = value;
         }
     }
-    /// <summary>
-    /// Unsubscribes only when the finalizer runs, so this VM keeps receiving changes until it is
-    /// collected.
-    /// </summary>
-    ~PlayerVM()
-    {
-        RecordManager.Inst.onRecordChange -= recordHandler.Invoke;
-    }
-
     public void OnChange()
     {
         class_PlayerRecord_Main_hx rec = RecordManager.Inst.playerRecord;
