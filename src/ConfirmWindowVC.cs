@@ -77,18 +77,18 @@ public class ConfirmWindowVC : M4uContextMonoBehaviour
 
     public void OnClick_Yes()
     {
-        // The callback runs before the window hides. A callback that opens another confirm gets
-        // its new state hidden along with this one.
+        // The window hides before the callback runs, so a callback that opens another confirm
+        // keeps it shown.
+        this.gameObject.SetActive(false);
         if (del != null)
             del(true);
-        this.gameObject.SetActive(false);
     }
 
     public void OnClick_No()
     {
+        gameObject.SetActive(false);
         if (del != null)
             del(false);
-        gameObject.SetActive(false);
     }
 
     private ConfirmWindowVC.Style style;

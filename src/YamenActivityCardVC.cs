@@ -114,8 +114,8 @@ public class YamenActivityCardVC : M4uContextMonoBehaviour
         Get = gvg.get;
         StartTime = CommonFunctions.MakeDataTimeString(gvg.start, "mm月dd日hh点");
         EndTime = CommonFunctions.MakeDataTimeString(gvg.end, "mm月dd日hh点");
-        // This reads time before UpdateCountDown sets it below. On the first call it still holds
-        // its default of zero, so Istime reflects the previous countdown, not this event.
+        // The countdown of this event is computed first, so Istime follows its own time left.
+        UpdateCountDown();
         if (time <= 0)
         {
             Istime = false;
@@ -124,7 +124,6 @@ public class YamenActivityCardVC : M4uContextMonoBehaviour
         {
             Istime = true;
         }
-        UpdateCountDown();
     }
 
     void Update()

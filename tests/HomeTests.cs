@@ -228,8 +228,12 @@ public class HomeTests : LoggedTest
         throne.OnClick_Yes();
         Assert.Equal("天下太平", said);
 
-        ConfirmWindowVC.Show("确定吗？", yes => said = yes ? "yes" : "no", ConfirmWindowVC.Style.YesAndNo);
+        // A confirm opened from another's Yes stays shown and answers its own callback.
+        ConfirmWindowVC.Show("继续吗？", yes => ConfirmWindowVC.Show("确定吗？", y => said = y ? "yes" : "no", ConfirmWindowVC.Style.YesAndNo));
+        TestGame.Run("call ConfirmWindowVC ConfirmWindowVC.OnClick_Yes");
         Assert.Equal("确定吗？", CommonObjects.Inst.confirm.Component.Text);
+        TestGame.Run("call ConfirmWindowVC ConfirmWindowVC.OnClick_No");
+        Assert.Equal("no", said);
         AlertVC.Show("出错了");
         Assert.Equal("出错了", CommonObjects.Inst.alert.Component.inputField.text);
     }

@@ -222,6 +222,8 @@ public class YamenTests : LoggedTest
         TestGame.EnterGame();
         TestGame.Run("click kfButton", "wait 0.3");
         Assert.Equal(GameStateEnum.YamenActivity, GameStateManager.Inst.curGameStateType);
+        var card = TestGame.Get<YamenActivityCardVC>("YamenActivityVC/alloter/itemPrefab_0");
+        Assert.True(card.Istime);
         TestGame.Run("click YamenActivityVC/alloter/itemPrefab_0", "wait 0.3");
         Assert.Equal(GameStateEnum.Yamen, GameStateManager.Inst.curGameStateType);
         Assert.Equal(YamenKF.KF, Yamen.kf);
@@ -253,6 +255,12 @@ public class YamenTests : LoggedTest
         TestGame.Run("click homeButton", "wait 0.3", "click cityButton", "wait 0.3", "click yamenButton", "wait 0.3");
         Assert.Equal(YamenKF.Yamen, Yamen.kf);
         Assert.True(Sent("yamen", "enter"));
+
+        // The event ends while the player is away: its card no longer shows it in time.
+        TestGame.Run("call YamenVC/main YamenMainVC.OnClick_Out", "wait 0.3", "click homeButton", "wait 0.3");
+        RecordManager.Inst.gvg.end = NetConfigManager.Inst.SimServerTime - 60;
+        TestGame.Run("click kfButton", "wait 0.3");
+        Assert.False(card.Istime);
     }
 
     /// <summary>From home into the cross-server arena, where the first hero (苏文) goes into battle and wins.</summary>
